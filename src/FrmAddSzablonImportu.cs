@@ -22,21 +22,23 @@ namespace Pelmeto
         /// <summary>
         /// okreslenie sprawdzania reguł dla podanych nazw
         /// </summary>
-        private class VrOgraniczenieNazwa : ValidationRule
+        internal class VrOgraniczenieNazwa : ValidationRule
         {
             private int idRekordu = 0;
             private string tekstBledu;
+            private eTypSzabl typSzabl;
 
-            public VrOgraniczenieNazwa(string text, int IdRekordu)
+            public VrOgraniczenieNazwa(string text, int IdRekordu, eTypSzabl TypSzabl = eTypSzabl.Kartoteki)
             {
                 base.ErrorText = text;
                 tekstBledu = text;
                 idRekordu = IdRekordu;
+                typSzabl = TypSzabl;
             }
 
             /// <summary>
-            /// Passes when the trimmed name has at least 2 characters and no other template of type
-            /// Nowy has the same name.
+            /// Passes when the trimmed name has at least 2 characters and no other template of the
+            /// same type has the same name.
             /// </summary>
             public override bool Validate(Control control, object value)
             {
@@ -50,7 +52,7 @@ namespace Pelmeto
                     base.ErrorText = tekstBledu;
                     // Excluding idRekordu lets an edited template keep its unchanged name without
                     // matching itself.
-                    string zapytanie = "SELECT " + ColumnNames.si.SiId + " FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiNazwa + " = " + SqlValues.s(control.Text) + " AND " + ColumnNames.si.SiTypSzabl + " = " + (int)eTypSzablonuImportu.Nowy + " AND " + ColumnNames.si.SiId + " <> " + idRekordu;
+                    string zapytanie = "SELECT " + ColumnNames.si.SiId + " FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiNazwa + " = " + SqlValues.s(control.Text) + " AND " + ColumnNames.si.SiTypSzabl + " = " + (int)typSzabl + " AND " + ColumnNames.si.SiId + " <> " + idRekordu;
                     DataTable daneTmp = MsSqlU.ExeComToDataTable(zapytanie);
                     return (daneTmp.Rows.Count == 0);
 
@@ -106,10 +108,10 @@ namespace Pelmeto
             // Set here and not in the constructor, because the two-argument constructor assigns
             // akcja and idRekordu only after this() has run.
             UstawienieRegulSprawdzania();
-            // Wszystkie is not offered as a template type. The combo sorts its items itself, so
+            // Wszystkie and Dokumenty are not offered as record template types. The combo sorts its items itself, so
             // adding order does not matter.
             foreach (eTypKartoteki eTypTmp in Enum.GetValues(typeof(eTypKartoteki)))
-                if(eTypTmp != eTypKartoteki.Wszystkie)
+                if(eTypTmp != eTypKartoteki.Wszystkie && eTypTmp != eTypKartoteki.Dokumenty)
                 comboTyp.Properties.Items.Add(new ImageComboBoxItem(Import.Get(eTypTmp), (int)eTypTmp, -1));
 
             this.Text = ImportEnums.Get(eTabl.Zzzqa_Imp_SzablImp) + " - ";

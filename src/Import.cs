@@ -5,7 +5,7 @@ using System.Data;
 using System.ComponentModel;
 using System.Collections.Generic;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using Excel;
+using ExcelDataReader;
 using System.IO;
 using System.Text;
 using DevExpress.XtraGrid;
@@ -981,7 +981,7 @@ namespace Pelmeto
                 // text from the VAT table is accepted.
                 case eImpTowary.StawkaVatSprzedazy:
                 case eImpTowary.StawkaVatZakupu:
-                    string sql = "SELECT " + gtU.vat.Stawka + ", " + gtU.vat.Symbol + " FROM " + gtU.na.VAT;
+                    string sql = "SELECT " + gtU.vat.Stawka + ", " + gtU.vat.Symbol + " FROM " + gtU.na.StawkaVat;
                     DataTable tableVat = MsSqlU.ExeComToDataTable(sql);
                     List<string> wartosci = new List<string>();
                     foreach (DataRow row in tableVat.Rows)

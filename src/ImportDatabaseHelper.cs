@@ -1146,18 +1146,18 @@ namespace Pelmeto
                     if (typPola == eTypPola.KartTw || typPola == eTypPola.DokTw)
                     {
                         // Price names are read from the settings row with id 1, one per field from
-                        // Cena1 to Jmc1.
-                        command = "SELECT * FROM " + gtU.na.TowaryP + " WHERE " + gtU.twp.Id + " = 1";
+                        // twp_NazwaCeny1 to twp_NazwaCeny10.
+                        command = "SELECT * FROM " + gtU.na.tw_Parametr + " WHERE " + gtU.twp.twp_Id + " = 1";
                         DataRow dr = MsSqlU.ExeComToDataRow(command);
 
-                        for (gtU.twp ev = gtU.twp.Cena1; ev <= gtU.twp.Jmc1; ev++)
+                        for (gtU.twp ev = gtU.twp.twp_NazwaCeny1; ev <= gtU.twp.twp_NazwaCeny10; ev++)
                         {
                             string nazwa = ((string)dr[ev.ToString()]).Trim();
 
                             // Each price level owns a block of ten field ids, and nr is its
                             // zero-based offset. Example: the third level (nr 2) uses 231 netto,
                             // 232 brutto, 233 narzut and 234 marża.
-                            int nr = (int)ev - (int)gtU.twp.Cena1;
+                            int nr = (int)ev - (int)gtU.twp.twp_NazwaCeny1;
 
                             if (nazwa.Length > 0)
                             {

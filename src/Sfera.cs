@@ -433,7 +433,7 @@ namespace Pelmeto
 
                     #region zmienne
                     Kontrahent dokKontrahent = null;
-                    Excel.IExcelDataReader excelReader = null;
+                    ExcelDataReader.IExcelDataReader excelReader = null;
                     FileStream stream = null;
 
                     bool blad = false;
@@ -466,7 +466,7 @@ namespace Pelmeto
                         if (sciezkaDoPliku.EndsWith(".xlsx"))
                         {
                             stream = File.Open(sciezkaDoPliku, FileMode.Open, FileAccess.Read);
-                            excelReader = Excel.ExcelReaderFactory.CreateOpenXmlReader(stream);
+                            excelReader = ExcelDataReader.ExcelReaderFactory.CreateOpenXmlReader(stream);
                             dataSetExcel = excelReader.AsDataSet();
                             excelReader.Close();
                             stream.Close();
@@ -474,7 +474,7 @@ namespace Pelmeto
                         else if (sciezkaDoPliku.EndsWith(".xls"))
                         {
                             stream = File.Open(sciezkaDoPliku, FileMode.Open, FileAccess.Read);
-                            excelReader = Excel.ExcelReaderFactory.CreateBinaryReader(stream);
+                            excelReader = ExcelDataReader.ExcelReaderFactory.CreateBinaryReader(stream);
                             dataSetExcel = excelReader.AsDataSet();
                             excelReader.Close();
                             stream.Close();
@@ -974,7 +974,7 @@ namespace Pelmeto
 
                 int indexWiersz = 0, indexBlad = 0;
 
-                sqa = "SELECT * FROM " + (gtU.na.Tw_Parametr) + " WHERE " + (gtU.twp.TwpId) + " = 1";
+                sqa = "SELECT * FROM " + (gtU.na.tw_Parametr) + " WHERE " + (gtU.twp.twp_Id) + " = 1";
                 Ecash.rowTwParametr = MsSqlU.ExeComToDataRow(sqa);
 
                 DataTable tableDane = new DataTable();
@@ -990,7 +990,7 @@ namespace Pelmeto
                 }
                 tableDane.Columns[en.Get(en.EcKolumny.JmDodPrzelicznik)].DefaultValue = 1;
                 tableDane.Columns[en.Get(en.EcKolumny.Wartosc)].Expression = "[" + en.Get(en.EcKolumny.Ilosc) + "] * [" + en.Get(en.EcKolumny.CenaKartProp) + "]";
-                for (gtU.twp tt = gtU.twp.TwpTw_CenaNetto1; tt <= gtU.twp.TwpTw_CenaBrutto4; ++tt)
+                for (gtU.twp tt = gtU.twp.twp_NazwaCeny1; tt <= gtU.twp.twp_NazwaCeny10; ++tt)
                 {
                     string cenaNazwa = Ecash.rowTwParametr[tt.ToString()].ToString().Trim().ToLower();
                     if (cenaNazwa.Length > 0)
@@ -1044,12 +1044,12 @@ namespace Pelmeto
                                             Towar towar = subiekt.Towary.Wczytaj(row[1]) as Towar;
                                             row[en.Get(en.EcKolumny.CenaKart)] = towar.CenaKartotekowa;
 
-                                            for (gtU.twp tt = gtU.twp.TwpTw_CenaNetto1; tt <= gtU.twp.TwpTw_CenaBrutto4; ++tt)
+                                            for (gtU.twp tt = gtU.twp.twp_NazwaCeny1; tt <= gtU.twp.twp_NazwaCeny10; ++tt)
                                             {
                                                 string cenaNazwa = Ecash.rowTwParametr[tt.ToString()].ToString().Trim().ToLower();
                                                 if (cenaNazwa.Length > 0)
                                                 {
-                                                    int idCeny = (int)tt - (int)gtU.twp.TwpTw_CenaNetto1 + 1;
+                                                    int idCeny = (int)tt - (int)gtU.twp.twp_NazwaCeny1 + 1;
                                                     foreach (TwCena tc in towar.Ceny)
                                                     {
                                                         if ((int)tc.Id == idCeny)
@@ -1069,7 +1069,7 @@ namespace Pelmeto
                                         sqa = "SELECT " + (gtU.vat.VatStawka) + " FROM " + (gtU.na.StawkaVat) + " WHERE " + (gtU.vat.VatIdStawki) + " = " + idSymbolu;
                                         decimal vatWartosc = MsSqlU.ExeComToDecimal(sqa);
 
-                                        for (gtU.twp tt = gtU.twp.TwpTw_CenaNetto1; tt <= gtU.twp.TwpTw_CenaBrutto4; ++tt)
+                                        for (gtU.twp tt = gtU.twp.twp_NazwaCeny1; tt <= gtU.twp.twp_NazwaCeny10; ++tt)
                                         {
                                             string cenaNazwa = Ecash.rowTwParametr[tt.ToString()].ToString().Trim().ToLower();
                                             if (cenaNazwa.Length > 0)
@@ -1080,7 +1080,7 @@ namespace Pelmeto
                                                 }
                                                 else
                                                 {
-                                                    int idCeny = (int)tt - (int)gtU.twp.TwpTw_CenaNetto1;
+                                                    int idCeny = (int)tt - (int)gtU.twp.twp_NazwaCeny1;
                                                     row["Cena " + cenaNazwa + " - propozycja"] = (decimal)row[en.Get(en.EcKolumny.CenaKartProp)] + ((decimal)row[en.Get(en.EcKolumny.CenaKartProp)] * (decimal)Ecash.rowTwParametr[((gtU.twp)(((int)gtU.twp.TwpNarzut1) + idCeny)).ToString()] / 100);
                                                     row["Cena " + cenaNazwa + " - propozycja"] = (decimal)row["Cena " + cenaNazwa + " - propozycja"] + ((decimal)row["Cena " + cenaNazwa + " - propozycja"] * (decimal)vatWartosc / 100);
                                                 }
@@ -1118,7 +1118,7 @@ namespace Pelmeto
                         repositorySpin.Increment = 0.01M;
                         repositorySpin.AllowNullInput = DevExpress.Utils.DefaultBoolean.False;
 
-                        for (gtU.twp tt = gtU.twp.TwpTw_CenaNetto1; tt <= gtU.twp.TwpTw_CenaBrutto4; ++tt)
+                        for (gtU.twp tt = gtU.twp.twp_NazwaCeny1; tt <= gtU.twp.twp_NazwaCeny10; ++tt)
                         {
                             string cenaNazwa = Ecash.rowTwParametr[tt.ToString()].ToString().Trim().ToLower();
                             if (cenaNazwa.Length > 0)
@@ -1277,12 +1277,12 @@ namespace Pelmeto
                         else
                             throw new Exception("Nie rozpoznano stawki VAT '" + symbolVat + "'");
 
-                        for (gtU.twp tt = gtU.twp.TwpTw_CenaNetto1; tt <= gtU.twp.TwpTw_CenaBrutto4; ++tt)
+                        for (gtU.twp tt = gtU.twp.twp_NazwaCeny1; tt <= gtU.twp.twp_NazwaCeny10; ++tt)
                         {
                             string cenaNazwa = Ecash.rowTwParametr[tt.ToString()].ToString().Trim().ToLower();
                             if (cenaNazwa.Length > 0)
                             {
-                                int idCeny = (int)tt - (int)gtU.twp.TwpTw_CenaNetto1 + 1;
+                                int idCeny = (int)tt - (int)gtU.twp.twp_NazwaCeny1 + 1;
                                 foreach (TwCena tc in towar.Ceny)
                                 {
                                     if ((int)tc.Id == idCeny)

@@ -10,6 +10,7 @@ namespace Pelmeto
 		/// </summary>
 		Wszystkie,
 		Kontrahenci,
-		Towary
+		Towary,
+		Dokumenty
 	}
 }

@@ -1,0 +1,12 @@
+namespace Pelmeto
+{
+    /// <summary>
+    /// Akcja formularza edycji
+    /// </summary>
+    public enum eAction
+    {
+        Dodaj,
+        Edytuj,
+        Powiel
+    }
+}
