@@ -283,7 +283,6 @@ namespace DevExpress.XtraEditors
             : base(item, box)
         {
             this.box = box;
-            box.TextAlign = HorizontalAlignment.Right;
             ApplyProperties();
         }
 

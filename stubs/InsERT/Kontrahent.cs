@@ -17,27 +17,19 @@ namespace InsERT
             Rachunki = new SferaKolekcja<KhRachunek>(this, "Rachunki", (e, numer) => ZWartoscia(e, "Numer", numer));
             Emaile = new SferaKolekcja<KhEmail>(this, "Emaile", (e, email) => ZWartoscia(e, "Email", email));
             Pracownicy = new SferaKolekcja<KhPracownik>(this, "Pracownicy", (e, nazwisko) => ZWartoscia(e, "Nazwisko", nazwisko));
-            Cechy = new SferaKolekcja<KhCecha>(this, "Cechy", DodajCeche);
+            Cechy = new SferaKolekcja<KhCecha>(this, "Cechy", (e, id) => DodajCeche(Cechy, e, id, "CechyKh"));
             Wartosci["Typ"] = (int)KontrahentTypEnum.gtaKontrahentTypNieokreslony;
         }
 
         private static T ZWartoscia<T>(T e, string nazwa, object wartosc) where T : SferaElement
         {
-            e.UstawTekst(nazwa, wartosc);
+            e.UstawTekst(wartosc, nazwa);
             return e;
-        }
-
-        private KhCecha DodajCeche(KhCecha e, object id)
-        {
-            e.UstawId("Id", id, "CechyKh", "Id");
-            if (e.Ident("Id") is DBNull)
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: cecha kontrahenta");
-            return Cechy.Lista.FirstOrDefault(c => c.Ident("Id").Equals(e.Ident("Id"))) ?? e;
         }
 
         public object Symbol
         {
-            get { return Tekst("Symbol"); }
+            get => Tekst();
             set
             {
                 string s = Konwersja.NaTekst(value).Trim();
@@ -46,11 +38,11 @@ namespace InsERT
             }
         }
 
-        public bool Osoba { get { return Flaga("Osoba"); } set { UstawFlage("Osoba", value); } }
+        public bool Osoba { get => Flaga(); set => UstawFlage(value); }
 
         public object Typ
         {
-            get { return (KontrahentTypEnum)(int)Wart("Typ", 0); }
+            get => (KontrahentTypEnum)(int)Wart("Typ", 0);
             set
             {
                 int typ = Konwersja.NaCalkowita(value);
@@ -60,46 +52,38 @@ namespace InsERT
             }
         }
 
-        public object Nazwa { get { return Tekst("Nazwa"); } set { UstawTekst("Nazwa", value); } }
-        public object NazwaPelna { get { return Tekst("NazwaPelna"); } set { UstawTekst("NazwaPelna", value); } }
-        public object OsobaImie { get { return Tekst("OsobaImie"); } set { UstawTekst("OsobaImie", value); } }
-        public object OsobaNazwisko { get { return Tekst("OsobaNazwisko"); } set { UstawTekst("OsobaNazwisko", value); } }
-        public object NIP { get { return Tekst("NIP"); } set { UstawTekst("NIP", value); } }
-        public object WlascicielPesel { get { return Tekst("WlascicielPesel"); } set { UstawTekst("WlascicielPesel", value); } }
-        public object REGON { get { return Tekst("REGON"); } set { UstawTekst("REGON", value); } }
-        public object WWW { get { return Tekst("WWW"); } set { UstawTekst("WWW", value); } }
-        public object GaduGadu { get { return Tekst("GaduGadu"); } set { UstawTekst("GaduGadu", value); } }
-        public object Skype { get { return Tekst("Skype"); } set { UstawTekst("Skype", value); } }
-        public object Uwagi { get { return Tekst("Uwagi"); } set { UstawTekst("Uwagi", value); } }
-        public object Zdjecie { get { return Tekst("Zdjecie"); } set { UstawTekst("Zdjecie", value); } }
-        public object Pole1 { get { return Tekst("Pole1"); } set { UstawTekst("Pole1", value); } }
-        public object Pole2 { get { return Tekst("Pole2"); } set { UstawTekst("Pole2", value); } }
-        public object Pole3 { get { return Tekst("Pole3"); } set { UstawTekst("Pole3", value); } }
-        public object Pole4 { get { return Tekst("Pole4"); } set { UstawTekst("Pole4", value); } }
-        public object Pole5 { get { return Tekst("Pole5"); } set { UstawTekst("Pole5", value); } }
-        public object Pole6 { get { return Tekst("Pole6"); } set { UstawTekst("Pole6", value); } }
-        public object Pole7 { get { return Tekst("Pole7"); } set { UstawTekst("Pole7", value); } }
-        public object Pole8 { get { return Tekst("Pole8"); } set { UstawTekst("Pole8", value); } }
+        public object Nazwa { get => Tekst(); set => UstawTekst(value); }
+        public object NazwaPelna { get => Tekst(); set => UstawTekst(value); }
+        public object OsobaImie { get => Tekst(); set => UstawTekst(value); }
+        public object OsobaNazwisko { get => Tekst(); set => UstawTekst(value); }
+        public object NIP { get => Tekst(); set => UstawTekst(value); }
+        public object WlascicielPesel { get => Tekst(); set => UstawTekst(value); }
+        public object REGON { get => Tekst(); set => UstawTekst(value); }
+        public object WWW { get => Tekst(); set => UstawTekst(value); }
+        public object GaduGadu { get => Tekst(); set => UstawTekst(value); }
+        public object Skype { get => Tekst(); set => UstawTekst(value); }
+        public object Uwagi { get => Tekst(); set => UstawTekst(value); }
+        public object Zdjecie { get => Tekst(); set => UstawTekst(value); }
+        public object Pole1 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole2 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole3 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole4 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole5 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole6 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole7 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole8 { get => Tekst(); set => UstawTekst(value); }
 
-        public object GrupaId { get { return Ident("GrupaId"); } set { UstawId("GrupaId", value, "GrupyKh", "Id"); } }
-        public object RegionId { get { return Ident("RegionId"); } set { UstawId("RegionId", value, "Regiony", "Id"); } }
+        public object GrupaId { get => Ident(); set => UstawId(value, "GrupyKh", "Id"); }
+        public object RegionId { get => Ident(); set => UstawId(value, "Regiony", "Id"); }
 
-        public object RabatPrzySprzedazyId
-        {
-            get { return Ident("RabatPrzySprzedazyId"); }
-            set { UstawId("RabatPrzySprzedazyId", value, "Rabaty", "Id"); }
-        }
+        public object RabatPrzySprzedazyId { get => Ident(); set => UstawId(value, "Rabaty", "Id"); }
 
-        public object PoziomCenPrzySprzedazyId
-        {
-            get { return Ident("PoziomCenPrzySprzedazyId"); }
-            set { UstawId("PoziomCenPrzySprzedazyId", value, "PoziomyCen", "Id"); }
-        }
+        public object PoziomCenPrzySprzedazyId { get => Ident(); set => UstawId(value, "PoziomyCen", "Id"); }
 
         /// <summary>The main e-mail: the first of Emaile (an empty one removes it).</summary>
         public object Email
         {
-            get { return Emaile.Lista.Count > 0 ? Emaile.Lista[0].Email : string.Empty; }
+            get => Emaile.Lista.Count > 0 ? Emaile.Lista[0].Email : string.Empty;
             set
             {
                 string email = Konwersja.NaTekst(value).Trim();
@@ -115,57 +99,57 @@ namespace InsERT
             }
         }
 
-        public SferaKolekcja<KhTelefon> Telefony { get; private set; }
-        public SferaKolekcja<KhRachunek> Rachunki { get; private set; }
-        public SferaKolekcja<KhEmail> Emaile { get; private set; }
-        public SferaKolekcja<KhPracownik> Pracownicy { get; private set; }
-        public SferaKolekcja<KhCecha> Cechy { get; private set; }
+        public SferaKolekcja<KhTelefon> Telefony { get; }
+        public SferaKolekcja<KhRachunek> Rachunki { get; }
+        public SferaKolekcja<KhEmail> Emaile { get; }
+        public SferaKolekcja<KhPracownik> Pracownicy { get; }
+        public SferaKolekcja<KhCecha> Cechy { get; }
 
         #region Adres główny
 
-        public object Ulica { get { return Tekst("Ulica"); } set { UstawTekst("Ulica", value); } }
-        public object NrDomu { get { return Tekst("NrDomu"); } set { UstawTekst("NrDomu", value); } }
-        public object NrLokalu { get { return Tekst("NrLokalu"); } set { UstawTekst("NrLokalu", value); } }
-        public object KodPocztowy { get { return Tekst("KodPocztowy"); } set { UstawTekst("KodPocztowy", value); } }
-        public object Miejscowosc { get { return Tekst("Miejscowosc"); } set { UstawTekst("Miejscowosc", value); } }
-        public object Wojewodztwo { get { return Ident("Wojewodztwo"); } set { UstawId("Wojewodztwo", value, "Wojewodztwa", "Id"); } }
-        public object Panstwo { get { return Ident("Panstwo"); } set { UstawId("Panstwo", value, "Panstwa", "Id"); } }
+        public object Ulica { get => Tekst(); set => UstawTekst(value); }
+        public object NrDomu { get => Tekst(); set => UstawTekst(value); }
+        public object NrLokalu { get => Tekst(); set => UstawTekst(value); }
+        public object KodPocztowy { get => Tekst(); set => UstawTekst(value); }
+        public object Miejscowosc { get => Tekst(); set => UstawTekst(value); }
+        public object Wojewodztwo { get => Ident(); set => UstawId(value, "Wojewodztwa", "Id"); }
+        public object Panstwo { get => Ident(); set => UstawId(value, "Panstwa", "Id"); }
 
         #endregion
 
         #region Adres korespondencyjny
 
-        public bool CrmAdresKorespondencyjny { get { return Flaga("CrmAdresKorespondencyjny"); } set { UstawFlage("CrmAdresKorespondencyjny", value); } }
-        public object CrmNazwa { get { return Tekst("CrmNazwa"); } set { UstawTekst("CrmNazwa", value); } }
-        public object CrmUlica { get { return Tekst("CrmUlica"); } set { UstawTekst("CrmUlica", value); } }
-        public object CrmNrDomu { get { return Tekst("CrmNrDomu"); } set { UstawTekst("CrmNrDomu", value); } }
-        public object CrmNrLokalu { get { return Tekst("CrmNrLokalu"); } set { UstawTekst("CrmNrLokalu", value); } }
-        public object CrmKodPocztowy { get { return Tekst("CrmKodPocztowy"); } set { UstawTekst("CrmKodPocztowy", value); } }
-        public object CrmMiejscowosc { get { return Tekst("CrmMiejscowosc"); } set { UstawTekst("CrmMiejscowosc", value); } }
-        public object CrmWojewodztwo { get { return Ident("CrmWojewodztwo"); } set { UstawId("CrmWojewodztwo", value, "Wojewodztwa", "Id"); } }
-        public object CrmPanstwo { get { return Ident("CrmPanstwo"); } set { UstawId("CrmPanstwo", value, "Panstwa", "Id"); } }
+        public bool CrmAdresKorespondencyjny { get => Flaga(); set => UstawFlage(value); }
+        public object CrmNazwa { get => Tekst(); set => UstawTekst(value); }
+        public object CrmUlica { get => Tekst(); set => UstawTekst(value); }
+        public object CrmNrDomu { get => Tekst(); set => UstawTekst(value); }
+        public object CrmNrLokalu { get => Tekst(); set => UstawTekst(value); }
+        public object CrmKodPocztowy { get => Tekst(); set => UstawTekst(value); }
+        public object CrmMiejscowosc { get => Tekst(); set => UstawTekst(value); }
+        public object CrmWojewodztwo { get => Ident(); set => UstawId(value, "Wojewodztwa", "Id"); }
+        public object CrmPanstwo { get => Ident(); set => UstawId(value, "Panstwa", "Id"); }
 
         #endregion
 
         #region Adres dostawy
 
-        public bool AdresDostawy { get { return Flaga("AdresDostawy"); } set { UstawFlage("AdresDostawy", value); } }
-        public object AdrDostNazwa { get { return Tekst("AdrDostNazwa"); } set { UstawTekst("AdrDostNazwa", value); } }
-        public object AdrDostUlica { get { return Tekst("AdrDostUlica"); } set { UstawTekst("AdrDostUlica", value); } }
-        public object AdrDostNrDomu { get { return Tekst("AdrDostNrDomu"); } set { UstawTekst("AdrDostNrDomu", value); } }
-        public object AdrDostNrLokalu { get { return Tekst("AdrDostNrLokalu"); } set { UstawTekst("AdrDostNrLokalu", value); } }
-        public object AdrDostKodPocztowy { get { return Tekst("AdrDostKodPocztowy"); } set { UstawTekst("AdrDostKodPocztowy", value); } }
-        public object AdrDostMiejscowosc { get { return Tekst("AdrDostMiejscowosc"); } set { UstawTekst("AdrDostMiejscowosc", value); } }
-        public object AdrDostWojewodztwo { get { return Ident("AdrDostWojewodztwo"); } set { UstawId("AdrDostWojewodztwo", value, "Wojewodztwa", "Id"); } }
-        public object AdrDostPanstwo { get { return Ident("AdrDostPanstwo"); } set { UstawId("AdrDostPanstwo", value, "Panstwa", "Id"); } }
+        public bool AdresDostawy { get => Flaga(); set => UstawFlage(value); }
+        public object AdrDostNazwa { get => Tekst(); set => UstawTekst(value); }
+        public object AdrDostUlica { get => Tekst(); set => UstawTekst(value); }
+        public object AdrDostNrDomu { get => Tekst(); set => UstawTekst(value); }
+        public object AdrDostNrLokalu { get => Tekst(); set => UstawTekst(value); }
+        public object AdrDostKodPocztowy { get => Tekst(); set => UstawTekst(value); }
+        public object AdrDostMiejscowosc { get => Tekst(); set => UstawTekst(value); }
+        public object AdrDostWojewodztwo { get => Ident(); set => UstawId(value, "Wojewodztwa", "Id"); }
+        public object AdrDostPanstwo { get => Ident(); set => UstawId(value, "Panstwa", "Id"); }
 
         #endregion
 
         #region Zapis
 
-        internal override string Obiekt { get { return "Kontrahent"; } }
+        internal override string Obiekt => "Kontrahent";
 
-        internal override string[] WTabelach { get { return new[] { "Symbol", "Nazwa", "NIP" }; } }
+        internal override string[] WTabelach => new[] { "Symbol", "Nazwa", "NIP" };
 
         internal override void Sprawdz()
         {
@@ -174,21 +158,18 @@ namespace InsERT
             if (TekstS("Nazwa").Trim().Length == 0 && Osoba)
                 Wartosci["Nazwa"] = (TekstS("OsobaImie") + " " + TekstS("OsobaNazwisko")).Trim();
             if (TekstS("Nazwa").Trim().Length == 0)
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: nazwa kontrahenta '" + symbol + "'");
+                throw Blad.Pusta("nazwa kontrahenta '" + symbol + "'");
             if (Sub.Baza.Liczba("SELECT COUNT(*) FROM Adresy WHERE TypAdresu = 1 AND Symbol = @p0 AND IdObiektu <> @p1", symbol, id) > 0)
                 throw Blad.Nowy(Blad.SymbolZajety, "Symbol '" + symbol + "' ma już inny kontrahent");
             if (Telefony.Lista.Any(t => t.TekstS("Numer").Trim().Length == 0))
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: numer telefonu kontrahenta '" + symbol + "'");
+                throw Blad.Pusta("numer telefonu kontrahenta '" + symbol + "'");
             if (Rachunki.Lista.Any(r => r.TekstS("Numer").Trim().Length == 0))
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: numer rachunku kontrahenta '" + symbol + "'");
+                throw Blad.Pusta("numer rachunku kontrahenta '" + symbol + "'");
             if (Emaile.Lista.Any(e => e.TekstS("Email").Trim().Length == 0))
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: adres e-mail kontrahenta '" + symbol + "'");
+                throw Blad.Pusta("adres e-mail kontrahenta '" + symbol + "'");
         }
 
-        internal override int NoweId()
-        {
-            return NastepneId("Kontrahenci", "Id");
-        }
+        internal override int NoweId() => NastepneId("Kontrahenci", "Id");
 
         internal override void ZapiszTabele(bool nowy)
         {
@@ -206,9 +187,9 @@ namespace InsERT
             object[] w = Sub.Baza.Wiersze("SELECT Symbol, Nazwa1, NIP FROM Adresy WHERE IdObiektu = @p0 AND TypAdresu = 1", id).FirstOrDefault();
             if (w == null)
                 return;
-            UstawTekst("Symbol", w[0]);
-            UstawTekst("Nazwa", w[1]);
-            UstawTekst("NIP", w[2]);
+            UstawTekst(w[0], "Symbol");
+            UstawTekst(w[1], "Nazwa");
+            UstawTekst(w[2], "NIP");
         }
 
         #endregion
@@ -216,35 +197,35 @@ namespace InsERT
 
     public class KhTelefon : SferaElement
     {
-        public object Numer { get { return Tekst("Numer"); } set { UstawTekst("Numer", value); } }
-        public object Nazwa { get { return Tekst("Nazwa"); } set { UstawTekst("Nazwa", value); } }
+        public object Numer { get => Tekst(); set => UstawTekst(value); }
+        public object Nazwa { get => Tekst(); set => UstawTekst(value); }
 
         /// <summary>True for a fax.</summary>
-        public object Rodzaj { get { return Flaga("Rodzaj"); } set { UstawFlage("Rodzaj", value); } }
+        public object Rodzaj { get => Flaga(); set => UstawFlage(value); }
     }
 
     public class KhRachunek : SferaElement
     {
-        public object Numer { get { return Tekst("Numer"); } set { UstawTekst("Numer", value); } }
-        public object Bank { get { return Tekst("Bank"); } set { UstawTekst("Bank", value); } }
+        public object Numer { get => Tekst(); set => UstawTekst(value); }
+        public object Bank { get => Tekst(); set => UstawTekst(value); }
     }
 
     public class KhEmail : SferaElement
     {
-        public object Email { get { return Tekst("Email"); } set { UstawTekst("Email", value); } }
+        public object Email { get => Tekst(); set => UstawTekst(value); }
     }
 
     public class KhPracownik : SferaElement
     {
-        public object Imie { get { return Tekst("Imie"); } set { UstawTekst("Imie", value); } }
-        public object Nazwisko { get { return Tekst("Nazwisko"); } set { UstawTekst("Nazwisko", value); } }
-        public object Stanowisko { get { return Tekst("Stanowisko"); } set { UstawTekst("Stanowisko", value); } }
-        public object Telefon { get { return Tekst("Telefon"); } set { UstawTekst("Telefon", value); } }
-        public object Email { get { return Tekst("Email"); } set { UstawTekst("Email", value); } }
+        public object Imie { get => Tekst(); set => UstawTekst(value); }
+        public object Nazwisko { get => Tekst(); set => UstawTekst(value); }
+        public object Stanowisko { get => Tekst(); set => UstawTekst(value); }
+        public object Telefon { get => Tekst(); set => UstawTekst(value); }
+        public object Email { get => Tekst(); set => UstawTekst(value); }
     }
 
     public class KhCecha : SferaElement
     {
-        public object Id { get { return Ident("Id"); } }
+        public object Id => Ident();
     }
 }

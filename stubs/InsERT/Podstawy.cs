@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Globalization;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
 
@@ -21,15 +22,14 @@ namespace InsERT
         internal const int NieZnaleziono = 1001, SymbolZaDlugi = 1002, SymbolZajety = 1003,
             NieznaneId = 1004, PustaWartosc = 1005, Niedozwolone = 1006;
 
-        internal static COMException Nowy(int kod, string tekst)
-        {
-            return new COMException(tekst, kod);
-        }
+        internal static COMException Nowy(int kod, string tekst) => new COMException(tekst, kod);
+        internal static COMException Pusta(string co) => Nowy(PustaWartosc, "Wymagana wartość jest pusta: " + co);
+        internal static COMException Niedozwolona(string co) => Nowy(Niedozwolone, "Operacja niedozwolona: " + co);
 
         internal static void SprawdzSymbol(string symbol, string czego)
         {
             if (symbol.Trim().Length == 0)
-                throw Nowy(PustaWartosc, "Wymagana wartość jest pusta: symbol " + czego);
+                throw Pusta("symbol " + czego);
             if (symbol.Length > 20)
                 throw Nowy(SymbolZaDlugi, "Symbol " + czego + " jest za długi (najwyżej 20 znaków): '" + symbol + "'");
         }
@@ -38,10 +38,7 @@ namespace InsERT
     /// <summary>Conversions of the values set on Sfera objects, as a COM property would coerce them.</summary>
     internal static class Konwersja
     {
-        internal static string NaTekst(object v)
-        {
-            return v == null || v is DBNull ? string.Empty : Convert.ToString(v, CultureInfo.InvariantCulture);
-        }
+        internal static string NaTekst(object v) => v == null || v is DBNull ? string.Empty : Convert.ToString(v, CultureInfo.InvariantCulture);
 
         internal static decimal NaLiczbe(object v)
         {
@@ -60,10 +57,7 @@ namespace InsERT
             return Convert.ToDecimal(v, CultureInfo.InvariantCulture);
         }
 
-        internal static int NaCalkowita(object v)
-        {
-            return (int)Math.Round(NaLiczbe(v), MidpointRounding.AwayFromZero);
-        }
+        internal static int NaCalkowita(object v) => (int)Math.Round(NaLiczbe(v), MidpointRounding.AwayFromZero);
 
         internal static bool NaFlage(object v)
         {
@@ -101,15 +95,9 @@ namespace InsERT
             return id == int.MinValue ? (object)DBNull.Value : id;
         }
 
-        internal static decimal Zaokr(decimal v)
-        {
-            return Math.Round(v, 2, MidpointRounding.AwayFromZero);
-        }
+        internal static decimal Zaokr(decimal v) => Math.Round(v, 2, MidpointRounding.AwayFromZero);
 
-        internal static string Cyfry(object v)
-        {
-            return new string(NaTekst(v).Where(char.IsDigit).ToArray());
-        }
+        internal static string Cyfry(object v) => new string(NaTekst(v).Where(char.IsDigit).ToArray());
     }
 
     /// <summary>The Subiekt GT database, reached through the SQL Server stand-in; @p0-style parameters.</summary>
@@ -142,10 +130,7 @@ namespace InsERT
             }
         }
 
-        internal int Polecenie(string sql, params object[] p)
-        {
-            return Wykonaj(sql, p, cmd => cmd.ExecuteNonQuery());
-        }
+        internal int Polecenie(string sql, params object[] p) => Wykonaj(sql, p, cmd => cmd.ExecuteNonQuery());
 
         internal List<object[]> Wiersze(string sql, params object[] p)
         {
@@ -178,10 +163,10 @@ namespace InsERT
             return v == null ? 0 : Convert.ToInt32(v, CultureInfo.InvariantCulture);
         }
 
-        internal bool Istnieje(string tabela, string kolumna, object id)
-        {
-            return Liczba("SELECT COUNT(*) FROM " + tabela + " WHERE " + kolumna + " = @p0", id) > 0;
-        }
+        /// <summary>An id from the first column of the first row, or DBNull.</summary>
+        internal object Id(string sql, params object[] p) => Konwersja.NaId(Wartosc(sql, p));
+
+        internal bool Istnieje(string tabela, string kolumna, object id) => Liczba("SELECT COUNT(*) FROM " + tabela + " WHERE " + kolumna + " = @p0", id) > 0;
     }
 
     internal interface IKolekcja
@@ -206,22 +191,22 @@ namespace InsERT
             return Wartosci.TryGetValue(n, out v) ? v : domyslna;
         }
 
-        internal object Tekst(string n) { return Wart(n, string.Empty); }
-        internal string TekstS(string n) { return (string)Wart(n, string.Empty); }
-        internal void UstawTekst(string n, object v) { Wartosci[n] = Konwersja.NaTekst(v); }
-        internal object Liczba(string n) { return Wart(n, 0m); }
-        internal decimal Kwota(string n) { return (decimal)Wart(n, 0m); }
-        internal void UstawLiczbe(string n, object v) { Wartosci[n] = Konwersja.NaLiczbe(v); }
-        internal object Calkowita(string n) { return Wart(n, 0); }
-        internal void UstawCalkowita(string n, object v) { Wartosci[n] = Konwersja.NaCalkowita(v); }
-        internal bool Flaga(string n) { return (bool)Wart(n, false); }
-        internal void UstawFlage(string n, object v) { Wartosci[n] = Konwersja.NaFlage(v); }
-        internal object Data(string n) { return Wart(n, DBNull.Value); }
-        internal void UstawDate(string n, object v) { Wartosci[n] = Konwersja.NaDate(v); }
-        internal object Ident(string n) { return Wart(n, DBNull.Value); }
+        internal object Tekst([CallerMemberName] string n = null) => Wart(n, string.Empty);
+        internal string TekstS(string n) => (string)Wart(n, string.Empty);
+        internal void UstawTekst(object v, [CallerMemberName] string n = null) => Wartosci[n] = Konwersja.NaTekst(v);
+        internal object Liczba([CallerMemberName] string n = null) => Wart(n, 0m);
+        internal decimal Kwota(string n) => (decimal)Wart(n, 0m);
+        internal void UstawLiczbe(object v, [CallerMemberName] string n = null) => Wartosci[n] = Konwersja.NaLiczbe(v);
+        internal object Calkowita([CallerMemberName] string n = null) => Wart(n, 0);
+        internal void UstawCalkowita(object v, [CallerMemberName] string n = null) => Wartosci[n] = Konwersja.NaCalkowita(v);
+        internal bool Flaga([CallerMemberName] string n = null) => (bool)Wart(n, false);
+        internal void UstawFlage(object v, [CallerMemberName] string n = null) => Wartosci[n] = Konwersja.NaFlage(v);
+        internal object Data([CallerMemberName] string n = null) => Wart(n, DBNull.Value);
+        internal void UstawDate(object v, [CallerMemberName] string n = null) => Wartosci[n] = Konwersja.NaDate(v);
+        internal object Ident([CallerMemberName] string n = null) => Wart(n, DBNull.Value);
 
         /// <summary>Sets an id that must name a row of tabela (int.MinValue clears it).</summary>
-        internal void UstawId(string n, object v, string tabela, string kolumna)
+        internal void UstawId(object v, string tabela, string kolumna, [CallerMemberName] string n = null)
         {
             object id = Konwersja.NaId(v);
             if (id is int && !Sub.Baza.Istnieje(tabela, kolumna, id))
@@ -248,16 +233,12 @@ namespace InsERT
         {
             foreach (XElement w in x.Elements("w"))
             {
-                string s = w.Value;
-                switch ((string)w.Attribute("t"))
-                {
-                    case "d": Wartosci[(string)w.Attribute("n")] = decimal.Parse(s, CultureInfo.InvariantCulture); break;
-                    case "i": Wartosci[(string)w.Attribute("n")] = int.Parse(s, CultureInfo.InvariantCulture); break;
-                    case "b": Wartosci[(string)w.Attribute("n")] = bool.Parse(s); break;
-                    case "t": Wartosci[(string)w.Attribute("n")] = DateTime.Parse(s, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind); break;
-                    case "n": Wartosci[(string)w.Attribute("n")] = DBNull.Value; break;
-                    default: Wartosci[(string)w.Attribute("n")] = s; break;
-                }
+                string s = w.Value, typ = (string)w.Attribute("t");
+                Wartosci[(string)w.Attribute("n")] = typ == "d" ? decimal.Parse(s, CultureInfo.InvariantCulture)
+                    : typ == "i" ? int.Parse(s, CultureInfo.InvariantCulture)
+                    : typ == "b" ? bool.Parse(s)
+                    : typ == "t" ? DateTime.Parse(s, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind)
+                    : typ == "n" ? DBNull.Value : (object)s;
             }
             foreach (XElement k in x.Elements("k"))
             {
@@ -286,7 +267,7 @@ namespace InsERT
             this.sub = sub;
         }
 
-        internal override Subiekt Sub { get { return sub; } }
+        internal override Subiekt Sub => sub;
 
         /// <summary>Name of the record kind in sfera_Dane.</summary>
         internal abstract string Obiekt { get; }
@@ -299,7 +280,7 @@ namespace InsERT
         internal abstract void ZapiszTabele(bool nowy);
         internal abstract void WczytajTabele();
 
-        public object Identyfikator { get { return id > 0 ? (object)id : DBNull.Value; } }
+        public object Identyfikator => id > 0 ? (object)id : DBNull.Value;
 
         public void Zapisz()
         {
@@ -335,10 +316,16 @@ namespace InsERT
             WczytajTabele();
         }
 
-        internal int NastepneId(string tabela, string kolumna)
+        /// <summary>A feature (an id of its dictionary table) added once: a second Dodaj gives the one there.</summary>
+        internal static T DodajCeche<T>(SferaKolekcja<T> cechy, T e, object id, string tabela) where T : SferaElement, new()
         {
-            return Sub.Baza.Liczba("SELECT MAX(" + kolumna + ") FROM " + tabela) + 1;
+            e.UstawId(id, tabela, "Id", "Id");
+            if (e.Ident("Id") is DBNull)
+                throw Blad.Pusta("cecha");
+            return cechy.Lista.FirstOrDefault(c => c.Ident("Id").Equals(e.Ident("Id"))) ?? e;
         }
+
+        internal int NastepneId(string tabela, string kolumna) => Sub.Baza.Liczba("SELECT MAX(" + kolumna + ") FROM " + tabela) + 1;
     }
 
     /// <summary>An element of a record's collection (a price, unit, phone, position …).</summary>
@@ -347,7 +334,7 @@ namespace InsERT
         internal SferaRekord Wlasciciel;
         internal IKolekcja Kolekcja;
 
-        internal override Subiekt Sub { get { return Wlasciciel.Sub; } }
+        internal override Subiekt Sub => Wlasciciel.Sub;
 
         public void Usun()
         {
@@ -375,12 +362,12 @@ namespace InsERT
             wlasciciel.Kolekcje[nazwa] = this;
         }
 
-        public int Liczba { get { return Lista.Count; } }
+        public int Liczba => Lista.Count;
 
         public object Dodaj(object wartosc)
         {
             if (dodaj == null)
-                throw Blad.Nowy(Blad.Niedozwolone, "Operacja niedozwolona: do tej kolekcji nie można dodawać");
+                throw Blad.Niedozwolona("do tej kolekcji nie można dodawać");
             T e = new T { Wlasciciel = Wlasciciel, Kolekcja = this };
             T wynik = dodaj(e, wartosc);
             if (wynik == e)
@@ -388,10 +375,7 @@ namespace InsERT
             return wynik;
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return Lista.ToArray().GetEnumerator();
-        }
+        public IEnumerator GetEnumerator() => Lista.ToArray().GetEnumerator();
 
         internal T Nowy()
         {
@@ -400,14 +384,14 @@ namespace InsERT
             return e;
         }
 
-        IEnumerable<SferaObiekt> IKolekcja.Elementy { get { return Lista; } }
-        SferaObiekt IKolekcja.Nowy() { return Nowy(); }
+        IEnumerable<SferaObiekt> IKolekcja.Elementy => Lista;
+        SferaObiekt IKolekcja.Nowy() => Nowy();
         void IKolekcja.Wyczysc() { Lista.Clear(); }
 
         void IKolekcja.Usun(SferaElement e)
         {
             if (dodaj == null)
-                throw Blad.Nowy(Blad.Niedozwolone, "Operacja niedozwolona: z tej kolekcji nie można usuwać");
+                throw Blad.Niedozwolona("z tej kolekcji nie można usuwać");
             Lista.Remove((T)e);
             e.Kolekcja = null;
         }

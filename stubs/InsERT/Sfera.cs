@@ -60,7 +60,7 @@ namespace InsERT
         public object Uruchom(int dopasuj, int tryb)
         {
             if (string.IsNullOrWhiteSpace(Serwer) || string.IsNullOrWhiteSpace(Baza))
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: serwer i baza Subiekta GT");
+                throw Blad.Pusta("serwer i baza Subiekta GT");
             string polaczenie = "Data Source=" + Serwer + ";Initial Catalog=" + Baza + ";User ID=" + Uzytkownik
                 + ";Password=" + UzytkownikHaslo;
             return new Subiekt(new SqlBaza(polaczenie));
@@ -70,7 +70,6 @@ namespace InsERT
     public class Subiekt
     {
         internal readonly SqlBaza Baza;
-        private readonly Dictionary<int, decimal> stawki = new Dictionary<int, decimal>();
         private object magazynId = DBNull.Value;
 
         internal Subiekt(SqlBaza baza)
@@ -85,25 +84,17 @@ namespace InsERT
             SuDokumentyManager = new SuDokumentyManager(this);
         }
 
-        public Towary Towary { get; private set; }
-        public Kontrahenci Kontrahenci { get; private set; }
-        public SuDokumenty Dokumenty { get; private set; }
-        public TowaryManager TowaryManager { get; private set; }
-        public KontrahenciManager KontrahenciManager { get; private set; }
-        public SuDokumentyManager SuDokumentyManager { get; private set; }
+        public Towary Towary { get; }
+        public Kontrahenci Kontrahenci { get; }
+        public SuDokumenty Dokumenty { get; }
+        public TowaryManager TowaryManager { get; }
+        public KontrahenciManager KontrahenciManager { get; }
+        public SuDokumentyManager SuDokumentyManager { get; }
 
         /// <summary>The warehouse new documents are made in; the first warehouse unless set.</summary>
         public object MagazynId
         {
-            get
-            {
-                if (magazynId is DBNull)
-                {
-                    object pierwszy = Baza.Wartosc("SELECT MIN(Id) FROM Magazyny");
-                    return pierwszy == null ? DBNull.Value : (object)Convert.ToInt32(pierwszy);
-                }
-                return magazynId;
-            }
+            get => magazynId is DBNull ? Baza.Id("SELECT MIN(Id) FROM Magazyny") : magazynId;
             set
             {
                 object id = Konwersja.NaId(value);
@@ -114,24 +105,9 @@ namespace InsERT
         }
 
         /// <summary>The rate (percent) of a VAT id; 0 for none.</summary>
-        internal decimal StawkaVat(object vatId)
-        {
-            if (!(vatId is int))
-                return 0m;
-            decimal stawka;
-            if (!stawki.TryGetValue((int)vatId, out stawka))
-            {
-                stawka = Konwersja.NaLiczbe(Baza.Wartosc("SELECT VatStawka FROM StawkaVat WHERE VatIdStawki = @p0", vatId));
-                stawki[(int)vatId] = stawka;
-            }
-            return stawka;
-        }
+        internal decimal StawkaVat(object vatId) => Konwersja.NaLiczbe(Baza.Wartosc("SELECT VatStawka FROM StawkaVat WHERE VatIdStawki = @p0", vatId));
 
-        internal object DomyslnyVat()
-        {
-            object id = Baza.Wartosc("SELECT MIN(VatIdStawki) FROM StawkaVat");
-            return id == null ? DBNull.Value : (object)Convert.ToInt32(id);
-        }
+        internal object DomyslnyVat() => Baza.Id("SELECT MIN(VatIdStawki) FROM StawkaVat");
     }
 
     /// <summary>
@@ -162,15 +138,9 @@ namespace InsERT
             return id > 0 && IstniejeId(id) ? id : 0;
         }
 
-        public bool Istnieje(object klucz)
-        {
-            return Znajdz(klucz) > 0;
-        }
+        public bool Istnieje(object klucz) => Znajdz(klucz) > 0;
 
-        public object Wczytaj(object klucz)
-        {
-            return WczytajRekord(klucz);
-        }
+        public object Wczytaj(object klucz) => WczytajRekord(klucz);
 
         internal T WczytajRekord(object klucz)
         {
@@ -187,10 +157,10 @@ namespace InsERT
     {
         internal Towary(Subiekt sub) : base(sub) { }
 
-        internal override string Nazwa { get { return "towar"; } }
-        internal override int IdPoSymbolu(string s) { return Sub.Baza.Liczba("SELECT TwId FROM Towar WHERE TwSymbol = @p0", s); }
-        internal override bool IstniejeId(int id) { return Sub.Baza.Istnieje("Towar", "TwId", id); }
-        internal override Towar Pusty() { return new Towar(Sub, TowarRodzajEnum.gtaTowarRodzajTowar); }
+        internal override string Nazwa => "towar";
+        internal override int IdPoSymbolu(string s) => Sub.Baza.Liczba("SELECT TwId FROM Towar WHERE TwSymbol = @p0", s);
+        internal override bool IstniejeId(int id) => Sub.Baza.Istnieje("Towar", "TwId", id);
+        internal override Towar Pusty() => new Towar(Sub, TowarRodzajEnum.gtaTowarRodzajTowar);
 
         /// <summary>A new product of the kind given (TowarRodzajEnum or its number).</summary>
         public object Dodaj(object rodzaj)
@@ -206,25 +176,22 @@ namespace InsERT
     {
         internal Kontrahenci(Subiekt sub) : base(sub) { }
 
-        internal override string Nazwa { get { return "kontrahent"; } }
-        internal override int IdPoSymbolu(string s) { return Sub.Baza.Liczba("SELECT IdObiektu FROM Adresy WHERE TypAdresu = 1 AND Symbol = @p0", s); }
-        internal override bool IstniejeId(int id) { return Sub.Baza.Istnieje("Kontrahenci", "Id", id); }
-        internal override Kontrahent Pusty() { return new Kontrahent(Sub); }
+        internal override string Nazwa => "kontrahent";
+        internal override int IdPoSymbolu(string s) => Sub.Baza.Liczba("SELECT IdObiektu FROM Adresy WHERE TypAdresu = 1 AND Symbol = @p0", s);
+        internal override bool IstniejeId(int id) => Sub.Baza.Istnieje("Kontrahenci", "Id", id);
+        internal override Kontrahent Pusty() => new Kontrahent(Sub);
 
-        public object Dodaj(object szablon)
-        {
-            return new Kontrahent(Sub);
-        }
+        public object Dodaj(object szablon) => new Kontrahent(Sub);
     }
 
     public class SuDokumenty : SferaRekordy<SuDokument>
     {
         internal SuDokumenty(Subiekt sub) : base(sub) { }
 
-        internal override string Nazwa { get { return "dokument"; } }
-        internal override int IdPoSymbolu(string s) { return Sub.Baza.Liczba("SELECT Id FROM DokTNag WHERE Numer = @p0", s); }
-        internal override bool IstniejeId(int id) { return Sub.Baza.Istnieje("DokTNag", "Id", id); }
-        internal override SuDokument Pusty() { return new SuDokument(Sub, 0); }
+        internal override string Nazwa => "dokument";
+        internal override int IdPoSymbolu(string s) => Sub.Baza.Liczba("SELECT Id FROM DokTNag WHERE Numer = @p0", s);
+        internal override bool IstniejeId(int id) => Sub.Baza.Istnieje("DokTNag", "Id", id);
+        internal override SuDokument Pusty() => new SuDokument(Sub, 0);
 
         /// <summary>A new document of the type given (SubiektDokumentEnum, the program's enum or the number).</summary>
         public object Dodaj(object typ)
@@ -245,8 +212,8 @@ namespace InsERT
             this.sub = sub;
         }
 
-        public Towar DodajTowar() { return new Towar(sub, TowarRodzajEnum.gtaTowarRodzajTowar); }
-        public Towar DodajOpakowanie() { return new Towar(sub, TowarRodzajEnum.gtaTowarRodzajOpakowanieZwrotne); }
+        public Towar DodajTowar() => new Towar(sub, TowarRodzajEnum.gtaTowarRodzajTowar);
+        public Towar DodajOpakowanie() => new Towar(sub, TowarRodzajEnum.gtaTowarRodzajOpakowanieZwrotne);
     }
 
     /// <summary>Contractors by NIP: only the digits are compared.</summary>
@@ -272,10 +239,7 @@ namespace InsERT
             return 0;
         }
 
-        public bool Istnieje(object nip)
-        {
-            return IdPoNip(nip) > 0;
-        }
+        public bool Istnieje(object nip) => IdPoNip(nip) > 0;
 
         public Kontrahent WczytajKontrahenta(object nip)
         {
@@ -285,10 +249,7 @@ namespace InsERT
             return sub.Kontrahenci.WczytajRekord(id);
         }
 
-        public Kontrahent DodajKontrahenta()
-        {
-            return new Kontrahent(sub);
-        }
+        public Kontrahent DodajKontrahenta() => new Kontrahent(sub);
     }
 
     public class SuDokumentyManager
@@ -300,9 +261,6 @@ namespace InsERT
             this.sub = sub;
         }
 
-        public SuDokument DodajFZ()
-        {
-            return new SuDokument(sub, (int)SubiektDokumentEnum.gtaSubiektDokumentFZ);
-        }
+        public SuDokument DodajFZ() => new SuDokument(sub, (int)SubiektDokumentEnum.gtaSubiektDokumentFZ);
     }
 }

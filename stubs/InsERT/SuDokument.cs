@@ -35,37 +35,37 @@ namespace InsERT
             }
         }
 
-        internal int TypDok { get { return (int)Wart("Typ", 0); } }
+        internal int TypDok => (int)Wart("Typ", 0);
 
         /// <summary>FZ, PZ and ZD are purchases: their positions take the product's purchase unit and VAT.</summary>
-        internal bool Zakup { get { return TypDok == 1 || TypDok == 10 || TypDok == 15; } }
+        internal bool Zakup => TypDok == 1 || TypDok == 10 || TypDok == 15;
 
-        public object Typ { get { return TypDok; } }
-        public SuPozycje Pozycje { get; private set; }
-        public object NumerPelny { get { return Tekst("NumerPelny"); } }
-        public object NumerOryginalny { get { return Tekst("NumerOryginalny"); } set { UstawTekst("NumerOryginalny", value); } }
-        public object Uwagi { get { return Tekst("Uwagi"); } set { UstawTekst("Uwagi", value); } }
-        public object KontrahentId { get { return Ident("KontrahentId"); } set { UstawId("KontrahentId", value, "Kontrahenci", "Id"); } }
-        public object MagazynId { get { return Ident("MagazynId"); } set { UstawId("MagazynId", value, "Magazyny", "Id"); } }
-        public object DataWystawienia { get { return Data("DataWystawienia"); } set { UstawDate("DataWystawienia", value); } }
-        public object DataOtrzymania { get { return Data("DataOtrzymania"); } set { UstawDate("DataOtrzymania", value); } }
-        public bool LiczonyOdCenBrutto { get { return Flaga("LiczonyOdCenBrutto"); } set { UstawFlage("LiczonyOdCenBrutto", value); } }
-        public bool LiczonyOdCenNetto { get { return !LiczonyOdCenBrutto; } set { LiczonyOdCenBrutto = !value; } }
-        public object PlatnoscGotowkaKwota { get { return Liczba("PlatnoscGotowkaKwota"); } set { UstawLiczbe("PlatnoscGotowkaKwota", value); } }
-        public object PlatnoscKredytKwota { get { return Liczba("PlatnoscKredytKwota"); } set { UstawLiczbe("PlatnoscKredytKwota", value); } }
-        public object PlatnoscKredytTermin { get { return Data("PlatnoscKredytTermin"); } set { UstawDate("PlatnoscKredytTermin", value); } }
-        public bool Rozliczony { get { return Flaga("Rozliczony"); } set { UstawFlage("Rozliczony", value); } }
+        public object Typ => TypDok;
+        public SuPozycje Pozycje { get; }
+        public object NumerPelny => Tekst();
+        public object NumerOryginalny { get => Tekst(); set => UstawTekst(value); }
+        public object Uwagi { get => Tekst(); set => UstawTekst(value); }
+        public object KontrahentId { get => Ident(); set => UstawId(value, "Kontrahenci", "Id"); }
+        public object MagazynId { get => Ident(); set => UstawId(value, "Magazyny", "Id"); }
+        public object DataWystawienia { get => Data(); set => UstawDate(value); }
+        public object DataOtrzymania { get => Data(); set => UstawDate(value); }
+        public bool LiczonyOdCenBrutto { get => Flaga(); set => UstawFlage(value); }
+        public bool LiczonyOdCenNetto { get => !LiczonyOdCenBrutto; set => LiczonyOdCenBrutto = !value; }
+        public object PlatnoscGotowkaKwota { get => Liczba(); set => UstawLiczbe(value); }
+        public object PlatnoscKredytKwota { get => Liczba(); set => UstawLiczbe(value); }
+        public object PlatnoscKredytTermin { get => Data(); set => UstawDate(value); }
+        public bool Rozliczony { get => Flaga(); set => UstawFlage(value); }
 
         /// <summary>The sum of the positions' gross values.</summary>
-        public object KwotaDoZaplaty { get { return Pozycje.Lista.Sum(p => p.WartoscBrutto); } }
+        public object KwotaDoZaplaty => Pozycje.Lista.Sum(p => p.WartoscBrutto);
 
         #region Zapis
 
-        internal override string Obiekt { get { return "Dokument"; } }
+        internal override string Obiekt => "Dokument";
 
         internal override string[] WTabelach
         {
-            get { return new[] { "Typ", "NumerPelny", "DataWystawienia", "KontrahentId", "MagazynId", "Pozycje" }; }
+            get => new[] { "Typ", "NumerPelny", "DataWystawienia", "KontrahentId", "MagazynId", "Pozycje" };
         }
 
         internal override void Sprawdz()
@@ -73,21 +73,18 @@ namespace InsERT
             if (Prefiks(TypDok) == null)
                 throw Blad.Nowy(Blad.NieznaneId, "Nieznany typ dokumentu: " + TypDok);
             if (KontrahentId is DBNull && TypDok != 12 && TypDok != 13)
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: kontrahent dokumentu " + Prefiks(TypDok));
+                throw Blad.Pusta("kontrahent dokumentu " + Prefiks(TypDok));
             if (MagazynId is DBNull)
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: magazyn dokumentu");
+                throw Blad.Pusta("magazyn dokumentu");
             if (DataWystawienia is DBNull)
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: data wystawienia dokumentu");
+                throw Blad.Pusta("data wystawienia dokumentu");
             if (Pozycje.Liczba == 0)
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: dokument nie ma pozycji");
+                throw Blad.Pusta("dokument nie ma pozycji");
             if (Pozycje.Lista.Any(p => p.Kwota("IloscJm") == 0))
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: ilość na pozycji dokumentu");
+                throw Blad.Pusta("ilość na pozycji dokumentu");
         }
 
-        internal override int NoweId()
-        {
-            return NastepneId("DokTNag", "Id");
-        }
+        internal override int NoweId() => NastepneId("DokTNag", "Id");
 
         /// <summary>The next number of the type in the year of issue: "FZ 1/2026", "FZ 2/2026", …</summary>
         private string NowyNumer()
@@ -132,8 +129,8 @@ namespace InsERT
         {
             object[] w = Sub.Baza.Wiersze("SELECT TypDok, Numer, DataWyst, Kontrahent, MagId FROM DokTNag WHERE Id = @p0", id).First();
             Wartosci["Typ"] = Convert.ToInt32(w[0]);
-            UstawTekst("NumerPelny", w[1]);
-            UstawDate("DataWystawienia", w[2]);
+            UstawTekst(w[1], "NumerPelny");
+            UstawDate(w[2], "DataWystawienia");
             Wartosci["KontrahentId"] = Konwersja.NaId(w[3]);
             Wartosci["MagazynId"] = Konwersja.NaId(w[4]);
             ((IKolekcja)Pozycje).Wyczysc();
@@ -141,12 +138,12 @@ namespace InsERT
             {
                 SuPozycja poz = Pozycje.Nowy();
                 poz.Wartosci["TowarId"] = Konwersja.NaId(p[0]);
-                poz.UstawLiczbe("IloscJm", p[1]);
-                poz.UstawTekst("Jm", p[2]);
-                poz.UstawLiczbe("CenaNetto", p[3]);
-                poz.UstawLiczbe("CenaBrutto", p[4]);
+                poz.UstawLiczbe(p[1], "IloscJm");
+                poz.UstawTekst(p[2], "Jm");
+                poz.UstawLiczbe(p[3], "CenaNetto");
+                poz.UstawLiczbe(p[4], "CenaBrutto");
                 poz.Wartosci["VatId"] = Konwersja.NaId(p[5]);
-                poz.UstawTekst("Opis", p[6]);
+                poz.UstawTekst(p[6], "Opis");
             }
         }
 
@@ -161,12 +158,12 @@ namespace InsERT
         private static SuPozycja DodajPozycje(SuPozycja e, object towarId)
         {
             SuDokument dok = (SuDokument)e.Wlasciciel;
-            e.UstawId("TowarId", towarId, "Towar", "TwId");
+            e.UstawId(towarId, "Towar", "TwId", "TowarId");
             if (e.TowarId is DBNull)
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: towar pozycji");
+                throw Blad.Pusta("towar pozycji");
             Towar t = dok.Sub.Towary.WczytajRekord(e.TowarId);
             string jm = dok.Zakup ? (t.ZakupJmInna ? t.TekstS("ZakupJm") : "") : (t.SprzedazJmInna ? t.TekstS("SprzedazJm") : "");
-            e.Wartosci["Jm"] = jm.Length > 0 ? jm : t.Miary.Podstawowa;
+            e.Wartosci["Jm"] = jm.Length > 0 ? jm : t.TekstS("JmPodstawowa");
             e.Wartosci["VatId"] = dok.Zakup ? t.ZakupVatId : t.SprzedazVatId;
             e.Wartosci["IloscJm"] = 1m;
             e.Wartosci["Opis"] = string.Empty;
@@ -177,23 +174,23 @@ namespace InsERT
 
     public class SuPozycja : SferaElement
     {
-        private SuDokument Dokument { get { return (SuDokument)Wlasciciel; } }
-        private decimal Stawka { get { return Sub.StawkaVat(VatId); } }
+        private SuDokument Dokument => (SuDokument)Wlasciciel;
+        private decimal Stawka => Sub.StawkaVat(VatId);
 
-        public object TowarId { get { return Ident("TowarId"); } }
-        public object IloscJm { get { return Liczba("IloscJm"); } set { UstawLiczbe("IloscJm", value); } }
-        public object Jm { get { return Tekst("Jm"); } set { UstawTekst("Jm", value); } }
-        public object Opis { get { return Tekst("Opis"); } set { UstawTekst("Opis", value); } }
-        public object CenaNettoPrzedRabatem { get { return Liczba("CenaNetto"); } set { UstawCene("Netto", value); } }
-        public object CenaBruttoPrzedRabatem { get { return Liczba("CenaBrutto"); } set { UstawCene("Brutto", value); } }
+        public object TowarId => Ident();
+        public object IloscJm { get => Liczba(); set => UstawLiczbe(value); }
+        public object Jm { get => Tekst(); set => UstawTekst(value); }
+        public object Opis { get => Tekst(); set => UstawTekst(value); }
+        public object CenaNettoPrzedRabatem { get => Liczba("CenaNetto"); set => UstawCene("Netto", value); }
+        public object CenaBruttoPrzedRabatem { get => Liczba("CenaBrutto"); set => UstawCene("Brutto", value); }
 
         /// <summary>Setting it keeps the price the document is counted from and recomputes the other.</summary>
         public object VatId
         {
-            get { return Ident("VatId"); }
+            get => Ident();
             set
             {
-                UstawId("VatId", value, "StawkaVat", "VatIdStawki");
+                UstawId(value, "StawkaVat", "VatIdStawki");
                 if (Dokument.LiczonyOdCenBrutto)
                     UstawCene("Brutto", Kwota("CenaBrutto"));
                 else
@@ -203,9 +200,9 @@ namespace InsERT
 
         internal void UstawCene(string co, object wartosc)
         {
-            decimal v = Konwersja.Zaokr(Konwersja.NaLiczbe(wartosc));
-            Wartosci["CenaNetto"] = co == "Netto" ? v : Konwersja.Zaokr(v * 100 / (100 + Stawka));
-            Wartosci["CenaBrutto"] = co == "Brutto" ? v : Konwersja.Zaokr(v * (100 + Stawka) / 100);
+            decimal v = Konwersja.Zaokr(Konwersja.NaLiczbe(wartosc)), vat = Stawka;
+            Wartosci["CenaNetto"] = co == "Netto" ? v : Konwersja.Zaokr(v * 100 / (100 + vat));
+            Wartosci["CenaBrutto"] = co == "Brutto" ? v : Konwersja.Zaokr(v * (100 + vat) / 100);
         }
 
         internal decimal WartoscBrutto

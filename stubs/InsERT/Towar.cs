@@ -13,7 +13,7 @@ namespace InsERT
     {
         internal Towar(Subiekt sub, TowarRodzajEnum rodzaj) : base(sub)
         {
-            Cechy = new SferaKolekcja<TwCecha>(this, "Cechy", DodajCeche);
+            Cechy = new SferaKolekcja<TwCecha>(this, "Cechy", (e, id) => DodajCeche(Cechy, e, id, "CechyTw"));
             Ceny = new SferaKolekcja<TwCena>(this, "Ceny", null);
             Miary = new TwJednostkiMiary(this);
             KodyKreskowe = new TwKodyKreskowe(this);
@@ -32,11 +32,11 @@ namespace InsERT
             }
         }
 
-        public object Rodzaj { get { return (TowarRodzajEnum)(int)Wart("Rodzaj", 1); } }
+        public object Rodzaj => (TowarRodzajEnum)(int)Wart("Rodzaj", 1);
 
         public object Symbol
         {
-            get { return Tekst("Symbol"); }
+            get => Tekst();
             set
             {
                 string s = Konwersja.NaTekst(value).Trim();
@@ -45,19 +45,19 @@ namespace InsERT
             }
         }
 
-        public object Nazwa { get { return Tekst("Nazwa"); } set { UstawTekst("Nazwa", value); } }
-        public object Opis { get { return Tekst("Opis"); } set { UstawTekst("Opis", value); } }
-        public object NazwaDlaUF { get { return Tekst("NazwaDlaUF"); } set { UstawTekst("NazwaDlaUF", value); } }
-        public object PKWiU { get { return Tekst("PKWiU"); } set { UstawTekst("PKWiU", value); } }
-        public object PLU { get { return Calkowita("PLU"); } set { UstawCalkowita("PLU", value); } }
-        public object CenaOtwarta { get { return Flaga("CenaOtwarta"); } set { UstawFlage("CenaOtwarta", value); } }
+        public object Nazwa { get => Tekst(); set => UstawTekst(value); }
+        public object Opis { get => Tekst(); set => UstawTekst(value); }
+        public object NazwaDlaUF { get => Tekst(); set => UstawTekst(value); }
+        public object PKWiU { get => Tekst(); set => UstawTekst(value); }
+        public object PLU { get => Calkowita(); set => UstawCalkowita(value); }
+        public object CenaOtwarta { get => Flaga(); set => UstawFlage(value); }
 
         public object SprzedazVatId
         {
-            get { return Ident("SprzedazVatId"); }
+            get => Ident();
             set
             {
-                UstawId("SprzedazVatId", value, "StawkaVat", "VatIdStawki");
+                UstawId(value, "StawkaVat", "VatIdStawki");
                 foreach (TwCena c in Ceny.Lista)
                     UstawCene(c, "Netto", c.Kwota("Netto"));
             }
@@ -65,69 +65,59 @@ namespace InsERT
 
         public object ZakupVatId
         {
-            get { return VatZakJakPrzySp ? SprzedazVatId : Ident("ZakupVatId"); }
-            set { UstawId("ZakupVatId", value, "StawkaVat", "VatIdStawki"); }
+            get => VatZakJakPrzySp ? SprzedazVatId : Ident();
+            set => UstawId(value, "StawkaVat", "VatIdStawki");
         }
 
-        public bool VatZakJakPrzySp { get { return Flaga("VatZakJakPrzySp"); } set { UstawFlage("VatZakJakPrzySp", value); } }
+        public bool VatZakJakPrzySp { get => Flaga(); set => UstawFlage(value); }
 
-        public TwJednostkiMiary Miary { get; private set; }
-        public bool SprzedazJmInna { get { return Flaga("SprzedazJmInna"); } set { UstawFlage("SprzedazJmInna", value); } }
-        public object SprzedazJm { get { return Tekst("SprzedazJm"); } set { UstawTekst("SprzedazJm", value); } }
-        public bool ZakupJmInna { get { return Flaga("ZakupJmInna"); } set { UstawFlage("ZakupJmInna", value); } }
-        public object ZakupJm { get { return Tekst("ZakupJm"); } set { UstawTekst("ZakupJm", value); } }
-        public object Objetosc { get { return Liczba("Objetosc"); } set { UstawLiczbe("Objetosc", value); } }
-        public object Masa { get { return Liczba("Masa"); } set { UstawLiczbe("Masa", value); } }
-        public object StanMin { get { return Liczba("StanMin"); } set { UstawLiczbe("StanMin", value); } }
+        public TwJednostkiMiary Miary { get; }
+        public bool SprzedazJmInna { get => Flaga(); set => UstawFlage(value); }
+        public object SprzedazJm { get => Tekst(); set => UstawTekst(value); }
+        public bool ZakupJmInna { get => Flaga(); set => UstawFlage(value); }
+        public object ZakupJm { get => Tekst(); set => UstawTekst(value); }
+        public object Objetosc { get => Liczba(); set => UstawLiczbe(value); }
+        public object Masa { get => Liczba(); set => UstawLiczbe(value); }
+        public object StanMin { get => Liczba(); set => UstawLiczbe(value); }
 
-        public object DostawcaId { get { return Ident("DostawcaId"); } set { UstawId("DostawcaId", value, "Kontrahenci", "Id"); } }
-        public object SymbolUDostawcy { get { return Tekst("SymbolUDostawcy"); } set { UstawTekst("SymbolUDostawcy", value); } }
-        public object CzasDostawy { get { return Calkowita("CzasDostawy"); } set { UstawCalkowita("CzasDostawy", value); } }
-        public object ProducentId { get { return Ident("ProducentId"); } set { UstawId("ProducentId", value, "Kontrahenci", "Id"); } }
-        public object GrupaId { get { return Ident("GrupaId"); } set { UstawId("GrupaId", value, "GrupyTw", "Id"); } }
+        public object DostawcaId { get => Ident(); set => UstawId(value, "Kontrahenci", "Id"); }
+        public object SymbolUDostawcy { get => Tekst(); set => UstawTekst(value); }
+        public object CzasDostawy { get => Calkowita(); set => UstawCalkowita(value); }
+        public object ProducentId { get => Ident(); set => UstawId(value, "Kontrahenci", "Id"); }
+        public object GrupaId { get => Ident(); set => UstawId(value, "GrupyTw", "Id"); }
 
-        public object WWW { get { return Tekst("WWW"); } set { UstawTekst("WWW", value); } }
-        public object Uwagi { get { return Tekst("Uwagi"); } set { UstawTekst("Uwagi", value); } }
-        public object Pole1 { get { return Tekst("Pole1"); } set { UstawTekst("Pole1", value); } }
-        public object Pole2 { get { return Tekst("Pole2"); } set { UstawTekst("Pole2", value); } }
-        public object Pole3 { get { return Tekst("Pole3"); } set { UstawTekst("Pole3", value); } }
-        public object Pole4 { get { return Tekst("Pole4"); } set { UstawTekst("Pole4", value); } }
-        public object Pole5 { get { return Tekst("Pole5"); } set { UstawTekst("Pole5", value); } }
-        public object Pole6 { get { return Tekst("Pole6"); } set { UstawTekst("Pole6", value); } }
-        public object Pole7 { get { return Tekst("Pole7"); } set { UstawTekst("Pole7", value); } }
-        public object Pole8 { get { return Tekst("Pole8"); } set { UstawTekst("Pole8", value); } }
-        public object DoSklepuInternetowego { get { return Flaga("DoSklepuInternetowego"); } set { UstawFlage("DoSklepuInternetowego", value); } }
-        public object DoSerwisuAukcyjnego { get { return Flaga("DoSerwisuAukcyjnego"); } set { UstawFlage("DoSerwisuAukcyjnego", value); } }
-        public object IntrastatKodWgCN { get { return Tekst("IntrastatKodWgCN"); } set { UstawTekst("IntrastatKodWgCN", value); } }
+        public object WWW { get => Tekst(); set => UstawTekst(value); }
+        public object Uwagi { get => Tekst(); set => UstawTekst(value); }
+        public object Pole1 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole2 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole3 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole4 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole5 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole6 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole7 { get => Tekst(); set => UstawTekst(value); }
+        public object Pole8 { get => Tekst(); set => UstawTekst(value); }
+        public object DoSklepuInternetowego { get => Flaga(); set => UstawFlage(value); }
+        public object DoSerwisuAukcyjnego { get => Flaga(); set => UstawFlage(value); }
+        public object IntrastatKodWgCN { get => Tekst(); set => UstawTekst(value); }
 
-        public object IntrastatKrajPochodzeniaId
-        {
-            get { return Ident("IntrastatKrajPochodzeniaId"); }
-            set { UstawId("IntrastatKrajPochodzeniaId", value, "Panstwa", "Id"); }
-        }
+        public object IntrastatKrajPochodzeniaId { get => Ident(); set => UstawId(value, "Panstwa", "Id"); }
 
-        public SferaKolekcja<TwCecha> Cechy { get; private set; }
-        public SferaKolekcja<TwSkladnik> Skladniki { get; private set; }
-        public SferaKolekcja<TwZdjecie> Zdjecia { get; private set; }
-        public TwKodyKreskowe KodyKreskowe { get; private set; }
-        public TwImport Import { get; private set; }
+        public SferaKolekcja<TwCecha> Cechy { get; }
+        public SferaKolekcja<TwSkladnik> Skladniki { get; }
+        public SferaKolekcja<TwZdjecie> Zdjecia { get; }
+        public TwKodyKreskowe KodyKreskowe { get; }
+        public TwImport Import { get; }
 
         #region Ceny
 
         /// <summary>The ten price levels (Id 1…10).</summary>
-        public SferaKolekcja<TwCena> Ceny { get; private set; }
+        public SferaKolekcja<TwCena> Ceny { get; }
 
-        /// <summary>Setting it keeps the net prices and recomputes markups and margins.</summary>
-        public object CenaKartotekowa
-        {
-            get { return Liczba("CenaKartotekowa"); }
-            set
-            {
-                UstawLiczbe("CenaKartotekowa", value);
-                foreach (TwCena c in Ceny.Lista)
-                    UstawCene(c, "Netto", c.Kwota("Netto"));
-            }
-        }
+        /// <summary>
+        /// Setting it leaves the price levels as they are; PrzeliczCenyWgCenyKartotekowej then applies
+        /// each level's markup to the new card price.
+        /// </summary>
+        public object CenaKartotekowa { get => Liczba(); set => UstawLiczbe(value); }
 
         /// <summary>Keeps each level's markup and recomputes its prices and margin from the card price.</summary>
         public void PrzeliczCenyWgCenyKartotekowej()
@@ -150,7 +140,7 @@ namespace InsERT
                     break;
                 case "Marza":
                     if (v >= 100)
-                        throw Blad.Nowy(Blad.Niedozwolone, "Operacja niedozwolona: marża musi być mniejsza niż 100%");
+                        throw Blad.Niedozwolona("marża musi być mniejsza niż 100%");
                     netto = Konwersja.Zaokr(kart * 100 / (100 - v));
                     break;
                 default:
@@ -166,21 +156,13 @@ namespace InsERT
 
         #endregion
 
-        private TwCecha DodajCeche(TwCecha e, object id)
-        {
-            e.UstawId("Id", id, "CechyTw", "Id");
-            if (e.Ident("Id") is DBNull)
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: cecha towaru");
-            return Cechy.Lista.FirstOrDefault(c => c.Ident("Id").Equals(e.Ident("Id"))) ?? e;
-        }
-
         private TwSkladnik DodajSkladnik(TwSkladnik e, object towarId)
         {
             if ((int)Wart("Rodzaj", 1) != (int)TowarRodzajEnum.gtaTowarRodzajKomplet)
-                throw Blad.Nowy(Blad.Niedozwolone, "Operacja niedozwolona: składniki ma tylko komplet, a towar '" + Symbol + "' nim nie jest");
-            e.UstawId("TowarId", towarId, "Towar", "TwId");
+                throw Blad.Niedozwolona("składniki ma tylko komplet, a towar '" + Symbol + "' nim nie jest");
+            e.UstawId(towarId, "Towar", "TwId", "TowarId");
             if (e.Ident("TowarId") is DBNull || id > 0 && e.Ident("TowarId").Equals(id))
-                throw Blad.Nowy(Blad.Niedozwolone, "Operacja niedozwolona: składnikiem kompletu musi być inny towar");
+                throw Blad.Niedozwolona("składnikiem kompletu musi być inny towar");
             e.Wartosci["Ilosc"] = 1m;
             return e;
         }
@@ -188,31 +170,28 @@ namespace InsERT
         private TwZdjecie DodajZdjecie(TwZdjecie e, object plik)
         {
             if (Konwersja.NaTekst(plik).Trim().Length == 0)
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: plik zdjęcia");
-            e.UstawTekst("Plik", plik);
+                throw Blad.Pusta("plik zdjęcia");
+            e.UstawTekst(plik, "Plik");
             return e;
         }
 
         #region Zapis
 
-        internal override string Obiekt { get { return "Towar"; } }
+        internal override string Obiekt => "Towar";
 
-        internal override string[] WTabelach { get { return new[] { "Symbol", "Nazwa", "KodKreskowy", "SprzedazVatId", "KodyKreskowe" }; } }
+        internal override string[] WTabelach => new[] { "Symbol", "Nazwa", "KodKreskowy", "SprzedazVatId", "KodyKreskowe" };
 
         internal override void Sprawdz()
         {
             string symbol = TekstS("Symbol");
             Blad.SprawdzSymbol(symbol, "towaru");
             if (TekstS("Nazwa").Trim().Length == 0)
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: nazwa towaru '" + symbol + "'");
+                throw Blad.Pusta("nazwa towaru '" + symbol + "'");
             if (Sub.Baza.Liczba("SELECT COUNT(*) FROM Towar WHERE TwSymbol = @p0 AND TwId <> @p1", symbol, id) > 0)
                 throw Blad.Nowy(Blad.SymbolZajety, "Symbol '" + symbol + "' ma już inny towar");
         }
 
-        internal override int NoweId()
-        {
-            return NastepneId("Towar", "TwId");
-        }
+        internal override int NoweId() => NastepneId("Towar", "TwId");
 
         internal override void ZapiszTabele(bool nowy)
         {
@@ -231,13 +210,13 @@ namespace InsERT
         internal override void WczytajTabele()
         {
             object[] w = Sub.Baza.Wiersze("SELECT TwSymbol, TwNazwa, TwEAN, TwIdVatSp FROM Towar WHERE TwId = @p0", id).First();
-            UstawTekst("Symbol", w[0]);
-            UstawTekst("Nazwa", w[1]);
-            UstawTekst("KodKreskowy", w[2]);
+            UstawTekst(w[0], "Symbol");
+            UstawTekst(w[1], "Nazwa");
+            UstawTekst(w[2], "KodKreskowy");
             Wartosci["SprzedazVatId"] = Konwersja.NaId(w[3]);
             ((IKolekcja)KodyKreskowe).Wyczysc();
             foreach (object[] k in Sub.Baza.Wiersze("SELECT Kk_Kod FROM TowarKod WHERE Kk_IdTwrKod = @p0 ORDER BY Kk_Id", id))
-                KodyKreskowe.Nowy().UstawTekst("Kod", k[0]);
+                KodyKreskowe.Nowy().UstawTekst(k[0], "Kod");
         }
 
         #endregion
@@ -246,50 +225,50 @@ namespace InsERT
     /// <summary>A price level: setting one value recomputes the others from the card price and the sales VAT.</summary>
     public class TwCena : SferaElement
     {
-        private Towar Towar { get { return (Towar)Wlasciciel; } }
+        private Towar Towar => (Towar)Wlasciciel;
 
-        public object Id { get { return Wart("Id", 0); } }
-        public object Netto { get { return Liczba("Netto"); } set { Towar.UstawCene(this, "Netto", value); } }
-        public object Brutto { get { return Liczba("Brutto"); } set { Towar.UstawCene(this, "Brutto", value); } }
-        public object Narzut { get { return Liczba("Narzut"); } set { Towar.UstawCene(this, "Narzut", value); } }
-        public object Marza { get { return Liczba("Marza"); } set { Towar.UstawCene(this, "Marza", value); } }
+        public object Id => Wart("Id", 0);
+        public object Netto { get => Liczba(); set => Towar.UstawCene(this, "Netto", value); }
+        public object Brutto { get => Liczba(); set => Towar.UstawCene(this, "Brutto", value); }
+        public object Narzut { get => Liczba(); set => Towar.UstawCene(this, "Narzut", value); }
+        public object Marza { get => Liczba(); set => Towar.UstawCene(this, "Marza", value); }
     }
 
     public class TwJm : SferaElement
     {
-        public object Kod { get { return Tekst("Kod"); } }
+        public object Kod => Tekst();
 
         public object Przelicznik
         {
-            get { return Liczba("Przelicznik"); }
+            get => Liczba();
             set
             {
                 if (Konwersja.NaLiczbe(value) <= 0)
-                    throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: przelicznik jednostki '" + Kod + "' musi być większy od zera");
-                UstawLiczbe("Przelicznik", value);
+                    throw Blad.Pusta("przelicznik jednostki '" + Kod + "' musi być większy od zera");
+                UstawLiczbe(value);
             }
         }
     }
 
     public class TwKodKreskowy : SferaElement
     {
-        public object Kod { get { return Tekst("Kod"); } }
+        public object Kod => Tekst();
     }
 
     public class TwSkladnik : SferaElement
     {
-        public object TowarId { get { return Ident("TowarId"); } }
-        public object Ilosc { get { return Liczba("Ilosc"); } set { UstawLiczbe("Ilosc", value); } }
+        public object TowarId => Ident();
+        public object Ilosc { get => Liczba(); set => UstawLiczbe(value); }
     }
 
     public class TwCecha : SferaElement
     {
-        public object Id { get { return Ident("Id"); } }
+        public object Id => Ident();
     }
 
     public class TwZdjecie : SferaElement
     {
-        public object Plik { get { return Tekst("Plik"); } }
+        public object Plik => Tekst();
     }
 
     /// <summary>The units: the basic one (Podstawowa) and the extra ones with their conversion rates.</summary>
@@ -299,12 +278,12 @@ namespace InsERT
 
         public object Podstawowa
         {
-            get { return Wlasciciel.Tekst("JmPodstawowa"); }
+            get => Wlasciciel.Tekst("JmPodstawowa");
             set
             {
                 string jm = Konwersja.NaTekst(value).Trim();
                 if (jm.Length == 0)
-                    throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: podstawowa jednostka miary");
+                    throw Blad.Pusta("podstawowa jednostka miary");
                 if (Lista.Any(m => m.TekstS("Kod") == jm))
                     throw Blad.Nowy(Blad.SymbolZajety, "Jednostka '" + jm + "' jest już dodatkową jednostką towaru");
                 Wlasciciel.Wartosci["JmPodstawowa"] = jm;
@@ -316,7 +295,7 @@ namespace InsERT
             string jm = Konwersja.NaTekst(kod).Trim();
             TwJednostkiMiary miary = (TwJednostkiMiary)e.Kolekcja;
             if (jm.Length == 0)
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: jednostka miary");
+                throw Blad.Pusta("jednostka miary");
             if (jm == (string)miary.Podstawowa || miary.Lista.Any(m => m.TekstS("Kod") == jm))
                 throw Blad.Nowy(Blad.SymbolZajety, "Jednostka '" + jm + "' jest już jednostką towaru");
             e.Wartosci["Kod"] = jm;
@@ -332,8 +311,8 @@ namespace InsERT
 
         public object Podstawowy
         {
-            get { return Wlasciciel.Tekst("KodKreskowy"); }
-            set { Wlasciciel.Wartosci["KodKreskowy"] = Sprawdz(value); }
+            get => Wlasciciel.Tekst("KodKreskowy");
+            set => Wlasciciel.Wartosci["KodKreskowy"] = Sprawdz(value);
         }
 
         private static string Sprawdz(object kod)
@@ -349,7 +328,7 @@ namespace InsERT
             string k = Sprawdz(kod);
             TwKodyKreskowe kody = (TwKodyKreskowe)e.Kolekcja;
             if (k.Length == 0)
-                throw Blad.Nowy(Blad.PustaWartosc, "Wymagana wartość jest pusta: kod kreskowy");
+                throw Blad.Pusta("kod kreskowy");
             if (k == (string)kody.Podstawowy || kody.Lista.Any(x => x.TekstS("Kod") == k))
                 throw Blad.Nowy(Blad.SymbolZajety, "Kod kreskowy '" + k + "' jest już kodem towaru");
             e.Wartosci["Kod"] = k;
@@ -367,13 +346,13 @@ namespace InsERT
             this.towar = towar;
         }
 
-        public object CenaWalutowa { get { return towar.Liczba("ImportCenaWalutowa"); } set { towar.UstawLiczbe("ImportCenaWalutowa", value); } }
-        public object Kurs { get { return towar.Liczba("ImportKurs"); } set { towar.UstawLiczbe("ImportKurs", value); } }
-        public object Suma { get { return Konwersja.Zaokr(towar.Kwota("ImportCenaWalutowa") * towar.Kwota("ImportKurs")); } }
+        public object CenaWalutowa { get => towar.Liczba("ImportCenaWalutowa"); set => towar.UstawLiczbe(value, "ImportCenaWalutowa"); }
+        public object Kurs { get => towar.Liczba("ImportKurs"); set => towar.UstawLiczbe(value, "ImportKurs"); }
+        public object Suma => Konwersja.Zaokr(towar.Kwota("ImportCenaWalutowa") * towar.Kwota("ImportKurs"));
 
         public object Waluta
         {
-            get { return towar.Tekst("ImportWaluta"); }
+            get => towar.Tekst("ImportWaluta");
             set
             {
                 string symbol = Konwersja.NaTekst(value).Trim();
