@@ -8,6 +8,7 @@ using InsERT;
 using System.IO;
 using System.Net;
 using DevExpress.XtraGrid.Views.Grid;
+using ExcelDataReader;
 using Pelmeto.Utils;
 
 namespace Pelmeto

@@ -2,48 +2,38 @@
 // DevExpress.XtraEditors.Controls and .Mask: editor buttons, list items, column infos, events and enums.
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace DevExpress.XtraEditors.Controls
 {
     public enum ButtonPredefines
     {
-        Ellipsis,
-        Combo,
-        Delete
+        Ellipsis, Combo, Delete
     }
 
     public enum BorderStyles
     {
-        Default,
-        NoBorder,
-        Simple
+        Default, NoBorder, Simple
     }
 
     public enum TextEditStyles
     {
-        Standard,
-        DisableTextEditor,
-        HideTextEditor
+        Standard, DisableTextEditor, HideTextEditor
     }
 
     public enum SearchMode
     {
-        OnlyInPopup,
-        AutoComplete,
-        AutoFilter
+        OnlyInPopup, AutoComplete, AutoFilter
     }
 
     public enum BestFitMode
     {
-        None,
-        BestFit,
-        BestFitResizePopup
+        None, BestFit, BestFitResizePopup
     }
 
     public enum EditValueChangedFiringMode
     {
-        Default,
-        Buffered
+        Default, Buffered
     }
 
     /// <summary>A button of a button editor. The stand-in editors draw their own drop-down buttons, so it is only stored.</summary>
@@ -62,53 +52,13 @@ namespace DevExpress.XtraEditors.Controls
         public ButtonPredefines Kind { get; set; }
     }
 
-    /// <summary>Items of a combo box editor; any change raises Changed so the editors showing them refresh.</summary>
-    public class ComboBoxItemCollection : Collection<object>
+    /// <summary>Items of a combo box editor; the editor showing them listens to CollectionChanged.</summary>
+    public class ComboBoxItemCollection : ObservableCollection<object>
     {
-        internal event Action Changed;
-
         public void AddRange(object[] items)
         {
             foreach (object item in items)
-                Items.Add(Own(item));
-            OnChanged();
-        }
-
-        internal void OnChanged()
-        {
-            Changed?.Invoke();
-        }
-
-        protected override void InsertItem(int index, object item)
-        {
-            base.InsertItem(index, Own(item));
-            OnChanged();
-        }
-
-        protected override void SetItem(int index, object item)
-        {
-            base.SetItem(index, Own(item));
-            OnChanged();
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            base.RemoveItem(index);
-            OnChanged();
-        }
-
-        protected override void ClearItems()
-        {
-            base.ClearItems();
-            OnChanged();
-        }
-
-        private object Own(object item)
-        {
-            ImageComboBoxItem imageItem = item as ImageComboBoxItem;
-            if (imageItem != null)
-                imageItem.Owner = this;
-            return item;
+                Add(item);
         }
     }
 
@@ -117,13 +67,7 @@ namespace DevExpress.XtraEditors.Controls
         /// <summary>The first item whose Value equals value (numbers compared by value), or null.</summary>
         public ImageComboBoxItem GetItem(object value)
         {
-            foreach (object item in this)
-            {
-                ImageComboBoxItem imageItem = item as ImageComboBoxItem;
-                if (imageItem != null && PickEntry.ValueEquals(imageItem.Value, value))
-                    return imageItem;
-            }
-            return null;
+            return this.OfType<ImageComboBoxItem>().FirstOrDefault(item => PickEntry.ValueEquals(item.Value, value));
         }
     }
 
@@ -139,18 +83,19 @@ namespace DevExpress.XtraEditors.Controls
             ImageIndex = imageIndex;
         }
 
-        internal ComboBoxItemCollection Owner { get; set; }
+        /// <summary>Set by the editor settings holding the item, to learn of changes.</summary>
+        internal Action Changed { get; set; }
 
         public string Description
         {
             get { return description; }
-            set { description = value; Owner?.OnChanged(); }
+            set { description = value; Changed?.Invoke(); }
         }
 
         public object Value
         {
             get { return value; }
-            set { this.value = value; Owner?.OnChanged(); }
+            set { this.value = value; Changed?.Invoke(); }
         }
 
         public int ImageIndex { get; set; }
@@ -198,9 +143,7 @@ namespace DevExpress.XtraEditors.Mask
 {
     public enum MaskType
     {
-        None,
-        Numeric,
-        RegEx
+        None, Numeric, RegEx
     }
 
     /// <summary>Mask settings. Stored; grid columns use EditMask as their display format when UseMaskAsDisplayFormat is set.</summary>

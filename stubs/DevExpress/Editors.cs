@@ -1,12 +1,14 @@
 // Stand-in for the DevExpress WinForms controls, built on System.Windows.Forms.
 // DevExpress.XtraEditors: each editor is a UserControl wrapping a standard control (TextBox, CheckBox,
-// NumericUpDown, ComboBox, LinkLabel); its Properties object (a RepositoryItem) is applied whenever it changes.
+// NumericUpDown, ComboBox, LinkLabel); its Properties (a RepositoryItem) are applied whenever they change.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
+using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 
@@ -21,21 +23,16 @@ namespace DevExpress.XtraEditors
             Text = text ?? string.Empty;
         }
 
-        internal object Value { get; private set; }
-        internal string Text { get; private set; }
+        internal object Value { get; }
+        internal string Text { get; }
 
-        public override string ToString()
-        {
-            return Text;
-        }
+        public override string ToString() => Text;
 
         /// <summary>Equals, treating null and DBNull alike and comparing numbers and enums by value.</summary>
         internal static bool ValueEquals(object a, object b)
         {
-            if (a is DBNull)
-                a = null;
-            if (b is DBNull)
-                b = null;
+            a = a is DBNull ? null : a;
+            b = b is DBNull ? null : b;
             if (a == null || b == null)
                 return a == null && b == null;
             if (a.Equals(b))
@@ -54,12 +51,7 @@ namespace DevExpress.XtraEditors
 
         internal static int IndexOf(List<PickEntry> entries, object value)
         {
-            for (int i = 0; i < entries.Count; i++)
-            {
-                if (ValueEquals(entries[i].Value, value))
-                    return i;
-            }
-            return -1;
+            return entries.FindIndex(e => ValueEquals(e.Value, value));
         }
 
         private static bool IsNumber(object o)
@@ -77,12 +69,11 @@ namespace DevExpress.XtraEditors
         internal PickCombo()
         {
             DropDownStyle = ComboBoxStyle.DropDownList;
-            Entries = new List<PickEntry>();
         }
 
         internal event Action<PickEntry> Picked;
 
-        internal List<PickEntry> Entries { get; private set; }
+        internal List<PickEntry> Entries { get; private set; } = new List<PickEntry>();
 
         internal void Fill(List<PickEntry> entries, object value)
         {
@@ -126,11 +117,6 @@ namespace DevExpress.XtraEditors
             item.Changed += ApplyProperties;
         }
 
-        internal RepositoryItem Item { get; private set; }
-
-        internal Control Inner { get; private set; }
-
-        [Browsable(false)]
         public abstract object EditValue { get; set; }
 
         public override string Text
@@ -145,6 +131,10 @@ namespace DevExpress.XtraEditors
             }
         }
 
+        internal RepositoryItem Item { get; }
+
+        internal Control Inner { get; }
+
         internal virtual void ApplyProperties()
         {
             Item.Appearance.ApplyTo(Inner, Inner is Label);
@@ -152,15 +142,11 @@ namespace DevExpress.XtraEditors
                 BackColor = Item.Appearance.BackColor;
         }
 
-        internal static string Format(object value)
-        {
-            return Convert.ToString(value is DBNull ? null : value);
-        }
+        internal static string Format(object value) => Convert.ToString(value is DBNull ? null : value);
     }
 
     public class TextEdit : BaseEdit
     {
-        private readonly TextBox box;
         private object editValue;
         private bool syncing;
 
@@ -170,26 +156,19 @@ namespace DevExpress.XtraEditors
         }
 
         internal TextEdit(RepositoryItemTextEdit item)
-            : this(item, new TextBox())
+            : base(item, new TextBox())
         {
-        }
-
-        private TextEdit(RepositoryItemTextEdit item, TextBox box)
-            : base(item, box)
-        {
-            this.box = box;
-            box.TextChanged += (s, e) =>
+            Box.TextChanged += (s, e) =>
             {
                 if (!syncing)
-                    editValue = box.Text;
+                    editValue = Box.Text;
             };
             ApplyProperties();
         }
 
-        public RepositoryItemTextEdit Properties
-        {
-            get { return (RepositoryItemTextEdit)Item; }
-        }
+        private TextBox Box => (TextBox)Inner;
+
+        public RepositoryItemTextEdit Properties => (RepositoryItemTextEdit)Item;
 
         public override object EditValue
         {
@@ -201,7 +180,7 @@ namespace DevExpress.XtraEditors
             {
                 editValue = value;
                 syncing = true;
-                box.Text = Format(value);
+                Box.Text = Format(value);
                 syncing = false;
             }
         }
@@ -209,13 +188,13 @@ namespace DevExpress.XtraEditors
         internal override void ApplyProperties()
         {
             base.ApplyProperties();
-            box.MaxLength = Properties.MaxLength > 0 ? Properties.MaxLength : 32767;
-            box.UseSystemPasswordChar = Properties.UseSystemPasswordChar;
-            box.ReadOnly = Properties.ReadOnly;
+            Box.MaxLength = Properties.MaxLength > 0 ? Properties.MaxLength : 32767;
+            Box.UseSystemPasswordChar = Properties.UseSystemPasswordChar;
+            Box.ReadOnly = Properties.ReadOnly;
         }
     }
 
-    /// <summary>A text editor for numbers; the calculator drop-down is not provided.</summary>
+    /// <summary>A text editor; the calculator drop-down is not provided.</summary>
     public class CalcEdit : TextEdit
     {
         public CalcEdit()
@@ -223,83 +202,63 @@ namespace DevExpress.XtraEditors
         {
         }
 
-        public new RepositoryItemCalcEdit Properties
-        {
-            get { return (RepositoryItemCalcEdit)Item; }
-        }
+        public new RepositoryItemCalcEdit Properties => (RepositoryItemCalcEdit)Item;
     }
 
     public class CheckEdit : BaseEdit
     {
-        private readonly CheckBox box;
-
         public CheckEdit()
-            : this(new RepositoryItemCheckEdit(), new CheckBox())
+            : base(new RepositoryItemCheckEdit(), new CheckBox())
         {
-        }
-
-        private CheckEdit(RepositoryItemCheckEdit item, CheckBox box)
-            : base(item, box)
-        {
-            this.box = box;
             ApplyProperties();
         }
 
-        public RepositoryItemCheckEdit Properties
-        {
-            get { return (RepositoryItemCheckEdit)Item; }
-        }
+        private CheckBox Box => (CheckBox)Inner;
+
+        public RepositoryItemCheckEdit Properties => (RepositoryItemCheckEdit)Item;
 
         public bool Checked
         {
-            get { return box.Checked; }
-            set { box.Checked = value; }
+            get { return Box.Checked; }
+            set { Box.Checked = value; }
         }
 
         public override object EditValue
         {
-            get { return box.Checked; }
-            set { box.Checked = value != null && !(value is DBNull) && Convert.ToBoolean(value); }
+            get { return Box.Checked; }
+            set { Box.Checked = value != null && !(value is DBNull) && Convert.ToBoolean(value); }
         }
 
         internal override void ApplyProperties()
         {
             base.ApplyProperties();
-            box.Text = Properties.Caption;
-            box.AutoCheck = !Properties.ReadOnly;
+            Box.Text = Properties.Caption;
+            Box.AutoCheck = !Properties.ReadOnly;
         }
     }
 
     public class SpinEdit : BaseEdit
     {
-        private readonly NumericUpDown box;
-
         public SpinEdit()
-            : this(new RepositoryItemSpinEdit(), new NumericUpDown())
+            : base(new RepositoryItemSpinEdit(), new NumericUpDown())
         {
-        }
-
-        private SpinEdit(RepositoryItemSpinEdit item, NumericUpDown box)
-            : base(item, box)
-        {
-            this.box = box;
             ApplyProperties();
         }
 
-        public RepositoryItemSpinEdit Properties
-        {
-            get { return (RepositoryItemSpinEdit)Item; }
-        }
+        private NumericUpDown Box => (NumericUpDown)Inner;
 
+        public RepositoryItemSpinEdit Properties => (RepositoryItemSpinEdit)Item;
+
+        /// <summary>The value, kept between MinValue and MaxValue.</summary>
         public decimal Value
         {
-            get { return box.Value; }
-            set { box.Value = Math.Min(box.Maximum, Math.Max(box.Minimum, value)); }
+            get { return Box.Value; }
+            set { Box.Value = Math.Min(Box.Maximum, Math.Max(Box.Minimum, value)); }
         }
 
         public override object EditValue
         {
-            get { return box.Value; }
+            get { return Box.Value; }
             set { Value = value == null || value is DBNull ? 0m : Convert.ToDecimal(value, CultureInfo.CurrentCulture); }
         }
 
@@ -308,117 +267,84 @@ namespace DevExpress.XtraEditors
             base.ApplyProperties();
             RepositoryItemSpinEdit p = Properties;
             bool limited = p.MinValue != 0m || p.MaxValue != 0m;
-            decimal value = box.Value;
-            box.Minimum = decimal.MinValue;
-            box.Maximum = limited ? Math.Max(p.MinValue, p.MaxValue) : decimal.MaxValue;
-            box.Minimum = limited ? p.MinValue : decimal.MinValue;
-            box.Increment = p.Increment;
-            box.DecimalPlaces = DecimalPlaces(p.Mask.EditMask, p.Increment);
-            box.ReadOnly = p.ReadOnly;
+            decimal value = Box.Value;
+            Box.Minimum = decimal.MinValue;
+            Box.Maximum = limited ? Math.Max(p.MinValue, p.MaxValue) : decimal.MaxValue;
+            Box.Minimum = limited ? p.MinValue : decimal.MinValue;
+            Box.Increment = p.Increment;
+            Box.DecimalPlaces = DecimalPlaces(p.Mask.EditMask, p.Increment);
+            Box.ReadOnly = p.ReadOnly;
             Value = value;
         }
 
         /// <summary>Digits after a format letter ("N2" gives 2, "d" gives 0), else the increment's scale.</summary>
-        internal static int DecimalPlaces(string mask, decimal increment)
+        private static int DecimalPlaces(string mask, decimal increment)
         {
-            if (!string.IsNullOrEmpty(mask) && char.IsLetter(mask[0]))
-            {
-                int digits;
-                if (int.TryParse(mask.Substring(1), out digits))
-                    return Math.Min(digits, 28);
-                return "dD".IndexOf(mask[0]) >= 0 ? 0 : 2;
-            }
-            return (decimal.GetBits(increment)[3] >> 16) & 0xFF;
+            int digits;
+            if (mask.Length == 0 || !char.IsLetter(mask[0]))
+                return (decimal.GetBits(increment)[3] >> 16) & 0xFF;
+            if (int.TryParse(mask.Substring(1), out digits))
+                return Math.Min(digits, 28);
+            return "dD".IndexOf(mask[0]) >= 0 ? 0 : 2;
         }
     }
 
+    /// <summary>EditValue is the chosen item, or the typed text when TextEditStyle is Standard.</summary>
     public class ComboBoxEdit : BaseEdit
     {
-        private readonly ComboBox box;
-        private object editValue;
-        private bool syncing;
-
         public ComboBoxEdit()
-            : this(new RepositoryItemComboBox(), new ComboBox())
+            : base(new RepositoryItemComboBox(), new ComboBox())
         {
-        }
-
-        private ComboBoxEdit(RepositoryItemComboBox item, ComboBox box)
-            : base(item, box)
-        {
-            this.box = box;
-            box.SelectedIndexChanged += (s, e) => TakeUserValue();
-            box.TextChanged += (s, e) => TakeUserValue();
             ApplyProperties();
         }
 
-        public RepositoryItemComboBox Properties
-        {
-            get { return (RepositoryItemComboBox)Item; }
-        }
+        private ComboBox Box => (ComboBox)Inner;
+
+        public RepositoryItemComboBox Properties => (RepositoryItemComboBox)Item;
 
         public override object EditValue
         {
-            get { return editValue; }
-            set { editValue = value; ShowValue(); }
+            get { return Box.SelectedIndex >= 0 ? Box.SelectedItem : Box.DropDownStyle == ComboBoxStyle.DropDown ? Box.Text : null; }
+            set { ShowValue(value); }
         }
 
         internal override void ApplyProperties()
         {
             base.ApplyProperties();
-            syncing = true;
-            box.DropDownStyle = Properties.TextEditStyle == TextEditStyles.Standard ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
-            box.Items.Clear();
-            foreach (object item in Properties.Items)
-                box.Items.Add(item);
-            box.Enabled = !Properties.ReadOnly;
-            syncing = false;
-            ShowValue();
+            object value = EditValue;
+            Box.DropDownStyle = Properties.TextEditStyle == TextEditStyles.Standard ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
+            Box.Items.Clear();
+            Box.Items.AddRange(Properties.Items.ToArray());
+            Box.Enabled = !Properties.ReadOnly;
+            ShowValue(value);
         }
 
-        private void ShowValue()
+        private void ShowValue(object value)
         {
-            syncing = true;
-            int index = editValue == null ? -1 : box.Items.IndexOf(editValue);
-            box.SelectedIndex = index;
-            if (index < 0 && box.DropDownStyle == ComboBoxStyle.DropDown)
-                box.Text = Format(editValue);
-            syncing = false;
-        }
-
-        private void TakeUserValue()
-        {
-            if (!syncing)
-                editValue = box.SelectedIndex >= 0 ? box.SelectedItem : (box.DropDownStyle == ComboBoxStyle.DropDown ? box.Text : null);
+            Box.SelectedIndex = value == null ? -1 : Box.Items.IndexOf(value);
+            if (Box.SelectedIndex < 0 && Box.DropDownStyle == ComboBoxStyle.DropDown)
+                Box.Text = Format(value);
         }
     }
 
     /// <summary>Picks one of Properties.Items; EditValue is the Value of the chosen item.</summary>
     public class ImageComboBoxEdit : BaseEdit
     {
-        private readonly PickCombo box;
         private object editValue;
 
         public ImageComboBoxEdit()
-            : this(new RepositoryItemImageComboBox(), new PickCombo())
+            : base(new RepositoryItemImageComboBox(), new PickCombo())
         {
-        }
-
-        private ImageComboBoxEdit(RepositoryItemImageComboBox item, PickCombo box)
-            : base(item, box)
-        {
-            this.box = box;
-            box.Picked += entry => EditValue = entry.Value;
+            Box.Picked += entry => EditValue = entry.Value;
             ApplyProperties();
         }
 
         /// <summary>Raised whenever EditValue changes, from code or by the user.</summary>
         public event EventHandler SelectedIndexChanged;
 
-        public RepositoryItemImageComboBox Properties
-        {
-            get { return (RepositoryItemImageComboBox)Item; }
-        }
+        private PickCombo Box => (PickCombo)Inner;
+
+        public RepositoryItemImageComboBox Properties => (RepositoryItemImageComboBox)Item;
 
         public override object EditValue
         {
@@ -430,7 +356,7 @@ namespace DevExpress.XtraEditors
             {
                 bool changed = !PickEntry.ValueEquals(editValue, value);
                 editValue = value;
-                box.ShowValue(value);
+                Box.ShowValue(value);
                 if (changed)
                     SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
             }
@@ -439,119 +365,83 @@ namespace DevExpress.XtraEditors
         internal override void ApplyProperties()
         {
             base.ApplyProperties();
-            box.MaxDropDownItems = Math.Max(1, Math.Min(100, Properties.DropDownRows));
-            box.Enabled = !Properties.ReadOnly;
-            box.Fill(Properties.GetEntries(), editValue);
+            Box.MaxDropDownItems = Math.Max(1, Math.Min(100, Properties.DropDownRows));
+            Box.Enabled = !Properties.ReadOnly;
+            Box.Fill(Properties.GetEntries(), editValue);
         }
     }
 
     /// <summary>Picks a row of Properties.DataSource; EditValue is the row's ValueMember value.</summary>
     public class LookUpEdit : BaseEdit
     {
-        private readonly PickCombo box;
         private object editValue;
 
         public LookUpEdit()
-            : this(new RepositoryItemLookUpEdit(), new PickCombo())
+            : base(new RepositoryItemLookUpEdit(), new PickCombo())
         {
-        }
-
-        private LookUpEdit(RepositoryItemLookUpEdit item, PickCombo box)
-            : base(item, box)
-        {
-            this.box = box;
-            box.Picked += entry => EditValue = entry.Value;
+            Box.Picked += entry => EditValue = entry.Value;
             ApplyProperties();
         }
 
-        public RepositoryItemLookUpEdit Properties
-        {
-            get { return (RepositoryItemLookUpEdit)Item; }
-        }
+        private PickCombo Box => (PickCombo)Inner;
+
+        public RepositoryItemLookUpEdit Properties => (RepositoryItemLookUpEdit)Item;
 
         public override object EditValue
         {
-            get
-            {
-                return editValue;
-            }
-            set
-            {
-                editValue = value;
-                box.ShowValue(value);
-            }
+            get { return editValue; }
+            set { editValue = value; Box.ShowValue(value); }
         }
 
         /// <summary>Index of the row whose value equals EditValue, or -1.</summary>
-        [Browsable(false)]
         public int ItemIndex
         {
-            get { return PickEntry.IndexOf(box.Entries, editValue); }
-            set { EditValue = value >= 0 && value < box.Entries.Count ? box.Entries[value].Value : null; }
+            get { return PickEntry.IndexOf(Box.Entries, editValue); }
+            set { EditValue = value >= 0 && value < Box.Entries.Count ? Box.Entries[value].Value : null; }
         }
 
         internal override void ApplyProperties()
         {
             base.ApplyProperties();
-            box.Enabled = !Properties.ReadOnly;
-            box.Fill(Properties.GetEntries(), editValue);
+            Box.Enabled = !Properties.ReadOnly;
+            Box.Fill(Properties.GetEntries(), editValue);
         }
     }
 
-    /// <summary>Checks several rows of Properties.DataSource; EditValue is their values joined with ", ".</summary>
+    /// <summary>Checks rows of Properties.DataSource; EditValue is their values joined with ", ".</summary>
     public class CheckedComboBoxEdit : BaseEdit
     {
-        private readonly TextBox box;
         private readonly ContextMenuStrip menu = new ContextMenuStrip();
         private object editValue;
 
         public CheckedComboBoxEdit()
-            : this(new RepositoryItemCheckedComboBoxEdit(), new TextBox())
+            : base(new RepositoryItemCheckedComboBoxEdit(), new TextBox())
         {
-        }
-
-        private CheckedComboBoxEdit(RepositoryItemCheckedComboBoxEdit item, TextBox box)
-            : base(item, box)
-        {
-            this.box = box;
-            box.ReadOnly = true;
-            box.BackColor = SystemColors.Window;
+            Box.ReadOnly = true;
+            Box.BackColor = SystemColors.Window;
             Button drop = new Button { Dock = DockStyle.Right, Width = 18, Text = "\u25BE", TabStop = false };
             Controls.Add(drop);
             drop.Click += (s, e) => ShowList();
-            box.Click += (s, e) => ShowList();
+            Box.Click += (s, e) => ShowList();
             menu.Closing += (s, e) => e.Cancel = e.CloseReason == ToolStripDropDownCloseReason.ItemClicked;
             ApplyProperties();
         }
 
-        public RepositoryItemCheckedComboBoxEdit Properties
-        {
-            get { return (RepositoryItemCheckedComboBoxEdit)Item; }
-        }
+        private TextBox Box => (TextBox)Inner;
+
+        public RepositoryItemCheckedComboBoxEdit Properties => (RepositoryItemCheckedComboBoxEdit)Item;
 
         public override object EditValue
         {
-            get
-            {
-                return editValue;
-            }
-            set
-            {
-                editValue = value;
-                RefreshEditValue();
-            }
+            get { return editValue; }
+            set { editValue = value; RefreshEditValue(); }
         }
 
         /// <summary>Shows the checked rows again after EditValue or the data source changed.</summary>
         public void RefreshEditValue()
         {
-            List<string> texts = new List<string>();
-            foreach (PickEntry entry in Properties.GetEntries())
-            {
-                if (IsChecked(entry))
-                    texts.Add(entry.Text);
-            }
-            box.Text = string.Join(", ", texts);
+            List<PickEntry> entries = Properties.GetEntries().FindAll(IsChecked);
+            Box.Text = string.Join(", ", entries.ConvertAll(e => e.Text));
         }
 
         internal override void ApplyProperties()
@@ -562,13 +452,7 @@ namespace DevExpress.XtraEditors
 
         private bool IsChecked(PickEntry entry)
         {
-            string value = Format(entry.Value);
-            foreach (string part in Format(editValue).Split(','))
-            {
-                if (part.Trim() == value)
-                    return true;
-            }
-            return false;
+            return Array.Exists(Format(editValue).Split(','), part => part.Trim() == Format(entry.Value));
         }
 
         private void ShowList()
@@ -600,57 +484,39 @@ namespace DevExpress.XtraEditors
     /// <summary>Shows EditValue (or Properties.Caption) as a link and raises OpenLink when it is clicked.</summary>
     public class HyperLinkEdit : BaseEdit
     {
-        private readonly LinkLabel link;
         private object editValue;
 
         public HyperLinkEdit()
-            : this(new RepositoryItemHyperLinkEdit(), new LinkLabel())
+            : base(new RepositoryItemHyperLinkEdit(), new LinkLabel())
         {
-        }
-
-        private HyperLinkEdit(RepositoryItemHyperLinkEdit item, LinkLabel link)
-            : base(item, link)
-        {
-            this.link = link;
-            link.TextAlign = ContentAlignment.MiddleLeft;
-            link.LinkClicked += (s, e) => OpenLink?.Invoke(this, new OpenLinkEventArgs(editValue));
+            Link.TextAlign = ContentAlignment.MiddleLeft;
+            Link.LinkClicked += (s, e) => OpenLink?.Invoke(this, new OpenLinkEventArgs(editValue));
             ApplyProperties();
         }
 
         public event OpenLinkEventHandler OpenLink;
 
-        public RepositoryItemHyperLinkEdit Properties
-        {
-            get { return (RepositoryItemHyperLinkEdit)Item; }
-        }
+        private LinkLabel Link => (LinkLabel)Inner;
+
+        public RepositoryItemHyperLinkEdit Properties => (RepositoryItemHyperLinkEdit)Item;
 
         public override object EditValue
         {
-            get
-            {
-                return editValue;
-            }
-            set
-            {
-                editValue = value;
-                ApplyProperties();
-            }
+            get { return editValue; }
+            set { editValue = value; ApplyProperties(); }
         }
 
         internal override void ApplyProperties()
         {
             base.ApplyProperties();
-            link.Text = Properties.Caption.Length > 0 ? Properties.Caption : Format(editValue);
-            link.Enabled = !Properties.ReadOnly;
+            Link.Text = Properties.Caption.Length > 0 ? Properties.Caption : Format(editValue);
+            Link.Enabled = !Properties.ReadOnly;
         }
     }
 
     public enum LabelAutoSizeMode
     {
-        Default,
-        None,
-        Horizontal,
-        Vertical
+        Default, None, Horizontal, Vertical
     }
 
     /// <summary>A Label styled by Appearance; Vertical auto-size keeps the width and grows the height to the text.</summary>
@@ -660,12 +526,17 @@ namespace DevExpress.XtraEditors
 
         public LabelControl()
         {
-            Appearance = new DevExpress.Utils.AppearanceObject();
-            Appearance.Changed += ApplyAppearance;
+            Appearance.Changed += () =>
+            {
+                Appearance.ApplyTo(this, true);
+                HorzAlignment align = Appearance.TextOptions.HAlignment;
+                TextAlign = align == HorzAlignment.Far ? ContentAlignment.TopRight
+                    : align == HorzAlignment.Center ? ContentAlignment.TopCenter : ContentAlignment.TopLeft;
+            };
             AutoSize = true;
         }
 
-        public DevExpress.Utils.AppearanceObject Appearance { get; private set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         public LabelAutoSizeMode AutoSizeMode
         {
@@ -691,12 +562,6 @@ namespace DevExpress.XtraEditors
         {
             base.OnFontChanged(e);
             FitHeight();
-        }
-
-        private void ApplyAppearance()
-        {
-            Appearance.ApplyTo(this, true);
-            TextAlign = Appearance.LabelAlignment();
         }
 
         private void FitHeight()

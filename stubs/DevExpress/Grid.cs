@@ -9,6 +9,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using DevExpress.Utils;
@@ -29,34 +30,23 @@ namespace DevExpress.XtraGrid
         {
             Grid = new DataGridView { Dock = DockStyle.Fill };
             Controls.Add(Grid);
-            RepositoryItems = new Collection<RepositoryItem>();
             MainView = new GridView(this);
             Size = new Size(400, 200);
         }
 
         /// <summary>The main view, a GridView created with the control.</summary>
-        [Browsable(false)]
-        public BaseView MainView { get; private set; }
+        public BaseView MainView { get; }
 
-        [Browsable(false)]
-        public Collection<RepositoryItem> RepositoryItems { get; private set; }
+        public Collection<RepositoryItem> RepositoryItems { get; } = new Collection<RepositoryItem>();
 
-        /// <summary>The bound data, a DataTable or DataView. Rows added to it later appear in the grid.</summary>
-        [Browsable(false)]
+        /// <summary>The bound DataTable (or DataView). Rows added to it later appear in the grid.</summary>
         public object DataSource
         {
-            get
-            {
-                return dataSource;
-            }
-            set
-            {
-                dataSource = value;
-                ((GridView)MainView).Bind(value);
-            }
+            get { return dataSource; }
+            set { dataSource = value; ((GridView)MainView).Bind(value); }
         }
 
-        internal DataGridView Grid { get; private set; }
+        internal DataGridView Grid { get; }
 
         protected override void OnGotFocus(EventArgs e)
         {
@@ -78,9 +68,6 @@ namespace DevExpress.XtraGrid.Views.Base
 {
     public abstract class BaseView
     {
-        internal BaseView()
-        {
-        }
     }
 }
 
@@ -88,17 +75,12 @@ namespace DevExpress.XtraGrid.Views.Grid
 {
     public enum GridMultiSelectMode
     {
-        RowSelect,
-        CellSelect
+        RowSelect, CellSelect
     }
 
-    /// <summary>Group panel and footer are not drawn by the stand-in; the flags are stored.</summary>
+    /// <summary>No group panel or footer is drawn; the flags are stored.</summary>
     public class GridOptionsView
     {
-        internal GridOptionsView()
-        {
-        }
-
         public bool ShowGroupPanel { get; set; } = true;
         public bool ShowFooter { get; set; }
     }
@@ -145,22 +127,18 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
     }
 
-    /// <summary>
-    /// The rows of the bound table as a DataGridView. Row handles are the 0-based indices of the rows as
-    /// shown (after any sorting by the user).
-    /// </summary>
+    /// <summary>The rows of the bound table. Row handles are the 0-based indices of the rows as shown.</summary>
     public class GridView : BaseView
     {
-        private const int InvalidRowHandle = int.MinValue;
         private readonly DataGridView grid;
         private int columnPanelRowHeight = -1;
+        private DataTable boundTable;
         private bool syncing;
 
         internal GridView(GridControl control)
         {
             grid = control.Grid;
             Columns = new GridColumnCollection(this);
-            OptionsView = new GridOptionsView();
             OptionsSelection = new GridOptionsSelection(ApplyOptions);
             OptionsBehavior = new GridOptionsBehavior(ApplyOptions);
             grid.AutoGenerateColumns = false;
@@ -175,16 +153,20 @@ namespace DevExpress.XtraGrid.Views.Grid
             grid.BindingContext = new BindingContext();
             grid.CellPainting += OnCellPainting;
             grid.CellClick += OnCellClick;
-            grid.ColumnWidthChanged += OnColumnWidthChanged;
-            grid.EditingControlShowing += OnEditingControlShowing;
-            grid.DataError += OnDataError;
+            grid.ColumnWidthChanged += (s, e) => (e.Column.Tag as GridColumn)?.SetWidthFromGrid(e.Column.Width, syncing);
+            grid.DataError += (s, e) =>
+            {
+                // A value that does not fit the column keeps the editor open instead of throwing.
+                e.ThrowException = false;
+                e.Cancel = (e.Context & DataGridViewDataErrorContexts.Commit) != 0;
+            };
             ApplyOptions();
         }
 
-        public GridColumnCollection Columns { get; private set; }
-        public GridOptionsView OptionsView { get; private set; }
-        public GridOptionsSelection OptionsSelection { get; private set; }
-        public GridOptionsBehavior OptionsBehavior { get; private set; }
+        public GridColumnCollection Columns { get; }
+        public GridOptionsView OptionsView { get; } = new GridOptionsView();
+        public GridOptionsSelection OptionsSelection { get; }
+        public GridOptionsBehavior OptionsBehavior { get; }
 
         /// <summary>Height of the column header row; -1 keeps the default.</summary>
         public int ColumnPanelRowHeight
@@ -196,11 +178,10 @@ namespace DevExpress.XtraGrid.Views.Grid
             set
             {
                 columnPanelRowHeight = value;
-                if (value > 0)
-                {
-                    grid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.EnableResizing;
-                    grid.ColumnHeadersHeight = Math.Max(4, value);
-                }
+                if (value <= 0)
+                    return;
+                grid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.EnableResizing;
+                grid.ColumnHeadersHeight = Math.Max(4, value);
             }
         }
 
@@ -208,24 +189,17 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int FooterPanelHeight { get; set; } = -1;
 
         /// <summary>Handle of the current row, or int.MinValue when there is none.</summary>
-        [Browsable(false)]
         public int FocusedRowHandle
         {
             get
             {
-                return grid.CurrentCell != null ? grid.CurrentCell.RowIndex : InvalidRowHandle;
+                return grid.CurrentCell != null ? grid.CurrentCell.RowIndex : int.MinValue;
             }
             set
             {
-                if (value < 0 || value >= grid.Rows.Count)
-                    return;
-                DataGridViewColumn first = null;
-                foreach (DataGridViewColumn shown in grid.Columns)
-                {
-                    if (shown.Visible && (first == null || shown.DisplayIndex < first.DisplayIndex))
-                        first = shown;
-                }
-                if (first != null)
+                DataGridViewColumn first = grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible)
+                    .OrderBy(c => c.DisplayIndex).FirstOrDefault();
+                if (value >= 0 && value < grid.Rows.Count && first != null)
                     grid.CurrentCell = grid.Rows[value].Cells[first.Index];
             }
         }
@@ -233,17 +207,10 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>Handles of the selected rows in ascending order (the current row when none is selected).</summary>
         public int[] GetSelectedRows()
         {
-            List<int> rows = new List<int>();
-            foreach (DataGridViewRow row in grid.SelectedRows)
-                rows.Add(row.Index);
-            foreach (DataGridViewCell cell in grid.SelectedCells)
-            {
-                if (!rows.Contains(cell.RowIndex))
-                    rows.Add(cell.RowIndex);
-            }
+            List<int> rows = grid.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index)
+                .Concat(grid.SelectedCells.Cast<DataGridViewCell>().Select(c => c.RowIndex)).Distinct().OrderBy(i => i).ToList();
             if (rows.Count == 0 && grid.CurrentCell != null)
                 rows.Add(grid.CurrentCell.RowIndex);
-            rows.Sort();
             return rows.ToArray();
         }
 
@@ -253,24 +220,23 @@ namespace DevExpress.XtraGrid.Views.Grid
             return rowHandle >= 0 && rowHandle < grid.Rows.Count ? grid.Rows[rowHandle].DataBoundItem : null;
         }
 
-        public DataRow GetDataRow(int rowHandle)
-        {
-            DataRowView rowView = GetRow(rowHandle) as DataRowView;
-            return rowView != null ? rowView.Row : null;
-        }
+        public DataRow GetDataRow(int rowHandle) => (GetRow(rowHandle) as DataRowView)?.Row;
 
-        public DataRow GetFocusedDataRow()
-        {
-            return GetDataRow(FocusedRowHandle);
-        }
+        public DataRow GetFocusedDataRow() => GetDataRow(FocusedRowHandle);
 
-        /// <summary>Sizes the visible columns that are not FixedWidth to their contents.</summary>
+        /// <summary>Sizes the visible columns that are not FixedWidth to their header and shown cell texts.</summary>
         public void BestFitColumns()
         {
-            foreach (GridColumn column in Columns)
+            foreach (GridColumn column in Columns.Where(c => c.Visible && !c.OptionsColumn.FixedWidth))
             {
-                if (column.Visible && !column.OptionsColumn.FixedWidth && column.GridViewColumn != null)
-                    grid.AutoResizeColumn(column.GridViewColumn.Index, DataGridViewAutoSizeColumnMode.AllCells);
+                DataGridViewColumn shown = column.GridViewColumn;
+                int width = TextRenderer.MeasureText(shown.HeaderText, grid.ColumnHeadersDefaultCellStyle.Font ?? grid.Font).Width + 12;
+                for (int i = 0; i < Math.Min(grid.Rows.Count, 1000); i++)
+                {
+                    string text = Convert.ToString(grid.Rows[i].Cells[shown.Index].FormattedValue);
+                    width = Math.Max(width, TextRenderer.MeasureText(text, grid.DefaultCellStyle.Font ?? grid.Font).Width + 8);
+                }
+                shown.Width = Math.Max(shown.MinimumWidth, width);
             }
         }
 
@@ -279,7 +245,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             if (grid.IsCurrentCellInEditMode)
                 grid.EndEdit();
-            DataRowView rowView = grid.CurrentRow != null ? grid.CurrentRow.DataBoundItem as DataRowView : null;
+            DataRowView rowView = grid.CurrentRow?.DataBoundItem as DataRowView;
             if (rowView != null && rowView.IsEdit)
                 rowView.EndEdit();
         }
@@ -308,7 +274,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             XmlDocument document = new XmlDocument();
             document.Load(stream);
-            List<KeyValuePair<int, GridColumn>> order = new List<KeyValuePair<int, GridColumn>>();
+            SortedList<int, GridColumn> order = new SortedList<int, GridColumn>();
             foreach (XmlElement element in document.DocumentElement.SelectNodes("Column"))
             {
                 GridColumn column = Columns[element.GetAttribute("FieldName")];
@@ -316,21 +282,20 @@ namespace DevExpress.XtraGrid.Views.Grid
                     continue;
                 column.Visible = XmlConvert.ToBoolean(element.GetAttribute("Visible"));
                 column.Width = XmlConvert.ToInt32(element.GetAttribute("Width"));
-                order.Add(new KeyValuePair<int, GridColumn>(XmlConvert.ToInt32(element.GetAttribute("Index")), column));
+                order[XmlConvert.ToInt32(element.GetAttribute("Index"))] = column;
             }
-            order.Sort((a, b) => a.Key.CompareTo(b.Key));
             for (int i = 0; i < order.Count; i++)
-                order[i].Value.GridViewColumn.DisplayIndex = i;
+                order.Values[i].GridViewColumn.DisplayIndex = i;
         }
 
         internal void Bind(object source)
         {
             if (grid.IsCurrentCellInEditMode)
                 grid.CancelEdit();
-            DataTable table = TableOf(source);
-            if (table != null && Columns.Count == 0)
+            boundTable = source is DataView ? ((DataView)source).Table : source as DataTable;
+            if (boundTable != null && Columns.Count == 0)
             {
-                foreach (DataColumn dataColumn in table.Columns)
+                foreach (DataColumn dataColumn in boundTable.Columns)
                     Columns.Add(new GridColumn(this, dataColumn.ColumnName, dataColumn.Caption));
             }
             grid.DataSource = source;
@@ -338,7 +303,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 SyncColumn(column);
         }
 
-        /// <summary>Creates or updates the DataGridView column showing column.</summary>
+        /// <summary>Creates (once) or updates the DataGridView column showing column.</summary>
         internal void SyncColumn(GridColumn column)
         {
             if (syncing || column.View != this)
@@ -346,33 +311,19 @@ namespace DevExpress.XtraGrid.Views.Grid
             syncing = true;
             try
             {
-                DataColumn dataColumn = DataColumnOf(column.FieldName);
+                DataColumn dataColumn = boundTable != null && boundTable.Columns.Contains(column.FieldName)
+                    ? boundTable.Columns[column.FieldName] : null;
                 RepositoryItem edit = column.ColumnEdit;
-                column.Entries = edit != null ? edit.GetEntries() : null;
+                column.Entries = edit?.GetEntries();
                 DataGridViewColumn shown = column.GridViewColumn;
-                Type kind = column.Entries != null ? typeof(DataGridViewComboBoxColumn)
-                    : edit is RepositoryItemHyperLinkEdit ? typeof(DataGridViewLinkColumn)
-                    : edit == null && dataColumn != null && dataColumn.DataType == typeof(bool) ? typeof(DataGridViewCheckBoxColumn)
-                    : typeof(DataGridViewTextBoxColumn);
-                if (shown == null || shown.GetType() != kind)
+                if (shown == null)
                 {
-                    DataGridViewColumn fresh = kind == typeof(DataGridViewComboBoxColumn)
-                        ? new DataGridViewComboBoxColumn { CellTemplate = new PickCell(), DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing }
-                        : (DataGridViewColumn)Activator.CreateInstance(kind);
-                    fresh.Tag = column;
-                    if (shown == null)
-                    {
-                        grid.Columns.Add(fresh);
-                    }
-                    else
-                    {
-                        int index = shown.Index;
-                        int displayIndex = shown.DisplayIndex;
-                        grid.Columns.RemoveAt(index);
-                        grid.Columns.Insert(index, fresh);
-                        fresh.DisplayIndex = displayIndex;
-                    }
-                    column.GridViewColumn = shown = fresh;
+                    // Created once: Mono's bound grid only fills the cells of columns that exist when rows are made.
+                    shown = dataColumn != null && dataColumn.DataType == typeof(bool) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn()
+                        : new DataGridViewTextBoxColumn { CellTemplate = new GridCell() };
+                    shown.Tag = column;
+                    grid.Columns.Add(shown);
+                    column.GridViewColumn = shown;
                 }
                 shown.Name = column.FieldName;
                 shown.DataPropertyName = column.FieldName;
@@ -383,16 +334,14 @@ namespace DevExpress.XtraGrid.Views.Grid
                 shown.SortMode = DataGridViewColumnSortMode.Automatic;
                 shown.ReadOnly = !column.OptionsColumn.AllowEdit || !OptionsBehavior.Editable
                     || (dataColumn != null && (dataColumn.ReadOnly || dataColumn.Expression.Length > 0));
-                shown.DefaultCellStyle.Alignment = AlignmentOf(column, dataColumn);
+                HorzAlignment align = column.AppearanceCell.TextOptions.HAlignment;
+                TypeCode type = dataColumn != null ? Type.GetTypeCode(dataColumn.DataType) : TypeCode.Empty;
+                if (align == HorzAlignment.Default)
+                    align = column.Entries == null && type >= TypeCode.SByte && type <= TypeCode.Decimal ? HorzAlignment.Far : HorzAlignment.Near;
+                shown.DefaultCellStyle.Alignment = align == HorzAlignment.Far ? DataGridViewContentAlignment.MiddleRight
+                    : align == HorzAlignment.Center ? DataGridViewContentAlignment.MiddleCenter : DataGridViewContentAlignment.MiddleLeft;
                 RepositoryItemTextEdit textEdit = edit as RepositoryItemTextEdit;
                 shown.DefaultCellStyle.Format = textEdit != null && textEdit.Mask.UseMaskAsDisplayFormat ? textEdit.Mask.EditMask : string.Empty;
-                DataGridViewLinkColumn link = shown as DataGridViewLinkColumn;
-                if (link != null)
-                {
-                    string caption = ((RepositoryItemHyperLinkEdit)edit).Caption;
-                    link.Text = caption;
-                    link.UseColumnTextForLinkValue = caption.Length > 0;
-                }
             }
             finally
             {
@@ -408,35 +357,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             column.GridViewColumn = null;
         }
 
-        private static DataTable TableOf(object source)
-        {
-            DataView view = source as DataView;
-            return view != null ? view.Table : source as DataTable;
-        }
-
-        private DataColumn DataColumnOf(string fieldName)
-        {
-            DataTable table = TableOf(grid.DataSource);
-            return table != null && fieldName != null && table.Columns.Contains(fieldName) ? table.Columns[fieldName] : null;
-        }
-
-        private static DataGridViewContentAlignment AlignmentOf(GridColumn column, DataColumn dataColumn)
-        {
-            switch (column.AppearanceCell.TextOptions.HAlignment)
-            {
-                case HorzAlignment.Near:
-                    return DataGridViewContentAlignment.MiddleLeft;
-                case HorzAlignment.Center:
-                    return DataGridViewContentAlignment.MiddleCenter;
-                case HorzAlignment.Far:
-                    return DataGridViewContentAlignment.MiddleRight;
-            }
-            if (column.Entries == null && dataColumn != null && Type.GetTypeCode(dataColumn.DataType) >= TypeCode.SByte
-                && Type.GetTypeCode(dataColumn.DataType) <= TypeCode.Decimal)
-                return DataGridViewContentAlignment.MiddleRight;
-            return DataGridViewContentAlignment.MiddleLeft;
-        }
-
         private void ApplyOptions()
         {
             grid.MultiSelect = OptionsSelection.MultiSelect;
@@ -450,7 +370,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>Copies the errors of the bound DataRow to the cell (and row header) about to be painted.</summary>
         private void OnCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
-            DataRow row = e.RowIndex >= 0 ? GetDataRow(e.RowIndex) : null;
+            DataRow row = GetDataRow(e.RowIndex);
             if (row == null || row.RowState == DataRowState.Deleted || row.RowState == DataRowState.Detached)
                 return;
             DataGridViewRow gridRow = grid.Rows[e.RowIndex];
@@ -462,9 +382,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
             string field = grid.Columns[e.ColumnIndex].DataPropertyName;
             string error = row.Table.Columns.Contains(field) ? row.GetColumnError(field) : string.Empty;
-            DataGridViewCell cell = gridRow.Cells[e.ColumnIndex];
-            if (cell.ErrorText != error)
-                cell.ErrorText = error;
+            if (gridRow.Cells[e.ColumnIndex].ErrorText != error)
+                gridRow.Cells[e.ColumnIndex].ErrorText = error;
         }
 
         /// <summary>A plain click on an editable cell opens its editor, dropping down pick lists.</summary>
@@ -473,87 +392,69 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (e.RowIndex < 0 || e.ColumnIndex < 0 || Control.ModifierKeys != Keys.None || grid.IsCurrentCellInEditMode)
                 return;
             DataGridViewColumn shown = grid.Columns[e.ColumnIndex];
-            if (shown.ReadOnly || shown is DataGridViewCheckBoxColumn || shown is DataGridViewLinkColumn)
+            if (shown.ReadOnly || shown is DataGridViewCheckBoxColumn || !grid.BeginEdit(true))
                 return;
-            if (grid.BeginEdit(true))
-            {
-                ComboBox combo = grid.EditingControl as ComboBox;
-                if (combo != null)
-                    combo.DroppedDown = true;
-            }
-        }
-
-        private void OnColumnWidthChanged(object sender, DataGridViewColumnEventArgs e)
-        {
-            GridColumn column = e.Column.Tag as GridColumn;
-            if (!syncing && column != null)
-                column.SetWidthFromGrid(e.Column.Width);
-        }
-
-        /// <summary>Fills the drop-down of a pick-list cell with the editor's entries and selects the cell's value.</summary>
-        private void OnEditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
-        {
-            ComboBox combo = e.Control as ComboBox;
-            GridColumn column = grid.CurrentCell != null ? grid.CurrentCell.OwningColumn.Tag as GridColumn : null;
-            if (combo == null || column == null || column.Entries == null)
-                return;
-            combo.DropDownStyle = ComboBoxStyle.DropDownList;
-            combo.Items.Clear();
-            combo.Items.AddRange(column.Entries.ToArray());
-            combo.SelectedIndex = PickEntry.IndexOf(column.Entries, grid.CurrentCell.Value);
-        }
-
-        /// <summary>A value that does not fit the column keeps the editor open instead of throwing.</summary>
-        private void OnDataError(object sender, DataGridViewDataErrorEventArgs e)
-        {
-            e.ThrowException = false;
-            e.Cancel = (e.Context & DataGridViewDataErrorContexts.Commit) != 0;
+            ComboBox combo = grid.EditingControl as ComboBox;
+            if (combo != null)
+                combo.DroppedDown = true;
         }
     }
 }
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
-    /// <summary>A combo box cell that shows the text of the editor entry whose value equals the cell value.</summary>
-    internal sealed class PickCell : DataGridViewComboBoxCell
+    /// <summary>
+    /// The cell of every non-boolean column. With a pick-list editor (image combo, lookup) it shows the text of
+    /// the entry whose value equals the cell value and edits in a drop-down list; a link editor with a Caption
+    /// shows the caption; otherwise it is a plain text cell.
+    /// </summary>
+    internal sealed class GridCell : DataGridViewTextBoxCell
     {
+        private static readonly bool OnMono = Type.GetType("Mono.Runtime") != null;
+
+        public override Type EditType => Entries != null ? typeof(DataGridViewComboBoxEditingControl) : base.EditType;
+
+        private GridColumn Column => OwningColumn?.Tag as GridColumn;
+
+        private List<PickEntry> Entries => Column?.Entries;
+
+        public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+        {
+            // .NET's base puts the editor on the grid (ignoring a non-TextBox); Mono's would swap in its own TextBox.
+            ComboBox combo = DataGridView.EditingControl as ComboBox;
+            if (Entries == null || combo == null || !OnMono)
+                base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            if (Entries == null || combo == null)
+                return;
+            combo.DropDownStyle = ComboBoxStyle.DropDownList;
+            combo.Items.Clear();
+            combo.Items.AddRange(Entries.ToArray());
+            combo.SelectedIndex = PickEntry.IndexOf(Entries, GetValue(rowIndex));
+        }
+
         protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,
             TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
         {
-            GridColumn column = OwningColumn != null ? OwningColumn.Tag as GridColumn : null;
-            List<PickEntry> entries = column != null ? column.Entries : null;
-            int index = entries != null ? PickEntry.IndexOf(entries, value) : -1;
+            RepositoryItemHyperLinkEdit link = Column?.ColumnEdit as RepositoryItemHyperLinkEdit;
+            if (link != null && link.Caption.Length > 0)
+                return link.Caption;
+            if (Entries == null)
+                return base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+            int index = PickEntry.IndexOf(Entries, value);
             if (index >= 0)
-                return entries[index].Text;
-            if (value == null || value is DBNull)
-                return column != null && column.ColumnEdit != null ? column.ColumnEdit.NullText : string.Empty;
-            return Convert.ToString(value);
-        }
-
-        /// <summary>Sizes the cell (for best fit) to the shown text plus room for the drop-down button.</summary>
-        protected override Size GetPreferredSize(Graphics graphics, DataGridViewCellStyle cellStyle, int rowIndex, Size constraintSize)
-        {
-            string text = Convert.ToString(GetFormattedValue(GetValue(rowIndex), rowIndex, ref cellStyle, null, null, DataGridViewDataErrorContexts.PreferredSize));
-            Size size = TextRenderer.MeasureText(graphics, text, cellStyle.Font);
-            return new Size(size.Width + 24, Math.Max(size.Height + 6, 20));
+                return Entries[index].Text;
+            return value == null || value is DBNull ? Column.ColumnEdit.NullText : Convert.ToString(value);
         }
 
         public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
             TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
         {
-            ComboBox combo = DataGridView != null ? DataGridView.EditingControl as ComboBox : null;
-            PickEntry picked = combo != null ? combo.SelectedItem as PickEntry : null;
+            if (Entries == null)
+                return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+            PickEntry picked = (DataGridView?.EditingControl as ComboBox)?.SelectedItem as PickEntry
+                ?? Entries.Find(e => e.Text == Convert.ToString(formattedValue));
             if (picked != null)
                 return picked.Value ?? DBNull.Value;
-            GridColumn column = OwningColumn != null ? OwningColumn.Tag as GridColumn : null;
-            if (column != null && column.Entries != null)
-            {
-                foreach (PickEntry entry in column.Entries)
-                {
-                    if (entry.Text == Convert.ToString(formattedValue))
-                        return entry.Value ?? DBNull.Value;
-                }
-            }
             return RowIndex >= 0 ? Value : DBNull.Value;
         }
     }
@@ -588,7 +489,7 @@ namespace DevExpress.XtraGrid.Columns
         public bool ShowInCustomizationForm { get; set; } = true;
     }
 
-    /// <summary>A column of a GridView; every change is shown at once in the grid.</summary>
+    /// <summary>A column of a GridView; every change shows at once in the grid.</summary>
     public class GridColumn
     {
         private string fieldName;
@@ -603,7 +504,6 @@ namespace DevExpress.XtraGrid.Columns
             this.fieldName = fieldName;
             this.caption = caption;
             OptionsColumn = new OptionsColumn(Sync);
-            AppearanceCell = new AppearanceObject();
             AppearanceCell.Changed += Sync;
         }
 
@@ -631,7 +531,7 @@ namespace DevExpress.XtraGrid.Columns
             set { width = value; Sync(); }
         }
 
-        /// <summary>The editor for the cells. Pick lists (image combo, lookup) show the text of the matching item.</summary>
+        /// <summary>The cell editor. Pick lists (image combo, lookup) show the text of the matching item.</summary>
         public RepositoryItem ColumnEdit
         {
             get
@@ -649,20 +549,21 @@ namespace DevExpress.XtraGrid.Columns
             }
         }
 
-        public OptionsColumn OptionsColumn { get; private set; }
+        public OptionsColumn OptionsColumn { get; }
 
-        public AppearanceObject AppearanceCell { get; private set; }
+        public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
 
-        internal GridView View { get; set; }
+        internal GridView View { get; private set; }
 
         internal DataGridViewColumn GridViewColumn { get; set; }
 
         /// <summary>The pick-list entries of ColumnEdit, refreshed on every change of the editor.</summary>
         internal List<PickEntry> Entries { get; set; }
 
-        internal void SetWidthFromGrid(int value)
+        internal void SetWidthFromGrid(int value, bool syncing)
         {
-            width = value;
+            if (!syncing)
+                width = value;
         }
 
         internal void Detach()
@@ -674,8 +575,7 @@ namespace DevExpress.XtraGrid.Columns
 
         private void Sync()
         {
-            if (View != null)
-                View.SyncColumn(this);
+            View?.SyncColumn(this);
         }
     }
 
@@ -689,21 +589,12 @@ namespace DevExpress.XtraGrid.Columns
             this.view = view;
         }
 
-        public int Count
-        {
-            get { return columns.Count; }
-        }
+        public int Count => columns.Count;
 
-        public GridColumn this[int index]
-        {
-            get { return columns[index]; }
-        }
+        public GridColumn this[int index] => columns[index];
 
         /// <summary>The column bound to fieldName, or null.</summary>
-        public GridColumn this[string fieldName]
-        {
-            get { return columns.Find(c => c.FieldName == fieldName); }
-        }
+        public GridColumn this[string fieldName] => columns.Find(c => c.FieldName == fieldName);
 
         public void Clear()
         {
@@ -715,15 +606,9 @@ namespace DevExpress.XtraGrid.Columns
             columns.Clear();
         }
 
-        public IEnumerator<GridColumn> GetEnumerator()
-        {
-            return columns.GetEnumerator();
-        }
+        public IEnumerator<GridColumn> GetEnumerator() => columns.GetEnumerator();
 
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         internal void Add(GridColumn column)
         {

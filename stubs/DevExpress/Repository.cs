@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Linq;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Mask;
@@ -19,14 +20,13 @@ namespace DevExpress.XtraEditors.Repository
 
         protected RepositoryItem()
         {
-            Appearance = new AppearanceObject();
             Appearance.Changed += OnChanged;
         }
 
         /// <summary>Raised after any setting changes (once at EndInit while initializing).</summary>
         internal event Action Changed;
 
-        public AppearanceObject Appearance { get; private set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         public bool ReadOnly
         {
@@ -47,10 +47,7 @@ namespace DevExpress.XtraEditors.Repository
         public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
 
         /// <summary>Value/text pairs for editors that pick from a list; null for the others.</summary>
-        internal virtual List<PickEntry> GetEntries()
-        {
-            return null;
-        }
+        internal virtual List<PickEntry> GetEntries() => null;
 
         internal void OnChanged()
         {
@@ -105,7 +102,7 @@ namespace DevExpress.XtraEditors.Repository
             set { useSystemPasswordChar = value; OnChanged(); }
         }
 
-        public MaskProperties Mask { get; private set; }
+        public MaskProperties Mask { get; }
     }
 
     public class RepositoryItemButtonEdit : RepositoryItemTextEdit
@@ -155,11 +152,10 @@ namespace DevExpress.XtraEditors.Repository
     {
         public RepositoryItemComboBox()
         {
-            Items = new ComboBoxItemCollection();
-            Items.Changed += OnChanged;
+            Items.CollectionChanged += (s, e) => OnChanged();
         }
 
-        public ComboBoxItemCollection Items { get; private set; }
+        public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
     }
 
     public class RepositoryItemImageComboBox : RepositoryItemButtonEdit
@@ -169,11 +165,15 @@ namespace DevExpress.XtraEditors.Repository
 
         public RepositoryItemImageComboBox()
         {
-            Items = new ImageComboBoxItemCollection();
-            Items.Changed += OnChanged;
+            Items.CollectionChanged += (s, e) =>
+            {
+                foreach (ImageComboBoxItem item in Items.OfType<ImageComboBoxItem>())
+                    item.Changed = OnChanged;
+                OnChanged();
+            };
         }
 
-        public ImageComboBoxItemCollection Items { get; private set; }
+        public ImageComboBoxItemCollection Items { get; } = new ImageComboBoxItemCollection();
 
         /// <summary>When set, the drop-down lists the items by description.</summary>
         public bool Sorted
@@ -190,13 +190,7 @@ namespace DevExpress.XtraEditors.Repository
 
         internal override List<PickEntry> GetEntries()
         {
-            List<PickEntry> entries = new List<PickEntry>();
-            foreach (object item in Items)
-            {
-                ImageComboBoxItem imageItem = item as ImageComboBoxItem;
-                if (imageItem != null)
-                    entries.Add(new PickEntry(imageItem.Value, imageItem.Description));
-            }
+            List<PickEntry> entries = Items.OfType<ImageComboBoxItem>().Select(i => new PickEntry(i.Value, i.Description)).ToList();
             if (sorted)
                 entries.Sort((a, b) => string.Compare(a.Text, b.Text, StringComparison.CurrentCulture));
             return entries;
@@ -244,25 +238,15 @@ namespace DevExpress.XtraEditors.Repository
 
         internal override List<PickEntry> GetEntries()
         {
-            List<PickEntry> entries = new List<PickEntry>();
             if (view == null)
-                return entries;
-            DataColumnCollection columns = view.Table.Columns;
-            bool hasValue = columns.Contains(valueMember);
-            bool hasDisplay = columns.Contains(displayMember);
-            foreach (DataRowView row in view)
-            {
-                object value = hasValue ? row[valueMember] : row.Row;
-                object shown = hasDisplay ? row[displayMember] : value;
-                entries.Add(new PickEntry(value, Convert.ToString(shown)));
-            }
-            return entries;
+                return new List<PickEntry>();
+            bool hasValue = view.Table.Columns.Contains(valueMember);
+            bool hasDisplay = view.Table.Columns.Contains(displayMember);
+            return view.Cast<DataRowView>().Select(row => new PickEntry(hasValue ? row[valueMember] : row.Row,
+                Convert.ToString(hasDisplay ? row[displayMember] : hasValue ? row[valueMember] : row.Row))).ToList();
         }
 
-        private void OnListChanged(object sender, ListChangedEventArgs e)
-        {
-            OnChanged();
-        }
+        private void OnListChanged(object sender, ListChangedEventArgs e) => OnChanged();
     }
 
     public class RepositoryItemLookUpEdit : RepositoryItemDataBound
@@ -276,10 +260,7 @@ namespace DevExpress.XtraEditors.Repository
         public BestFitMode BestFitMode { get; set; }
 
         /// <summary>The item itself, so a column editor can be filled like a LookUpEdit.</summary>
-        public RepositoryItemLookUpEdit Properties
-        {
-            get { return this; }
-        }
+        public RepositoryItemLookUpEdit Properties => this;
     }
 
     public class RepositoryItemCheckedComboBoxEdit : RepositoryItemDataBound

@@ -1,5 +1,5 @@
 // Stand-in for the DevExpress WinForms controls, built on System.Windows.Forms.
-// DevExpress.Utils: shared enums and the appearance objects that editors, labels and grid columns use.
+// DevExpress.Utils: shared enums and the appearance objects of editors, labels and grid columns.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -8,30 +8,24 @@ namespace DevExpress.Utils
 {
     public enum HorzAlignment
     {
-        Default,
-        Near,
-        Center,
-        Far
+        Default, Near, Center, Far
     }
 
     public enum DefaultBoolean
     {
-        True,
-        False,
-        Default
+        True, False, Default
     }
 
-    /// <summary>Font and colours of a control part. Setting a value raises Changed so the owner can repaint.</summary>
+    /// <summary>Font and colours of a control part; setting one raises Changed so the owner applies it.</summary>
     public class AppearanceObject
     {
         private Font font;
-        private Color foreColor = Color.Empty;
-        private Color backColor = Color.Empty;
+        private Color foreColor;
+        private Color backColor;
 
         public AppearanceObject()
         {
-            TextOptions = new TextOptions(this);
-            Options = new AppearanceOptions();
+            TextOptions = new TextOptions(OnChanged);
         }
 
         internal event Action Changed;
@@ -54,14 +48,9 @@ namespace DevExpress.Utils
             set { backColor = value; OnChanged(); }
         }
 
-        public TextOptions TextOptions { get; private set; }
+        public TextOptions TextOptions { get; }
 
-        public AppearanceOptions Options { get; private set; }
-
-        internal void OnChanged()
-        {
-            Changed?.Invoke();
-        }
+        public AppearanceOptions Options { get; } = new AppearanceOptions();
 
         /// <summary>Copies the values that were set onto a control.</summary>
         internal void ApplyTo(Control control, bool backColorToo)
@@ -74,39 +63,30 @@ namespace DevExpress.Utils
                 control.BackColor = backColor;
         }
 
-        /// <summary>Top-aligned label text placement for the horizontal alignment.</summary>
-        internal ContentAlignment LabelAlignment()
+        private void OnChanged()
         {
-            switch (TextOptions.HAlignment)
-            {
-                case HorzAlignment.Center:
-                    return ContentAlignment.TopCenter;
-                case HorzAlignment.Far:
-                    return ContentAlignment.TopRight;
-                default:
-                    return ContentAlignment.TopLeft;
-            }
+            Changed?.Invoke();
         }
     }
 
     public class TextOptions
     {
-        private readonly AppearanceObject owner;
-        private HorzAlignment hAlignment = HorzAlignment.Default;
+        private readonly Action changed;
+        private HorzAlignment hAlignment;
 
-        internal TextOptions(AppearanceObject owner)
+        internal TextOptions(Action changed)
         {
-            this.owner = owner;
+            this.changed = changed;
         }
 
         public HorzAlignment HAlignment
         {
             get { return hAlignment; }
-            set { hAlignment = value; owner.OnChanged(); }
+            set { hAlignment = value; changed(); }
         }
     }
 
-    /// <summary>Use* flags; the stand-in applies every value that was set, so these are only stored.</summary>
+    /// <summary>The stand-in applies every value that was set, so these flags are only stored.</summary>
     public class AppearanceOptions
     {
         public bool UseFont { get; set; }

@@ -9,10 +9,7 @@ namespace DevExpress.XtraEditors.DXErrorProvider
 {
     public enum ErrorType
     {
-        Default,
-        Information,
-        Warning,
-        Critical
+        Default, Warning, Critical
     }
 
     public abstract class ValidationRule
@@ -33,10 +30,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
     {
         private readonly Dictionary<Control, ValidationRule> rules = new Dictionary<Control, ValidationRule>();
         private readonly Dictionary<ErrorType, ErrorProvider> providers = new Dictionary<ErrorType, ErrorProvider>();
-
-        public DXValidationProvider()
-        {
-        }
 
         public DXValidationProvider(IContainer container)
         {
@@ -99,8 +92,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
                 provider = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
                 if (type == ErrorType.Warning)
                     provider.Icon = new Icon(SystemIcons.Warning, 16, 16);
-                else if (type == ErrorType.Information)
-                    provider.Icon = new Icon(SystemIcons.Information, 16, 16);
                 providers[type] = provider;
             }
             return provider;

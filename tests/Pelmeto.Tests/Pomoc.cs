@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Pelmeto.Utils;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Pelmeto.Tests
+{
+    public static class Wejscie
+    {
+        public static void Main()
+        {
+        }
+    }
+
+    /// <summary>
+    /// Podstawa testów: każda klasa testów ma własną bazę Subiekta GT, świeżo utworzoną z subiekt.sql
+    /// (stubs/start-db.sh --fresh); program działa na niej jak po starcie. Komunikaty trafiają do
+    /// Komunikaty (odpowiedź: Odpowiedz), logi do katalogu testu.
+    /// </summary>
+    public abstract class TestBazy : IDisposable
+    {
+        private static readonly HashSet<Type> przygotowane = new HashSet<Type>();
+
+        protected static readonly string Repozytorium = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
+
+        protected readonly List<string> Komunikaty = new List<string>();
+
+        protected DialogResult Odpowiedz = DialogResult.Yes;
+
+        protected readonly string Katalog = Path.Combine(Path.GetTempPath(), "pelmeto-test-" + Guid.NewGuid().ToString("N"));
+
+        protected string NazwaBazy { get { return "pelmeto_" + GetType().Name.ToLower(); } }
+
+        /// <summary>
+        /// Czy przed testem wykonać instalację programu (jak przy starcie).
+        /// </summary>
+        protected virtual bool Instaluj { get { return true; } }
+
+        static TestBazy()
+        {
+            // Program zapisuje nazwę programu wejściowego procesu; tu jest nim ten zestaw testów.
+            if (Assembly.GetEntryAssembly() == null)
+                AppDomain.CurrentDomain.ExecuteAssembly(typeof(TestBazy).Assembly.Location);
+        }
+
+        protected TestBazy()
+        {
+            if (przygotowane.Add(GetType()))
+                StartDb("--fresh " + NazwaBazy);
+            MsSqlU.Polacz("SqlServer", "Data Source=localhost,3307;Initial Catalog=" + NazwaBazy + ";User ID=pelmeto;Password=pelmeto");
+            SferaU.subiekt = null;
+            MsgU.Pokaz = (tekst, tytul, przyciski, ikona) =>
+            {
+                Komunikaty.Add(tekst);
+                return przyciski == MessageBoxButtons.OK ? DialogResult.OK : Odpowiedz;
+            };
+            Directory.CreateDirectory(Katalog);
+            LogiU.Katalog = Katalog;
+            if (Instaluj)
+            {
+                ImportDatabaseHelper.UtworzTabele();
+                // logi nie są otwierane
+                MsSqlU.ExeCom("UPDATE Zzzqa_Imp_Ustawienia SET UsLogiNieOtwPliku = 1");
+            }
+        }
+
+        public virtual void Dispose()
+        {
+            foreach (Form okno in Application.OpenForms.Cast<Form>().ToList())
+                okno.Dispose();
+            Directory.Delete(Katalog, true);
+        }
+
+        protected static void StartDb(string argumenty)
+        {
+            using (Process proces = Process.Start(new ProcessStartInfo("bash", Path.Combine(Repozytorium, "stubs/start-db.sh") + " " + argumenty) { UseShellExecute = false }))
+            {
+                proces.WaitForExit();
+                Assert.Equal(0, proces.ExitCode);
+            }
+        }
+
+        protected string Log(string nazwa)
+        {
+            return File.ReadAllText(Path.Combine(Katalog, nazwa));
+        }
+
+        /// <summary>
+        /// Kopiuje plik danych testu (tests/Pelmeto.Tests/Dane) do katalogu testu.
+        /// </summary>
+        protected string Plik(string nazwa)
+        {
+            string sciezka = Path.Combine(Katalog, nazwa);
+            File.Copy(Path.Combine(Repozytorium, "tests/Pelmeto.Tests/Dane", nazwa), sciezka);
+            return sciezka;
+        }
+
+        protected string PlikTekstowy(string nazwa, string tresc, string kodowanie = "windows-1250")
+        {
+            string sciezka = Path.Combine(Katalog, nazwa);
+            File.WriteAllText(sciezka, tresc, System.Text.Encoding.GetEncoding(kodowanie));
+            return sciezka;
+        }
+
+        /// <summary>
+        /// Gdy okno typu T pokaże się w pętli komunikatów wątku testu, wykonuje na nim dzialanie.
+        /// </summary>
+        protected static void GdyOkno<T>(Action<T> dzialanie) where T : Form
+        {
+            Timer zegar = new Timer { Interval = 50 };
+            zegar.Tick += (s, e) =>
+            {
+                T okno = Application.OpenForms.OfType<T>().FirstOrDefault(o => o.Visible);
+                if (okno != null)
+                {
+                    zegar.Stop();
+                    zegar.Dispose();
+                    dzialanie(okno);
+                }
+            };
+            zegar.Start();
+        }
+
+        /// <summary>
+        /// Pokazuje okno modalnie, wykonuje na nim dzialanie i zamyka je przyciskiem OK; zwraca wynik.
+        /// </summary>
+        protected static DialogResult PokazIZatwierdz<T>(T okno, Action<T> dzialanie) where T : Form
+        {
+            GdyOkno<T>(o =>
+            {
+                dzialanie(o);
+                Pole<Button>(o, "btnOk").PerformClick();
+                // okno, które po OK zostało otwarte (błędy), zamyka się przez Anuluj
+                Timer sprawdz = new Timer { Interval = 300 };
+                sprawdz.Tick += (s, e) =>
+                {
+                    sprawdz.Dispose();
+                    if (o.Visible)
+                        o.DialogResult = DialogResult.Cancel;
+                };
+                sprawdz.Start();
+            });
+            return okno.ShowDialog();
+        }
+
+        protected static T Pole<T>(object obiekt, string nazwa)
+        {
+            for (Type typ = obiekt.GetType(); typ != null; typ = typ.BaseType)
+            {
+                FieldInfo pole = typ.GetField(nazwa, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (pole != null)
+                    return (T)pole.GetValue(obiekt);
+            }
+            throw new ArgumentException(nazwa);
+        }
+    }
+}
