@@ -150,6 +150,30 @@ namespace Pelmeto.Tests
             return okno.ShowDialog();
         }
 
+        /// <summary>
+        /// Zapisuje szablon z polami (pole, kolumna 1, kolumna 2, tekst 1, wiersz) i zwraca jego id.
+        /// </summary>
+        protected static int Szablon(string nazwa, int typ, eTypSzabl typSzabl, int pierwszyWiersz, params (eTypPola typPola, object pole, int kolumna1, int kolumna2, string tekst1, int wiersz)[] pola)
+        {
+            MsSqlU.ExeCom("INSERT INTO Zzzqa_Imp_SzablImp (SiNazwa, SiTypImp, SiFirstRow, SiTypSzabl, SiTowarDodaj, SiTowarAktualizuj) VALUES (@p0, @p1, @p2, @p3, 1, 1)", nazwa, typ, pierwszyWiersz, (int)typSzabl);
+            int id = MsSqlU.ExeComToInt("SELECT MAX(SiId) FROM Zzzqa_Imp_SzablImp");
+            foreach (var p in pola)
+                MsSqlU.ExeCom("INSERT INTO Zzzqa_Imp_SzablImpItem (SiiIdSzablonu, SiiIdPola, SiiTypPola, SiiCol1, SiiCol2, SiiText1, SiiRow1) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
+                    id, (int)p.pole, (int)p.typPola, p.kolumna1, p.kolumna2, p.tekst1, p.wiersz);
+            return id;
+        }
+
+        /// <summary>
+        /// Główne okno programu, pokazane, z wybranym szablonem kartotek.
+        /// </summary>
+        protected static FrmMain OknoGlowne(int idSzablonu = 0)
+        {
+            Program.frmMain = new FrmMain();
+            Program.frmMain.Show();
+            Pole<DevExpress.XtraEditors.LookUpEdit>(Program.frmMain, "lookSzablon").EditValue = idSzablonu;
+            return Program.frmMain;
+        }
+
         protected static T Pole<T>(object obiekt, string nazwa)
         {
             for (Type typ = obiekt.GetType(); typ != null; typ = typ.BaseType)
