@@ -246,7 +246,7 @@ namespace Pelmeto
                                         eImpKontrahent importKh = (eImpKontrahent)po.AutoIncrementSeed;
                                         if (importKh != eImpKontrahent.Symbol && importKh != eImpKontrahent.BankNazwa)
                                         {
-                                            object value2 = new object(), value3 = new object();
+                                            object value2 = string.Empty, value3 = new object();
                                             if (importKh == eImpKontrahent.BankNumer)
                                             {
                                                 if (tb.Columns.Contains(Import.Get(eImpKontrahent.BankNazwa)))
@@ -260,7 +260,7 @@ namespace Pelmeto
                                         }
                                         if (importKh != eImpKontrahent.Symbol && importKh != eImpKontrahent.NazwaTelefonu)
                                         {
-                                            object value2 = new object(), value3 = new object();
+                                            object value2 = string.Empty, value3 = new object();
                                             if (importKh == eImpKontrahent.Telefon)
                                             {
                                                 if (tb.Columns.Contains(Import.Get(eImpKontrahent.NazwaTelefonu)))
@@ -274,7 +274,7 @@ namespace Pelmeto
                                         }
                                         if (importKh != eImpKontrahent.Symbol && importKh != eImpKontrahent.ImiePracownika)
                                         {
-                                            object value2 = new object(), value3 = new object();
+                                            object value2 = string.Empty, value3 = new object();
                                             if (importKh == eImpKontrahent.NazwiskoPracownika)
                                             {
                                                 if (tb.Columns.Contains(Import.Get(eImpKontrahent.NazwiskoPracownika)))
