@@ -111,7 +111,7 @@ namespace Pelmeto
 
         internal void EdytujSzablon(eAction akcja)
         {
-            int id = IdZaznaczonego(gridSzablony);
+            int id = akcja == eAction.Dodaj ? 0 : IdZaznaczonego(gridSzablony);
             if (akcja != eAction.Dodaj && id == 0)
                 return;
             using (FrmAddSzablonImportu okno = new FrmAddSzablonImportu(akcja, id))
@@ -125,7 +125,7 @@ namespace Pelmeto
 
         internal void EdytujSzablonDok(eAction akcja)
         {
-            int id = IdZaznaczonego(gridSzablonyDok);
+            int id = akcja == eAction.Dodaj ? 0 : IdZaznaczonego(gridSzablonyDok);
             if (akcja != eAction.Dodaj && id == 0)
                 return;
             using (FrmAddSzablonImportuDok okno = new FrmAddSzablonImportuDok(akcja, id))

@@ -407,8 +407,8 @@ namespace Pelmeto
             SzablItem siKontrahent = listKh.Find(x => x.Id == 1);
             SzablItem siMagazyn = listPoz.Find(x => x.Id == 2);
             SzablItem siMagazyn2 = listTw.Find(x => x.Id == 1);
-            DataRow[] siUwagi = tableWspolne.Select(t.sii.SiiIdPola + " = " + 210);
-            DataRow[] siNrOrygin = tableWspolne.Select(t.sii.SiiIdPola + " = " + 40);
+            DataRow[] siUwagi = tableWspolne.Select(t.sii.SiiIdPola + " = " + 210 + " AND " + t.sii.SiiCol1 + " > 0");
+            DataRow[] siNrOrygin = tableWspolne.Select(t.sii.SiiIdPola + " = " + 40 + " AND " + t.sii.SiiCol1 + " > 0");
 
             #endregion
 
