@@ -168,7 +168,17 @@ namespace Pelmeto
         private static Button Przycisk(Control panel, string tekst, Action klik)
         {
             Button przycisk = new Button { Text = tekst, AutoSize = true };
-            przycisk.Click += (s, e) => klik();
+            przycisk.Click += (s, e) =>
+            {
+                try
+                {
+                    klik();
+                }
+                catch (Exception ex)
+                {
+                    MsgU.ErrorStandart(ex.Message);
+                }
+            };
             panel.Controls.Add(przycisk);
             return przycisk;
         }

@@ -112,12 +112,12 @@ namespace Pelmeto.Tests
         /// <summary>
         /// Gdy okno typu T pokaże się w pętli komunikatów wątku testu, wykonuje na nim dzialanie.
         /// </summary>
-        protected static void GdyOkno<T>(Action<T> dzialanie) where T : Form
+        protected static void GdyOkno<T>(Action<T> dzialanie, Func<T, bool> jakie = null) where T : Form
         {
             Timer zegar = new Timer { Interval = 50 };
             zegar.Tick += (s, e) =>
             {
-                T okno = Application.OpenForms.OfType<T>().FirstOrDefault(o => o.Visible);
+                T okno = Application.OpenForms.OfType<T>().FirstOrDefault(o => o.Visible && (jakie == null || jakie(o)));
                 if (okno != null)
                 {
                     zegar.Stop();
@@ -126,6 +126,21 @@ namespace Pelmeto.Tests
                 }
             };
             zegar.Start();
+        }
+
+        /// <summary>
+        /// Wybiera plik w oknie otwierania pliku, gdy się pokaże.
+        /// </summary>
+        protected static void WybierzPlik(string sciezka)
+        {
+            GdyOkno<Form>(o =>
+            {
+                List<Control> kontrolki = new List<Control>();
+                for (int i = 0; i < kontrolki.Count || i == 0; i++)
+                    kontrolki.AddRange((i == 0 ? o : kontrolki[i - 1]).Controls.Cast<Control>());
+                kontrolki.Last(k => k.GetType() == typeof(ComboBox)).Text = sciezka;
+                kontrolki.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+            }, o => o.GetType().Name == "DialogForm");
         }
 
         /// <summary>
