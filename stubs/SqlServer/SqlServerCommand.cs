@@ -12,15 +12,6 @@ namespace SqlServer
     {
         private readonly MySqlCommand inner = new MySqlCommand();
         private SqlServerConnection connection;
-        private SqlServerTransaction transaction;
-
-        public SqlServerCommand() { }
-
-        public SqlServerCommand(string commandText, SqlServerConnection connection)
-        {
-            CommandText = commandText;
-            Connection = connection;
-        }
 
         /// <summary>The T-SQL as the program gave it.</summary>
         public override string CommandText { get; set; }
@@ -40,15 +31,7 @@ namespace SqlServer
             }
         }
 
-        protected override DbTransaction DbTransaction
-        {
-            get { return transaction; }
-            set
-            {
-                transaction = (SqlServerTransaction)value;
-                inner.Transaction = transaction == null ? null : transaction.Inner;
-            }
-        }
+        protected override DbTransaction DbTransaction { get; set; }
 
         protected override DbParameterCollection DbParameterCollection { get { return inner.Parameters; } }
         protected override DbParameter CreateDbParameter() { return inner.CreateParameter(); }
@@ -58,7 +41,7 @@ namespace SqlServer
             inner.CommandText = CommandType == CommandType.Text ? TSql.Przepisz(CommandText) : CommandText;
         }
 
-        public override void Prepare() { Przygotuj(); inner.Prepare(); }
+        public override void Prepare() { }
         public override void Cancel() { inner.Cancel(); }
         public override int ExecuteNonQuery() { Przygotuj(); return inner.ExecuteNonQuery(); }
         public override object ExecuteScalar() { Przygotuj(); return inner.ExecuteScalar(); }

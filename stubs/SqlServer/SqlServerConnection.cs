@@ -46,8 +46,6 @@ namespace SqlServer
                 return string.Empty;
             SqlConnectionStringBuilder s = new SqlConnectionStringBuilder(sqlServer);
             string host = s.DataSource.Trim();
-            if (host.StartsWith("tcp:", StringComparison.OrdinalIgnoreCase))
-                host = host.Substring(4);
             uint port = DomyslnyPort;
             int przecinek = host.IndexOf(',');
             if (przecinek >= 0)
@@ -55,11 +53,7 @@ namespace SqlServer
                 port = uint.Parse(host.Substring(przecinek + 1).Trim());
                 host = host.Substring(0, przecinek).Trim();
             }
-            int ukosnik = host.IndexOf('\\');   // a named instance: only the host counts
-            if (ukosnik >= 0)
-                host = host.Substring(0, ukosnik);
-            if (host.Length == 0 || host == "." || host.Equals("(local)", StringComparison.OrdinalIgnoreCase)
-                || host.Equals("localhost", StringComparison.OrdinalIgnoreCase))
+            if (host.Equals("localhost", StringComparison.OrdinalIgnoreCase))
                 host = "127.0.0.1";   // the server listens on IPv4 loopback only
 
             MySqlConnectionStringBuilder m = new MySqlConnectionStringBuilder();
@@ -68,14 +62,11 @@ namespace SqlServer
             m.Database = s.InitialCatalog;
             m.UserID = s.UserID;
             m.Password = s.Password;
-            m.ConnectionTimeout = (uint)Math.Max(1, s.ConnectTimeout);
             m.CharacterSet = "utf8mb4";
             m.SslMode = MySqlSslMode.None;
             m.TreatTinyAsBoolean = true;       // bit columns are TINYINT(1): they come back as bool
             m.ConvertZeroDateTime = true;
             m.NoBackslashEscapes = true;       // parameters: the session has NO_BACKSLASH_ESCAPES
-            m.IgnoreCommandTransaction = true;
-            m.Pooling = s.Pooling;
             return m.ConnectionString;
         }
 
@@ -102,32 +93,8 @@ namespace SqlServer
 
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {
-            return new SqlServerTransaction(this, Inner.BeginTransaction(isolationLevel));
+            throw new NotSupportedException("Transactions are not used by the program");
         }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-                Inner.Dispose();
-            base.Dispose(disposing);
-        }
-    }
-
-    public sealed class SqlServerTransaction : DbTransaction
-    {
-        private readonly SqlServerConnection connection;
-        internal readonly MySqlTransaction Inner;
-
-        internal SqlServerTransaction(SqlServerConnection connection, MySqlTransaction inner)
-        {
-            this.connection = connection;
-            Inner = inner;
-        }
-
-        protected override DbConnection DbConnection { get { return connection; } }
-        public override IsolationLevel IsolationLevel { get { return Inner.IsolationLevel; } }
-        public override void Commit() { Inner.Commit(); }
-        public override void Rollback() { Inner.Rollback(); }
 
         protected override void Dispose(bool disposing)
         {

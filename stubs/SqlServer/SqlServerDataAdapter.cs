@@ -8,14 +8,5 @@ namespace SqlServer
     /// <summary>Fill(DataTable) and Fill(DataSet) of DbDataAdapter over a SqlServerCommand.</summary>
     public sealed class SqlServerDataAdapter : DbDataAdapter
     {
-        public SqlServerDataAdapter() { }
-
-        public SqlServerDataAdapter(SqlServerCommand selectCommand)
-        {
-            SelectCommand = selectCommand;
-        }
-
-        public SqlServerDataAdapter(string selectCommandText, SqlServerConnection connection)
-            : this(new SqlServerCommand(selectCommandText, connection)) { }
     }
 }

@@ -2,7 +2,6 @@
 // T-SQL the program sends into MariaDB's dialect and hands it on to MySqlConnector.
 // This file: the factory that DbProviderFactories finds under the invariant name "SqlServer".
 using System.Data.Common;
-using System.Data.SqlClient;
 
 namespace SqlServer
 {
@@ -11,9 +10,6 @@ namespace SqlServer
         public static readonly SqlServerFactory Instance = new SqlServerFactory();
 
         public override DbConnection CreateConnection() { return new SqlServerConnection(); }
-        public override DbCommand CreateCommand() { return new SqlServerCommand(); }
-        public override DbParameter CreateParameter() { return new MySqlConnector.MySqlParameter(); }
         public override DbDataAdapter CreateDataAdapter() { return new SqlServerDataAdapter(); }
-        public override DbConnectionStringBuilder CreateConnectionStringBuilder() { return new SqlConnectionStringBuilder(); }
     }
 }

@@ -19,24 +19,12 @@ namespace SqlServer
 
         private static readonly Regex Maska = new Regex(Z + @"(\d+)" + Z);
         private static readonly Regex Isnull = new Regex(@"\bISNULL\s*\(", O);
-        private static readonly Regex Getdate = new Regex(@"\bGETDATE\s*\(\s*\)", O);
-        private static readonly Regex Identity = new Regex(@"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", O);
-        private static readonly Regex Dbo = new Regex(@"(?<![\w.])(?:dbo|" + Z + @"\d+" + Z + @")\s*\.\s*(?=[\w" + Z + "])", O);
-        private static readonly Regex Plus = new Regex(@"\+(?!=)");
-        private static readonly Regex KawalekPrzed = new Regex(Z + @"(\d+)" + Z + @"\s*$");
-        private static readonly Regex KawalekPo = new Regex(@"^\s*N?" + Z + @"(\d+)" + Z);
-        private static readonly Regex InfoSchema = new Regex(@"\bINFORMATION_SCHEMA\s*\.\s*(COLUMNS|TABLES|VIEWS|TABLE_CONSTRAINTS|KEY_COLUMN_USAGE)\b(?!\s*\.)"
-            + @"(\s+(?:AS\s+)?(?!(?:WHERE|ORDER|GROUP|JOIN|INNER|LEFT|RIGHT|CROSS|FULL|ON|UNION|HAVING|LIMIT)\b)[\w" + Z + "])?", O);
-        private static readonly Regex IfObjectId = new Regex(@"^\s*IF\s+OBJECT_ID\s*\(\s*" + Z + @"\d+" + Z + @"\s*(?:,\s*" + Z + @"\d+" + Z
-            + @"\s*)?\)\s+IS\s+(NOT\s+)?NULL\s+(CREATE|DROP)\s+TABLE\b", O);
-        private static readonly Regex Top = new Regex(@"^(\s*SELECT\s+(?:DISTINCT\s+)?)TOP\s*\(?\s*(\d+)\s*\)?\s+", O);
+        private static readonly Regex InfoSchema = new Regex(@"\bINFORMATION_SCHEMA\s*\.\s*COLUMNS\b", O);
+        private static readonly Regex IfObjectId = new Regex(@"^\s*IF\s+OBJECT_ID\s*\(\s*" + Z + @"\d+" + Z + @"\s*\)\s+IS\s+NULL\s+CREATE\s+TABLE\b", O);
         private static readonly Regex CreateTable = new Regex(@"^(\s*CREATE\s+TABLE\s+(?:IF\s+NOT\s+EXISTS\s+)?[^\s(]+\s*)\((.*)\)(\s*)$", OS);
         private static readonly Regex AlterAdd = new Regex(@"^(\s*ALTER\s+TABLE\s+[^\s(]+\s+)ADD\s+(.*)$", OS);
-        private static readonly Regex AlterColumn = new Regex(@"^(\s*ALTER\s+TABLE\s+[^\s(]+\s+)ALTER\s+COLUMN\s+(.*)$", OS);
-        private static readonly Regex DropColumn = new Regex(@"^(\s*ALTER\s+TABLE\s+[^\s(]+\s+)DROP\s+COLUMN\s+(.*)$", OS);
         private static readonly Regex ForeignKey = new Regex(@"^(?:CONSTRAINT\s+\S+\s+)?FOREIGN\s+KEY\s*(\([^)]*\))", O);
         private static readonly Regex Ograniczenie = new Regex(@"^(?:CONSTRAINT|PRIMARY|UNIQUE|INDEX|KEY|CHECK|FOREIGN)\b", O);
-        private static readonly Regex Clustered = new Regex(@"\s+(?:NON)?CLUSTERED\b", O);
         private static readonly Regex Kolumna = new Regex(@"^(\S+)\s+(\w+)(\s*\(\s*(\w+)\s*(?:,\s*\d+\s*)?\))?(.*)$", OS);
         private static readonly Regex IdentityKolumny = new Regex(@"\bIDENTITY\b(?:\s*\(\s*\d+\s*,\s*\d+\s*\))?", O);
 
@@ -55,25 +43,9 @@ namespace SqlServer
         private static string Polecenie(string p, List<string> k)
         {
             p = Isnull.Replace(p, "IFNULL(");
-            p = Getdate.Replace(p, "NOW()");
-            p = Identity.Replace(p, "LAST_INSERT_ID()");
-            // dbo.Name / [dbo].Name: SQL Server's default schema; in MariaDB it would be a database
-            p = Dbo.Replace(p, m => m.Value[0] != Z || k[int.Parse(m.Value.Split(Z)[1])].Equals("[dbo]", StringComparison.OrdinalIgnoreCase)
-                ? string.Empty : m.Value);
-            // 'a' + b: string concatenation (|| under PIPES_AS_CONCAT, which MSSQL mode sets)
-            string q = p;
-            p = Plus.Replace(q, m => Literal(KawalekPrzed.Match(q.Substring(0, m.Index)), k)
-                || Literal(KawalekPo.Match(q.Substring(m.Index + 1)), k) ? "||" : "+");
             // INFORMATION_SCHEMA views are per database in SQL Server
-            p = InfoSchema.Replace(p, m => "(SELECT * FROM INFORMATION_SCHEMA." + m.Groups[1].Value + " WHERE TABLE_SCHEMA = DATABASE())"
-                + (m.Groups[2].Success ? m.Groups[2].Value : " AS " + m.Groups[1].Value));
-            p = IfObjectId.Replace(p, m => m.Groups[2].Value.ToUpperInvariant() == "CREATE"
-                ? (m.Groups[1].Success ? m.Value : "CREATE TABLE IF NOT EXISTS")
-                : (m.Groups[1].Success ? "DROP TABLE IF EXISTS" : m.Value));
-
-            Match t = Top.Match(p);
-            if (t.Success)
-                p = t.Groups[1].Value + p.Substring(t.Length).TrimEnd() + "\nLIMIT " + t.Groups[2].Value;
+            p = InfoSchema.Replace(p, "(SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA = DATABASE()) AS COLUMNS");
+            p = IfObjectId.Replace(p, "CREATE TABLE IF NOT EXISTS");
 
             Match c = CreateTable.Match(p);
             if (c.Success)
@@ -81,18 +53,7 @@ namespace SqlServer
             c = AlterAdd.Match(p);
             if (c.Success)
                 return c.Groups[1].Value + "ADD " + string.Join(", ADD ", Definicje(c.Groups[2].Value));
-            c = AlterColumn.Match(p);
-            if (c.Success)
-                return c.Groups[1].Value + "MODIFY COLUMN " + string.Join(", ", Definicje(c.Groups[2].Value));
-            c = DropColumn.Match(p);
-            if (c.Success)
-                return c.Groups[1].Value + "DROP COLUMN " + string.Join(", DROP COLUMN ", Podziel(c.Groups[2].Value, ',').ConvertAll(x => x.Trim()));
             return p;
-        }
-
-        private static bool Literal(Match kawalek, List<string> k)
-        {
-            return kawalek.Success && k[int.Parse(kawalek.Groups[1].Value)][0] == '\'';
         }
 
         /// <summary>Column and constraint definitions of CREATE TABLE / ALTER TABLE ADD.</summary>
@@ -112,7 +73,7 @@ namespace SqlServer
                 }
                 if (Ograniczenie.IsMatch(d))
                 {
-                    wynik.Add(Clustered.Replace(d, string.Empty));
+                    wynik.Add(d);
                     continue;
                 }
                 Match k = Kolumna.Match(d);
@@ -129,29 +90,13 @@ namespace SqlServer
 
         private static string Typ(string nazwa, string argument, string nawias)
         {
-            string n = nazwa.ToLowerInvariant();
-            bool max = argument.Equals("max", StringComparison.OrdinalIgnoreCase);
             int dlugosc;
             int.TryParse(argument, out dlugosc);
-            switch (n)
+            switch (nazwa.ToLowerInvariant())
             {
                 case "bit": return "TINYINT(1)";                 // MySqlConnector: System.Boolean
                 case "money": return "DECIMAL(19,4)";
-                case "smallmoney": return "DECIMAL(10,4)";
-                case "text":
-                case "ntext": return "LONGTEXT";
-                case "datetime2": return "DATETIME(6)";
-                case "smalldatetime": return "DATETIME";
-                case "uniqueidentifier": return "CHAR(36)";
-                case "image": return "LONGBLOB";
-                case "varbinary": return max ? "LONGBLOB" : nazwa + nawias;
-                case "varchar":
-                case "nvarchar":
-                case "char":
-                case "nchar":
-                    if (max) return "LONGTEXT";
-                    if (dlugosc > 2000) return dlugosc > 16000 ? "MEDIUMTEXT" : "TEXT";   // row size limit
-                    return n.TrimStart('n').ToUpperInvariant() + nawias;
+                case "varchar": return dlugosc > 2000 ? "TEXT" : nazwa + nawias;   // row size limit
                 default: return nazwa + nawias;
             }
         }
