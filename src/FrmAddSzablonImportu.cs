@@ -108,8 +108,8 @@ namespace Pelmeto
             // Set here and not in the constructor, because the two-argument constructor assigns
             // akcja and idRekordu only after this() has run.
             UstawienieRegulSprawdzania();
-            // Wszystkie and Dokumenty are not offered as record template types. The combo sorts its items itself, so
-            // adding order does not matter.
+            // Wszystkie and Dokumenty are not offered as record template types. The combo sorts its
+            // items itself, so adding order does not matter.
             foreach (eTypKartoteki eTypTmp in Enum.GetValues(typeof(eTypKartoteki)))
                 if(eTypTmp != eTypKartoteki.Wszystkie && eTypTmp != eTypKartoteki.Dokumenty)
                 comboTyp.Properties.Items.Add(new ImageComboBoxItem(Import.Get(eTypTmp), (int)eTypTmp, -1));

@@ -94,7 +94,7 @@ namespace Pelmeto.Tests
             Assert.False(dobry.HasErrors);
             Assert.Equal("Wartość nie może być dłuższa niż 20 symboli", zly.GetColumnError("Symbol"));
             Assert.StartsWith("Dopuszczalne wartości: 23, 23%", zly.GetColumnError("Stawka VAT sprzedaży"));
-            Assert.Equal("Wartość nie może być mniejsza niż 0.00", zly.GetColumnError("Cena 1 netto"));
+            Assert.Equal("Wartość nie może być mniejsza niż " + 0m.ToString("F2"), zly.GetColumnError("Cena 1 netto"));
             Assert.Equal("", zly.GetColumnError("Nazwa"));
 
             Dane(okno).Rows.Remove(zly);
