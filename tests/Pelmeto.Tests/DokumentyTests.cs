@@ -43,6 +43,7 @@ namespace Pelmeto.Tests
                     Ustaw(o, eTypPola.DokDok, eImpDokument.Uwagi, 2, 3);
                 }
                 Ustaw(o, eTypPola.DokTw, eImpTowary.Symbol, 2);
+                Ustaw(o, eTypPola.DokTw, eImpTowary.Nazwa, 6);
                 Ustaw(o, eTypPola.DokPoz, eImpPozycja.SymbolMagazyn, 1);
                 Ustaw(o, eTypPola.DokPoz, eImpPozycja.Ilosc, 3);
                 Ustaw(o, eTypPola.DokPoz, eImpPozycja.CenaNetto, 4);
@@ -82,6 +83,7 @@ namespace Pelmeto.Tests
             SuDokument wz = Sfera.Subiekt.Dokumenty.Wczytaj(dokumenty.Rows[0][0]) as SuDokument;
             Assert.Equal("ZAM/1/2026", (string)wz.NumerOryginalny);
             Assert.Equal("Dostawa pilna", (string)wz.Uwagi);
+            Assert.Equal("druga", (Sfera.Subiekt.Towary.Wczytaj("T101") as Towar).Nazwa);
 
             string log = Log("ImportExcelDoSubiekt.txt");
             Assert.Contains("> Utworzono dokument WZ 1/" + DateTime.Today.Year + " na magazynie MAG, liczba pozycji: 2", log);

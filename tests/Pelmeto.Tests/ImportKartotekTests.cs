@@ -83,6 +83,22 @@ namespace Pelmeto.Tests
         }
 
         [Fact]
+        public void CechyCzyszczonePrzedImportemGdyTakMowiaOpcje()
+        {
+            MsSqlU.ExeCom("UPDATE Zzzqa_Imp_Ustawienia SET UsCechyCzysc = 1");
+            Towar towar = Sfera.Subiekt.TowaryManager.DodajTowar();
+            towar.Symbol = "C001";
+            towar.Nazwa = "Z cechą";
+            towar.Cechy.Dodaj(gtU.tab.InsertCechaTw("Stara"));
+            towar.Zapisz();
+            int idSzablonu = SzablonTowarow((tw, eImpTowary.Cecha1, 9, 0, "", 1));
+            Wczytaj(idSzablonu, eOpcjeImp.Aktual, PlikTekstowy("c.txt", "Symbol\r\nC001;Z cechą;Towar;23;1;0;1;;Nowa\r\n")).Importuj();
+            TwCecha cecha = (Sfera.Subiekt.Towary.Wczytaj("C001") as Towar).Cechy.Cast<TwCecha>().Single();
+            Assert.Equal(gtU.tab.GetIdCechaTwByNazwa("Nowa"), (int)cecha.Id);
+            Assert.Contains("Wyczyszczono cechy", Log("ImportDanych.txt"));
+        }
+
+        [Fact]
         public void BlednaWartoscTrafiaDoLoguAResztaWierszaDoSubiekta()
         {
             int idSzablonu = SzablonTowarow((tw, eImpTowary.Skladnik1, 9, 0, "", 1), (tw, eImpTowary.IloscSkladnika1, 10, 0, "", 1));
