@@ -169,17 +169,15 @@ namespace Pelmeto.Utils
             DataSet zestaw = new DataSet();
             zestaw.ReadXml(xml);
             DataTable tabela = zestaw.Tables[nazwaTabeli];
+            string kolumny = string.Empty, wartosci = string.Empty;
+            for (int i = 0; i < tabela.Columns.Count; i++)
+            {
+                kolumny += (i > 0 ? ", " : "") + tabela.Columns[i].ColumnName;
+                wartosci += (i > 0 ? ", " : "") + "@p" + i;
+            }
             ExeCom("DELETE FROM " + nazwaTabeli);
             foreach (DataRow wiersz in tabela.Rows)
-            {
-                string kolumny = string.Empty, wartosci = string.Empty;
-                for (int i = 0; i < tabela.Columns.Count; i++)
-                {
-                    kolumny += (i > 0 ? ", " : "") + tabela.Columns[i].ColumnName;
-                    wartosci += (i > 0 ? ", " : "") + "@p" + i;
-                }
                 ExeCom("INSERT INTO " + nazwaTabeli + " (" + kolumny + ") VALUES (" + wartosci + ")", wiersz.ItemArray);
-            }
         }
     }
 }
