@@ -77,6 +77,8 @@ namespace Pelmeto
         /// </summary>
         internal void WczytajPliki(string[] pliki)
         {
+            if (pliki.Length == 0)
+                return;
             int idSzablonu = Convert.ToInt32(lookSzablon.EditValue);
             if (idSzablonu == 0)
             {

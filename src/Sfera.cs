@@ -572,9 +572,9 @@ namespace Pelmeto
                             }
                             else if (pole == eImpKontrahent.NazwaTelefonu)
                             {
-                                SzablItem siTelefon = listKh.Find(x => x.Id == (int)eImpKontrahent.NazwaTelefonu);
+                                SzablItem siTelefon = listKh.Find(x => x.Id == (int)eImpKontrahent.Telefon);
                                 if (siTelefon != null)
-                                    value2 = rowsPlik[siTelefon.Row2 - 1][siTelefon.Col2 - 1].ToString().Trim();
+                                    value2 = rowsPlik[siTelefon.Row1 - 1][siTelefon.Col1 - 1].ToString().Trim();
                             }
 
                             string valueSubiekt = GetDaneKontrahent(dokKontrahent, (eImpKontrahent)pole, valueExcel, value2).ToString().Trim();

@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.Common;
 using System.IO;
 using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 
 namespace Pelmeto.Utils
@@ -151,6 +152,8 @@ namespace Pelmeto.Utils
                 grid.DataSource = null;
                 widok.Columns.Clear();
                 grid.DataSource = tabela;
+                foreach (GridColumn kolumna in widok.Columns)
+                    kolumna.OptionsColumn.AllowEdit = false;
                 widok.OptionsBehavior.Editable = !tylkoDoOdczytu;
                 return true;
             }

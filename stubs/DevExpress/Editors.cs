@@ -249,16 +249,23 @@ namespace DevExpress.XtraEditors
 
         public RepositoryItemSpinEdit Properties => (RepositoryItemSpinEdit)Item;
 
-        /// <summary>The value, kept between MinValue and MaxValue.</summary>
+        /// <summary>The value, kept between MinValue and MaxValue; a number typed into the box counts as entered.</summary>
         public decimal Value
         {
-            get { return Box.Value; }
+            get
+            {
+                // Mono's NumericUpDown can miss the user's typing (it takes the first edit after a property change as its own).
+                decimal typed;
+                if (decimal.TryParse(Box.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out typed))
+                    Value = typed;
+                return Box.Value;
+            }
             set { Box.Value = Math.Min(Box.Maximum, Math.Max(Box.Minimum, value)); }
         }
 
         public override object EditValue
         {
-            get { return Box.Value; }
+            get { return Value; }
             set { Value = value == null || value is DBNull ? 0m : Convert.ToDecimal(value, CultureInfo.CurrentCulture); }
         }
 

@@ -28,7 +28,7 @@ namespace DevExpress.XtraGrid
 
         public GridControl()
         {
-            Grid = new DataGridView { Dock = DockStyle.Fill };
+            Grid = new HostedGrid { Dock = DockStyle.Fill };
             Controls.Add(Grid);
             MainView = new GridView(this);
             Size = new Size(400, 200);
@@ -46,7 +46,7 @@ namespace DevExpress.XtraGrid
             set { dataSource = value; ((GridView)MainView).Bind(value); }
         }
 
-        internal DataGridView Grid { get; }
+        internal HostedGrid Grid { get; }
 
         protected override void OnGotFocus(EventArgs e)
         {
@@ -60,6 +60,20 @@ namespace DevExpress.XtraGrid
 
         void ISupportInitialize.EndInit()
         {
+        }
+    }
+
+    /// <summary>The DataGridView that shows the rows of a GridControl.</summary>
+    internal sealed class HostedGrid : DataGridView
+    {
+        /// <summary>
+        /// Scrolls back to the first column. Mono's grid keeps painting from the column it was scrolled to,
+        /// and fails once that column is gone.
+        /// </summary>
+        internal void ScrollToFirstColumn()
+        {
+            HorizontalScrollBar.Value = 0;
+            OnResize(EventArgs.Empty);
         }
     }
 }
@@ -130,7 +144,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     /// <summary>The rows of the bound table. Row handles are the 0-based indices of the rows as shown.</summary>
     public class GridView : BaseView
     {
-        private readonly DataGridView grid;
+        private readonly HostedGrid grid;
         private int columnPanelRowHeight = -1;
         private DataTable boundTable;
         private bool syncing;
@@ -352,6 +366,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         internal void RemoveColumn(GridColumn column)
         {
+            grid.ScrollToFirstColumn();
             if (column.GridViewColumn != null && column.GridViewColumn.DataGridView == grid)
                 grid.Columns.Remove(column.GridViewColumn);
             column.GridViewColumn = null;

@@ -41,6 +41,8 @@ namespace Pelmeto.Tests
                 {
                     Ustaw(o, eTypPola.DokDok, eImpDokument.NumerOryginalu, 2, 2);
                     Ustaw(o, eTypPola.DokDok, eImpDokument.Uwagi, 2, 3);
+                    Ustaw(o, eTypPola.DokKh, eImpKontrahent.Telefon, 3, 1);
+                    Ustaw(o, eTypPola.DokKh, eImpKontrahent.NazwaTelefonu, 4, 1);
                 }
                 Ustaw(o, eTypPola.DokTw, eImpTowary.Symbol, 2);
                 Ustaw(o, eTypPola.DokTw, eImpTowary.Nazwa, 6);
@@ -67,6 +69,12 @@ namespace Pelmeto.Tests
         public void PlikExcelDajeDokumentNaKazdyMagazyn()
         {
             MsSqlU.ExeCom("INSERT INTO Magazyny VALUES (2, 'MG2', 'MAG2')");
+            DataTable roznice = null;
+            GdyOkno<FrmRoznice>(o =>
+            {
+                roznice = o.tableRoznice;
+                Pole<Button>(o, "btnOk").PerformClick();
+            });
             SzablonWEdytorze("WZ z Excela").ImportujExcel(new[] { Plik("dokument.xlsx") });
 
             Assert.True(File.Exists(Path.Combine(Katalog, "#dokument.xlsx")));
@@ -84,6 +92,9 @@ namespace Pelmeto.Tests
             Assert.Equal("ZAM/1/2026", (string)wz.NumerOryginalny);
             Assert.Equal("Dostawa pilna", (string)wz.Uwagi);
             Assert.Equal("druga", (Sfera.Subiekt.Towary.Wczytaj("T101") as Towar).Nazwa);
+            // telefon i jego nazwa nowego kontrahenta różnią się od Subiekta; nazwa jest szukana po numerze z komórki telefonu
+            Assert.Equal(new object[] { (int)eImpKontrahent.NazwaTelefonu, "(brak)", "Biuro", true }, roznice.Rows[1].ItemArray);
+            Assert.Equal("600100200", (string)(Sfera.Subiekt.Kontrahenci.Wczytaj("K100") as Kontrahent).Telefony.Cast<KhTelefon>().Single().Numer);
 
             string log = Log("ImportExcelDoSubiekt.txt");
             Assert.Contains("> Utworzono dokument WZ 1/" + DateTime.Today.Year + " na magazynie MAG, liczba pozycji: 2", log);

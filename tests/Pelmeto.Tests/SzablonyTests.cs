@@ -51,6 +51,9 @@ namespace Pelmeto.Tests
 
                 // "Wyczyść zaznaczone" czyści zaznaczony wiersz (Opis)
                 DataGridView tabela = Pole<GridPodstawowy>(okno, "gridKontrahent").Controls.OfType<DataGridView>().First();
+                // edytować można tylko sześć kolumn mapowania, nie "Id" ani "Nazwa pola"
+                Assert.Equal(new[] { "Id", "Nazwa pola" }, tabela.Columns.Cast<DataGridViewColumn>().Where(k => k.ReadOnly).Select(k => k.Name));
+                Assert.Equal(6, tabela.Columns.Cast<DataGridViewColumn>().Count(k => !k.ReadOnly));
                 tabela.ClearSelection();
                 tabela.Rows.Cast<DataGridViewRow>().First(w => ((DataRowView)w.DataBoundItem)["Nazwa pola"].Equals(35)).Selected = true;
                 okno.GetType().GetMethod("llblWyczyscZaznaczone_OpenLink", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(okno, new object[] { null, null });
