@@ -366,7 +366,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         internal void RemoveColumn(GridColumn column)
         {
-            grid.ScrollToFirstColumn();
+            if (grid.HorizontalScrollingOffset > 0)
+                grid.ScrollToFirstColumn();
             if (column.GridViewColumn != null && column.GridViewColumn.DataGridView == grid)
                 grid.Columns.Remove(column.GridViewColumn);
             column.GridViewColumn = null;
