@@ -616,13 +616,14 @@ namespace Pelmeto
 
                                         eImpKontrahent pole = (eImpKontrahent)row["Pole"];
 
-                                        if (pole == eImpKontrahent.BankNazwa)
+                                        if (pole == eImpKontrahent.BankNazwa || pole == eImpKontrahent.NazwaTelefonu)
                                         {
-                                            SzablItem siBankNumer = listKh.Find(x => x.Id == (int)eImpKontrahent.BankNumer);
-                                            if (siBankNumer != null)
+                                            eImpKontrahent poleNumer = pole == eImpKontrahent.BankNazwa ? eImpKontrahent.BankNumer : eImpKontrahent.Telefon;
+                                            SzablItem siNumer = listKh.Find(x => x.Id == (int)poleNumer);
+                                            if (siNumer != null)
                                             {
-                                                string bankValue = rowsPlik[siBankNumer.Row1 - 1][siBankNumer.Col1 - 1].ToString().Trim();
-                                                SetDaneKontrahent(dokKontrahent, eImpKontrahent.BankNumer, bankValue, (string)row["Wartość z Excela"], string.Empty, string.Empty, string.Empty, string.Empty);
+                                                string numerValue = rowsPlik[siNumer.Row1 - 1][siNumer.Col1 - 1].ToString().Trim();
+                                                SetDaneKontrahent(dokKontrahent, poleNumer, numerValue, (string)row["Wartość z Excela"], string.Empty, string.Empty, string.Empty, string.Empty);
                                             }
                                         }
                                         else

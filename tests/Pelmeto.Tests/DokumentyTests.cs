@@ -92,9 +92,10 @@ namespace Pelmeto.Tests
             Assert.Equal("ZAM/1/2026", (string)wz.NumerOryginalny);
             Assert.Equal("Dostawa pilna", (string)wz.Uwagi);
             Assert.Equal("druga", (Sfera.Subiekt.Towary.Wczytaj("T101") as Towar).Nazwa);
-            // telefon i jego nazwa nowego kontrahenta różnią się od Subiekta; nazwa jest szukana po numerze z komórki telefonu
+            // telefon i jego nazwa nowego kontrahenta różnią się od Subiekta; nazwa jest szukana i zapisywana po numerze z komórki telefonu
             Assert.Equal(new object[] { (int)eImpKontrahent.NazwaTelefonu, "(brak)", "Biuro", true }, roznice.Rows[1].ItemArray);
-            Assert.Equal("600100200", (string)(Sfera.Subiekt.Kontrahenci.Wczytaj("K100") as Kontrahent).Telefony.Cast<KhTelefon>().Single().Numer);
+            KhTelefon telefon = (Sfera.Subiekt.Kontrahenci.Wczytaj("K100") as Kontrahent).Telefony.Cast<KhTelefon>().Single();
+            Assert.Equal(new[] { "600100200", "Biuro" }, new[] { (string)telefon.Numer, (string)telefon.Nazwa });
 
             string log = Log("ImportExcelDoSubiekt.txt");
             Assert.Contains("> Utworzono dokument WZ 1/" + DateTime.Today.Year + " na magazynie MAG, liczba pozycji: 2", log);
