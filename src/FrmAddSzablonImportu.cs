@@ -197,9 +197,11 @@ namespace Pelmeto
                                + ") VALUES(" + SqlValues.s(txtNazwa.Text)
                                + ", " + SqlValues.i(comboTyp.EditValue)
                                + ", " + SqlValues.i(spinPierwszyWiersz.Value) 
-                               + ")";
+                               + "); SELECT SCOPE_IDENTITY()";
 
-                            wykonano = MsSqlU.ExeCom(zapytanie);
+                            // the new template's id comes from its own INSERT, in the same batch
+                            idRekordu = MsSqlU.ExeComToInt(zapytanie);
+                            wykonano = true;
                             break;
 
                             #endregion
@@ -225,12 +227,6 @@ namespace Pelmeto
                         // need its id.
                         if (wykonano)
                         {
-                            if ((akcja == eAction.Dodaj) || (akcja == eAction.Powiel))
-                            {
-                                // The new template's id is taken as the largest SiId in the table.
-                                zapytanie = "SELECT MAX(" + ColumnNames.si.SiId + ") FROM " + eTabl.Zzzqa_Imp_SzablImp;
-                                idRekordu = MsSqlU.ExeComToInt(zapytanie);
-                            }
                             // udany zapis głównego rekordu odnonsi sie dia wierszy szczegółowych
                             Import.ZapiszGrid(gridKontrahent, idRekordu, (eTypPola)comboTyp.EditValue);
                         }

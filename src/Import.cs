@@ -476,16 +476,15 @@ namespace Pelmeto
                         throw new Exception("Plik nie istnieje");
 
                     DataSet result = new DataSet();
-                    // EndsWith is case-sensitive here. Only lower-case .xlsx and .xls names go to
-                    // ExcelDataReader; every other name, including .XLSX, is read as a delimited
-                    // text file.
-                    if (nazwaPliku.EndsWith(".xlsx"))
+                    // .xlsx and .xls names, in any case, go to ExcelDataReader; every other name is
+                    // read as a delimited text file.
+                    if (nazwaPliku.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase))
                     {
                         stream = File.Open(nazwaPliku, FileMode.Open, FileAccess.Read);
                         excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream);
                         result = excelReader.AsDataSet();
                     }
-                    else if (nazwaPliku.EndsWith(".xls"))
+                    else if (nazwaPliku.EndsWith(".xls", StringComparison.OrdinalIgnoreCase))
                     {
                         stream = File.Open(nazwaPliku, FileMode.Open, FileAccess.Read);
                         excelReader = ExcelReaderFactory.CreateBinaryReader(stream);
@@ -512,16 +511,16 @@ namespace Pelmeto
                         // when the worker reads them below.
                         Action action = delegate
                         {
-                            FrmWyborZakladek frmWyborZakladek = new FrmWyborZakladek(nazwaPliku, result.Tables);
-                            if (frmWyborZakladek.ShowDialog() == DialogResult.OK)
-                                listaZakladek = frmWyborZakladek.CheckedTables;
-                            else
-                            {
-                                // A cancelled file is not counted as failed and adds nothing to
-                                // the sheet or row totals.
-                                dalej = false;
-                                sbLogi.AppendLine(LogiU.cLista + "Użytkownik anulował wczytywanie pliku");
-                            }
+                            using (FrmWyborZakladek frmWyborZakladek = new FrmWyborZakladek(nazwaPliku, result.Tables))
+                                if (frmWyborZakladek.ShowDialog() == DialogResult.OK)
+                                    listaZakladek = frmWyborZakladek.CheckedTables;
+                                else
+                                {
+                                    // A cancelled file is not counted as failed and adds nothing to
+                                    // the sheet or row totals.
+                                    dalej = false;
+                                    sbLogi.AppendLine(LogiU.cLista + "Użytkownik anulował wczytywanie pliku");
+                                }
                         };
 
                         ((Control)grid).Invoke((Delegate)action);
@@ -623,10 +622,9 @@ namespace Pelmeto
                             {
                                 sbLogi.AppendLine(LogiU.cLista + MsgU.ErrorSfera(ex, false));
                                 w.ReportProgress(++curTable * 50 / max_tables, new Wus(stepPasek2, msgStart2 + Environment.NewLine + "Błąd"));
-                                // A sheet that throws adds one to the failed-file count straight
-                                // away. Sheets that have only row errors add one per file in
-                                // total, after the loop.
-                                s_files_input += 1;
+                                // A sheet that throws counts like a sheet with row errors: the
+                                // file adds one to the failed-file count, after the loop.
+                                s_files_input_j += 1;
                             }
                         }
                         s_files_w += s_files_input_j;

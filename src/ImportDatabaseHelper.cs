@@ -643,9 +643,7 @@ namespace Pelmeto
                 look.Properties.DataSource = null;
                 look.Properties.Columns.Clear();
                 look.Properties.DataSource = dt;
-                // DisplayMember uses the address-name caption, while the table only has Id and
-                // Nazwa columns.
-                look.Properties.DisplayMember = gtU.Get(gtU.adr.Nazwa1);
+                look.Properties.DisplayMember = "Nazwa";
                 look.Properties.ValueMember = "Id";
                 // dodajemy
                 look.Properties.Columns.Add(new DevExpress.XtraEditors.Controls.LookUpColumnInfo("Nazwa", 130));

@@ -75,11 +75,11 @@ namespace Pelmeto
                 switch (typImp)
                 {
                     case eTypKartoteki.Kontrahenci:
-                        symbol = (string)row[Import.Get(eImpKontrahent.Symbol)];
+                        symbol = row[Import.Get(eImpKontrahent.Symbol)].ToString();
                         nazwa = "Kontrahent ";
                         break;
                     case eTypKartoteki.Towary:
-                        symbol = (string)row[Import.Get(eImpTowary.Symbol)];
+                        symbol = row[Import.Get(eImpTowary.Symbol)].ToString();
                         nazwa = "Towar ";
                         break;
                 }
@@ -244,7 +244,7 @@ namespace Pelmeto
                                 {
                                     case eTypKartoteki.Kontrahenci:
                                         eImpKontrahent importKh = (eImpKontrahent)po.AutoIncrementSeed;
-                                        if (importKh != eImpKontrahent.Symbol && importKh != eImpKontrahent.BankNazwa)
+                                        if (importKh != eImpKontrahent.Symbol && importKh != eImpKontrahent.BankNazwa && importKh != eImpKontrahent.NazwaTelefonu && importKh != eImpKontrahent.ImiePracownika)
                                         {
                                             object value2 = string.Empty, value3 = new object();
                                             if (importKh == eImpKontrahent.BankNumer)
@@ -254,13 +254,6 @@ namespace Pelmeto
                                                 else
                                                     value2 = string.Empty;
                                             }
-                                            kh = gt.Kontrahenci.Wczytaj(symbol) as Kontrahent;
-                                            SetDaneKontrahent(kh, importKh, row[po], value2, string.Empty, string.Empty, string.Empty, string.Empty);
-                                            kh.Zapisz();
-                                        }
-                                        if (importKh != eImpKontrahent.Symbol && importKh != eImpKontrahent.NazwaTelefonu)
-                                        {
-                                            object value2 = string.Empty, value3 = new object();
                                             if (importKh == eImpKontrahent.Telefon)
                                             {
                                                 if (tb.Columns.Contains(Import.Get(eImpKontrahent.NazwaTelefonu)))
@@ -268,17 +261,10 @@ namespace Pelmeto
                                                 else
                                                     value2 = string.Empty;
                                             }
-                                            kh = gt.Kontrahenci.Wczytaj(symbol) as Kontrahent;
-                                            SetDaneKontrahent(kh, importKh, row[po], value2, string.Empty, string.Empty, string.Empty, string.Empty);
-                                            kh.Zapisz();
-                                        }
-                                        if (importKh != eImpKontrahent.Symbol && importKh != eImpKontrahent.ImiePracownika)
-                                        {
-                                            object value2 = string.Empty, value3 = new object();
                                             if (importKh == eImpKontrahent.NazwiskoPracownika)
                                             {
-                                                if (tb.Columns.Contains(Import.Get(eImpKontrahent.NazwiskoPracownika)))
-                                                    value2 = row[tb.Columns[Import.Get(eImpKontrahent.NazwiskoPracownika)]];
+                                                if (tb.Columns.Contains(Import.Get(eImpKontrahent.ImiePracownika)))
+                                                    value2 = row[tb.Columns[Import.Get(eImpKontrahent.ImiePracownika)]];
                                                 else
                                                     value2 = string.Empty;
                                             }
@@ -464,7 +450,7 @@ namespace Pelmeto
 
                         DataSet dataSetExcel = new DataSet();
 
-                        if (sciezkaDoPliku.EndsWith(".xlsx"))
+                        if (sciezkaDoPliku.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase))
                         {
                             stream = File.Open(sciezkaDoPliku, FileMode.Open, FileAccess.Read);
                             excelReader = ExcelDataReader.ExcelReaderFactory.CreateOpenXmlReader(stream);
@@ -472,7 +458,7 @@ namespace Pelmeto
                             excelReader.Close();
                             stream.Close();
                         }
-                        else if (sciezkaDoPliku.EndsWith(".xls"))
+                        else if (sciezkaDoPliku.EndsWith(".xls", StringComparison.OrdinalIgnoreCase))
                         {
                             stream = File.Open(sciezkaDoPliku, FileMode.Open, FileAccess.Read);
                             excelReader = ExcelDataReader.ExcelReaderFactory.CreateBinaryReader(stream);
@@ -785,6 +771,7 @@ namespace Pelmeto
                                         }
                                         else
                                         {
+                                            dokHan.Zamknij();
                                             dokHan = null;
                                             throw new Exception("Brak pozycji na dokumencie, dokument nie zapisano");
                                         }
@@ -804,6 +791,7 @@ namespace Pelmeto
                             ++iOk;
                         else
                             ++iBladInd;
+                        Worker.ReportProgress((++iWierszInd * 50) / listaPlikowCount, new Wus(1, opisWsk));
                         #endregion
                     }
                     catch (Exception ex)
@@ -853,6 +841,7 @@ namespace Pelmeto
             foreach (SzablItem item in listSzablItem)
             {
                 eImpTowary pole = (eImpTowary)item.Id;
+                Towar towar = null;
 
                 try
                 {
@@ -882,13 +871,15 @@ namespace Pelmeto
                             throw new Exception(message);
                     }
                     
-                    Towar towar = Pelmeto.Utils.SferaU.subiekt.Towary.Wczytaj(symbol) as Towar;
+                    towar = Pelmeto.Utils.SferaU.subiekt.Towary.Wczytaj(symbol) as Towar;
                     SetDaneTowar(ref towar, pole, value, value2);
                     towar.Zapisz();
                     towar.Zamknij();
                 }
                 catch (Exception ex)
                 {
+                    if (towar != null)
+                        towar.Zamknij();
                     sbLogi.AppendLine(LogiU.cLista + "Towar " + symbol + ", pole " + Import.Get(pole) + ", komórka " + KomorkaExcel(iWiersz, item.Col1) + ": " + MsgU.ErrorSfera(ex, false));
                     isError = true;
                 }
@@ -1062,6 +1053,7 @@ namespace Pelmeto
                                                     }
                                                 }
                                             }
+                                            towar.Zamknij();
                                         }
 
                                         int idSymbolu = gtU.tab.GetIdStawkaVatByNazwaOrSymbol(stringList[Ecash.fpSymbolVat].Trim().ToLower());
@@ -2684,6 +2676,7 @@ namespace Pelmeto
                         {
                             towar2 = Subiekt.Towary.Wczytaj(val) as Towar;
                             id = (int)towar2.Identyfikator;
+                            towar2.Zamknij();
                             dodano = false;
                             foreach (TwSkladnik sk in towar.Skladniki)
                             {
@@ -2718,10 +2711,13 @@ namespace Pelmeto
                 response = request.GetResponse();
                 if (response != null)
                 {
-                    image = System.Drawing.Image.FromStream(response.GetResponseStream());
-                    string sciezka = Environment.GetFolderPath(Environment.SpecialFolder.Templates) + "\\img";
-                    image.Save(sciezka);
-                    return sciezka;
+                    using (response)
+                    using (image = System.Drawing.Image.FromStream(response.GetResponseStream()))
+                    {
+                        string sciezka = Environment.GetFolderPath(Environment.SpecialFolder.Templates) + "\\img";
+                        image.Save(sciezka);
+                        return sciezka;
+                    }
                 }
             }
             return string.Empty;

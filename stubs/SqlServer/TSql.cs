@@ -19,6 +19,7 @@ namespace SqlServer
 
         private static readonly Regex Maska = new Regex(Z + @"(\d+)" + Z);
         private static readonly Regex Isnull = new Regex(@"\bISNULL\s*\(", O);
+        private static readonly Regex ScopeIdentity = new Regex(@"\bSCOPE_IDENTITY\s*\(\s*\)", O);
         private static readonly Regex InfoSchema = new Regex(@"\bINFORMATION_SCHEMA\s*\.\s*COLUMNS\b", O);
         private static readonly Regex IfObjectId = new Regex(@"^\s*IF\s+OBJECT_ID\s*\(\s*" + Z + @"\d+" + Z + @"\s*\)\s+IS\s+NULL\s+CREATE\s+TABLE\b", O);
         private static readonly Regex CreateTable = new Regex(@"^(\s*CREATE\s+TABLE\s+(?:IF\s+NOT\s+EXISTS\s+)?[^\s(]+\s*)\((.*)\)(\s*)$", OS);
@@ -43,6 +44,7 @@ namespace SqlServer
         private static string Polecenie(string p, List<string> k)
         {
             p = Isnull.Replace(p, "IFNULL(");
+            p = ScopeIdentity.Replace(p, "LAST_INSERT_ID()");
             // INFORMATION_SCHEMA views are per database in SQL Server
             p = InfoSchema.Replace(p, "(SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA = DATABASE()) AS COLUMNS");
             p = IfObjectId.Replace(p, "CREATE TABLE IF NOT EXISTS");

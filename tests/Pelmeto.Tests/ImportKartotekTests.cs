@@ -102,11 +102,15 @@ namespace Pelmeto.Tests
         public void BlednaWartoscTrafiaDoLoguAResztaWierszaDoSubiekta()
         {
             int idSzablonu = SzablonTowarow((tw, eImpTowary.Skladnik1, 9, 0, "", 1), (tw, eImpTowary.IloscSkladnika1, 10, 0, "", 1));
-            Wczytaj(idSzablonu, eOpcjeImp.DodawaniAktual, PlikTekstowy("b.txt", "Symbol\r\nZ001;Zestaw;Komplet;99;5;0;3;Zestawy;NIEMA;2\r\n")).Importuj();
+            FrmMain okno = Wczytaj(idSzablonu, eOpcjeImp.DodawaniAktual, PlikTekstowy("b.txt", "Symbol\r\n;Bez symbolu;Towar;23;5;0;4\r\nZ001;Zestaw;Komplet;99;5;0;3;Zestawy;NIEMA;2\r\n"));
+            // symbol wyczyszczony w gridzie (NULL) to błąd tylko tego wiersza
+            (Pole<GridPodstawowy>(okno, "gridDane").DataSource as System.Data.DataTable).Rows[0]["Symbol"] = System.DBNull.Value;
+            okno.Importuj();
             string log = Log("ImportDanych.txt");
+            Assert.Contains("Błąd: Nie wypełniono wymaganej wartości (Wymagana wartość jest pusta: symbol towaru)", log);
             Assert.Contains("Pole Stawka VAT sprzedaży - błąd: Nie rozpoznano stawki VAT '99'", log);
             Assert.Contains("Pole Symbol składnika 1 - błąd: Nie dodano składnika 'NIEMA' - brak towaru w kartotece", log);
-            Assert.Contains("Wystąpiły błędy podczas importu wierszy: 1 z 1", log);
+            Assert.Contains("Wystąpiły błędy podczas importu wierszy: 2 z 2", log);
             Towar zestaw = Sfera.Subiekt.Towary.Wczytaj("Z001") as Towar;
             Assert.Equal("Zestaw", zestaw.Nazwa);
             Assert.Equal(8, (int)zestaw.Rodzaj);

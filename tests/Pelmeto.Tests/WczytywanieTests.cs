@@ -1,4 +1,5 @@
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Pelmeto.Utils;
@@ -49,7 +50,10 @@ namespace Pelmeto.Tests
             Assert.Contains("Wczytano bez błędów plików: 2 z 2 (wierszy 3 z 3)", Log("WczytywaniePlikow.txt"));
 
             Pole<DevExpress.XtraEditors.LookUpEdit>(okno, "lookSzablon").EditValue = idKontrahenci;
-            okno.WczytajPliki(new[] { Plik("kontrahenci.xls") });
+            // rozszerzenie wielkimi literami to też skoroszyt
+            string duzeLitery = Path.Combine(Katalog, "KONTRAHENCI.XLS");
+            File.Move(Plik("kontrahenci.xls"), duzeLitery);
+            okno.WczytajPliki(new[] { duzeLitery });
             DataTable kontrahenci = Dane(okno);
             Assert.Equal(4, kontrahenci.Columns.Count);
             Assert.Equal("ul. Polna 1", kontrahenci.Rows[0]["Adres - Ulica"]);
