@@ -48,7 +48,7 @@ namespace Pelmeto
         private static int IdZaznaczonego(GridPodstawowy grid)
         {
             DataRow wiersz = (grid.MainView as GridView).GetFocusedDataRow();
-            return wiersz == null ? 0 : (int)wiersz[t.Get(t.si.SiId)];
+            return wiersz == null ? 0 : (int)wiersz[ColumnNames.Get(ColumnNames.si.SiId)];
         }
 
         private static string[] WybierzPliki(string filtr)
@@ -59,7 +59,7 @@ namespace Pelmeto
 
         private int IdMagazynuEurocash()
         {
-            return MsSqlU.ExeComToInt("SELECT " + t.us.UsEcIdMagazyn + " FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + t.us.UsId + " = 1");
+            return MsSqlU.ExeComToInt("SELECT " + ColumnNames.us.UsEcIdMagazyn + " FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1");
         }
 
         private static void Uruchom(string tytul, System.ComponentModel.DoWorkEventHandler praca, params object[] dane)
@@ -85,8 +85,8 @@ namespace Pelmeto
                 MsgU.UwagaStandart("Wybierz szablon importu");
                 return;
             }
-            DataRow wierszSzablonu = MsSqlU.ExeComToDataRow("SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + t.si.SiId + " = @p0", idSzablonu);
-            typWczytanych = (eTypKartoteki)wierszSzablonu[t.si.SiTypImp.ToString()];
+            DataRow wierszSzablonu = MsSqlU.ExeComToDataRow("SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiId + " = @p0", idSzablonu);
+            typWczytanych = (eTypKartoteki)wierszSzablonu[ColumnNames.si.SiTypImp.ToString()];
             DataTable tabela = new DataTable();
             List<SzablItem> polaSzablonu = new List<SzablItem>();
             Import.GetUstawineSzablItem(idSzablonu, polaSzablonu, tabela, (eTypPola)typWczytanych);

@@ -50,25 +50,25 @@ namespace Pelmeto
             ImportDatabaseHelper.MagazynyToLookUp(lookMagGlowny, ConstU.NieWybrCombo);
             // The combo items must exist before EditValue is set below. Each item's value is the
             // enum cast to int, matching the integer stored in the database.
-            foreach (en.ePlikKodowanie it in Enum.GetValues(typeof(en.ePlikKodowanie)))
-                comboKodowanie.Properties.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(en.Get(it), (int)it, -1));
-            foreach (en.ePlikSeparator it in Enum.GetValues(typeof(en.ePlikSeparator)))
-                comboSeparator.Properties.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(en.Get(it), (int)it, -1));
-            foreach (en.ePlikOgranicznik it in Enum.GetValues(typeof(en.ePlikOgranicznik)))
-                comboOgranicznik.Properties.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(en.Get(it), (int)it, -1));
+            foreach (ImportEnums.ePlikKodowanie it in Enum.GetValues(typeof(ImportEnums.ePlikKodowanie)))
+                comboKodowanie.Properties.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(ImportEnums.Get(it), (int)it, -1));
+            foreach (ImportEnums.ePlikSeparator it in Enum.GetValues(typeof(ImportEnums.ePlikSeparator)))
+                comboSeparator.Properties.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(ImportEnums.Get(it), (int)it, -1));
+            foreach (ImportEnums.ePlikOgranicznik it in Enum.GetValues(typeof(ImportEnums.ePlikOgranicznik)))
+                comboOgranicznik.Properties.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(ImportEnums.Get(it), (int)it, -1));
 
             // Settings live in the row with UsId 1. The bool casts below expect those columns to
             // hold non-null values.
-            string query = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + t.us.UsId + " = 1";
+            string query = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
             DataRow dataRow = MsSqlU.ExeComToDataRow(query);
 
-            checkLogiTylkoBledy.Checked = (bool)dataRow[t.us.UsLogiTylkoBledy.ToString()];
-            checkLogiNieOtwierajPliku.Checked = (bool)dataRow[t.us.UsLogiNieOtwPliku.ToString()];
-            checkCechyCzysc.Checked = (bool)dataRow[t.us.UsCechyCzysc.ToString()];
-            comboKodowanie.EditValue = dataRow[t.us.UsPlikKodowanie.ToString()];
-            comboSeparator.EditValue = dataRow[t.us.UsPlikSeparator.ToString()];
-            comboOgranicznik.EditValue = dataRow[t.us.UsPlikOgranicznik.ToString()];
-            lookMagGlowny.EditValue = dataRow[t.us.UsEcIdMagazyn.ToString()];
+            checkLogiTylkoBledy.Checked = (bool)dataRow[ColumnNames.us.UsLogiTylkoBledy.ToString()];
+            checkLogiNieOtwierajPliku.Checked = (bool)dataRow[ColumnNames.us.UsLogiNieOtwPliku.ToString()];
+            checkCechyCzysc.Checked = (bool)dataRow[ColumnNames.us.UsCechyCzysc.ToString()];
+            comboKodowanie.EditValue = dataRow[ColumnNames.us.UsPlikKodowanie.ToString()];
+            comboSeparator.EditValue = dataRow[ColumnNames.us.UsPlikSeparator.ToString()];
+            comboOgranicznik.EditValue = dataRow[ColumnNames.us.UsPlikOgranicznik.ToString()];
+            lookMagGlowny.EditValue = dataRow[ColumnNames.us.UsEcIdMagazyn.ToString()];
         }
 
         #region Walidator email
@@ -122,13 +122,13 @@ namespace Pelmeto
                         // loading reads only UsId 1. Combo and lookup values are concatenated as
                         // raw integers.
                         string query = "UPDATE " + eTabl.Zzzqa_Imp_Ustawienia + " SET " +
-                            t.us.UsLogiTylkoBledy + " = " + kU.b(checkLogiTylkoBledy.Checked) + ", " +
-                            t.us.UsLogiNieOtwPliku + " = " + kU.b(checkLogiNieOtwierajPliku.Checked) + ", " +
-                            t.us.UsCechyCzysc + " = " + kU.b(checkCechyCzysc.Checked) + ", " +
-                            t.us.UsPlikKodowanie + " = " + comboKodowanie.EditValue + ", " +
-                            t.us.UsPlikOgranicznik + " = " + comboOgranicznik.EditValue + ", " +
-                            t.us.UsPlikSeparator + " = " + comboSeparator.EditValue + ", " +
-                            t.us.UsEcIdMagazyn + " = " + lookMagGlowny.EditValue + ""
+                            ColumnNames.us.UsLogiTylkoBledy + " = " + kU.b(checkLogiTylkoBledy.Checked) + ", " +
+                            ColumnNames.us.UsLogiNieOtwPliku + " = " + kU.b(checkLogiNieOtwierajPliku.Checked) + ", " +
+                            ColumnNames.us.UsCechyCzysc + " = " + kU.b(checkCechyCzysc.Checked) + ", " +
+                            ColumnNames.us.UsPlikKodowanie + " = " + comboKodowanie.EditValue + ", " +
+                            ColumnNames.us.UsPlikOgranicznik + " = " + comboOgranicznik.EditValue + ", " +
+                            ColumnNames.us.UsPlikSeparator + " = " + comboSeparator.EditValue + ", " +
+                            ColumnNames.us.UsEcIdMagazyn + " = " + lookMagGlowny.EditValue + ""
                             ;
                         MsSqlU.ExeCom(query);
                     }

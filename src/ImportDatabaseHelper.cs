@@ -35,7 +35,7 @@ namespace Pelmeto
             byte[] bytes = new byte[msWyglad.Length];
             int ile = msWyglad.Read(bytes, 0, Convert.ToInt32(msWyglad.Length));
             string wyglad = Convert.ToBase64String(bytes);
-            string command = "UPDATE " + eTabl.Zzzqa_Imp_Pamietanie + " SET " + t.pa.PaGrid1 + " = '" + wyglad + "' WHERE " + t.pa.PaIdView + " = " + ((byte)tabl);
+            string command = "UPDATE " + eTabl.Zzzqa_Imp_Pamietanie + " SET " + ColumnNames.pa.PaGrid1 + " = '" + wyglad + "' WHERE " + ColumnNames.pa.PaIdView + " = " + ((byte)tabl);
             MsSqlU.ExeCom(command);
         }
 
@@ -47,7 +47,7 @@ namespace Pelmeto
         {
             try
             {
-                string command = "SELECT " + t.pa.PaGrid1 + " FROM " + eTabl.Zzzqa_Imp_Pamietanie + " WHERE " + t.pa.PaIdView + " = " + ((byte)tabl);
+                string command = "SELECT " + ColumnNames.pa.PaGrid1 + " FROM " + eTabl.Zzzqa_Imp_Pamietanie + " WHERE " + ColumnNames.pa.PaIdView + " = " + ((byte)tabl);
                 string wyglad = MsSqlU.ExeComToString(command);
                 byte[] bytesWyglad = Convert.FromBase64String(wyglad);
                 MemoryStream msWyglad = new MemoryStream();
@@ -79,25 +79,25 @@ namespace Pelmeto
             if (o is DBNull)
             {
                 command = "CREATE TABLE " + eTabl.Zzzqa_Imp_Ustawienia + "("
-                    + t.us.UsId + " int IDENTITY NOT NULL, "
-                    + t.us.UsWersja + " varchar(20) NULL, "
-                    + t.us.UsKatalog + " varchar(255) NULL, "
+                    + ColumnNames.us.UsId + " int IDENTITY NOT NULL, "
+                    + ColumnNames.us.UsWersja + " varchar(20) NULL, "
+                    + ColumnNames.us.UsKatalog + " varchar(255) NULL, "
                    
-                    + t.us.UsLicKlucz + " varchar(255) NULL, "
-                    + t.us.UsLicNr + " varchar(255) NULL, "
-                    + t.us.UsLicEmail + " varchar(100) NULL, "
-                    + t.us.UsLicKodPt + " varchar(10) NULL, "
-                    + t.us.UsLicMiejsc + " varchar(50) NULL, "
-                    + t.us.UsLicNazwa + " varchar(255) NULL, "
-                    + t.us.UsLicNip + " varchar(13) NULL, "
-                    + t.us.UsLicNrDomu + " varchar(15) NULL, "
-                    + t.us.UsLicNrLokalu + " varchar(15) NULL, "
-                    + t.us.UsLicTel + " varchar(15) NULL, "
-                    + t.us.UsLicUlica + " varchar(50) NULL, "
-                    + t.us.UsLicPoczta + " varchar(50) NULL, "
+                    + ColumnNames.us.UsLicKlucz + " varchar(255) NULL, "
+                    + ColumnNames.us.UsLicNr + " varchar(255) NULL, "
+                    + ColumnNames.us.UsLicEmail + " varchar(100) NULL, "
+                    + ColumnNames.us.UsLicKodPt + " varchar(10) NULL, "
+                    + ColumnNames.us.UsLicMiejsc + " varchar(50) NULL, "
+                    + ColumnNames.us.UsLicNazwa + " varchar(255) NULL, "
+                    + ColumnNames.us.UsLicNip + " varchar(13) NULL, "
+                    + ColumnNames.us.UsLicNrDomu + " varchar(15) NULL, "
+                    + ColumnNames.us.UsLicNrLokalu + " varchar(15) NULL, "
+                    + ColumnNames.us.UsLicTel + " varchar(15) NULL, "
+                    + ColumnNames.us.UsLicUlica + " varchar(50) NULL, "
+                    + ColumnNames.us.UsLicPoczta + " varchar(50) NULL, "
 
-                    + t.us.UsLogiNieOtwPliku + " bit NOT NULL DEFAULT 0, "
-                    + t.us.UsLogiTylkoBledy + " bit NOT NULL DEFAULT 0, CONSTRAINT pkImp" + t.us.UsId + " PRIMARY KEY (" + t.us.UsId + ") )";
+                    + ColumnNames.us.UsLogiNieOtwPliku + " bit NOT NULL DEFAULT 0, "
+                    + ColumnNames.us.UsLogiTylkoBledy + " bit NOT NULL DEFAULT 0, CONSTRAINT pkImp" + ColumnNames.us.UsId + " PRIMARY KEY (" + ColumnNames.us.UsId + ") )";
 
                 if (MsSqlU.ExeCom(command))
                 {
@@ -108,7 +108,7 @@ namespace Pelmeto
                     // is the row that the version queries address with id = 1. The version starts
                     // at 1.0.0, and the Konwersja(1, 0) call below upgrades it along the whole
                     // chain.
-                    command = "INSERT INTO " + eTabl.Zzzqa_Imp_Ustawienia + "(" + t.us.UsLicKlucz + ", " + t.us.UsLicNr + ", " + t.us.UsWersja + ") VALUES('', '" + x.ToString().ZaKoduj() + "', '1.0.0')";
+                    command = "INSERT INTO " + eTabl.Zzzqa_Imp_Ustawienia + "(" + ColumnNames.us.UsLicKlucz + ", " + ColumnNames.us.UsLicNr + ", " + ColumnNames.us.UsWersja + ") VALUES('', '" + x.ToString().ZaKoduj() + "', '1.0.0')";
                     MsSqlU.ExeCom(command);
 
                     // sprawdz czy zestawienie istnieje
@@ -135,30 +135,30 @@ namespace Pelmeto
                     #region tabela Pamietania
 
                     command = "CREATE TABLE " + eTabl.Zzzqa_Imp_Pamietanie + "("
-                            + t.pa.PaId + " int IDENTITY NOT NULL, "
-                            + t.pa.PaIdView + " int NOT NULL, "
-                            + t.pa.PaLook1 + " varchar(8000) NOT NULL DEFAULT '', "
-                            + t.pa.PaLook2 + " varchar(8000) NOT NULL DEFAULT '', "
-                            + t.pa.PaLook3 + " varchar(8000) NOT NULL DEFAULT '', "
-                            + t.pa.PaLook4 + " varchar(8000) NOT NULL DEFAULT '', "
-                            + t.pa.PaTxt1 + " varchar(8000) NOT NULL DEFAULT '', "
-                            + t.pa.PaTxt2 + " varchar(8000) NOT NULL DEFAULT '', "
-                            + t.pa.PaCheckedCombo1 + " varchar(8000) NOT NULL DEFAULT '', "
-                            + t.pa.PaCheckedCombo2 + " varchar(8000) NOT NULL DEFAULT '', "
+                            + ColumnNames.pa.PaId + " int IDENTITY NOT NULL, "
+                            + ColumnNames.pa.PaIdView + " int NOT NULL, "
+                            + ColumnNames.pa.PaLook1 + " varchar(8000) NOT NULL DEFAULT '', "
+                            + ColumnNames.pa.PaLook2 + " varchar(8000) NOT NULL DEFAULT '', "
+                            + ColumnNames.pa.PaLook3 + " varchar(8000) NOT NULL DEFAULT '', "
+                            + ColumnNames.pa.PaLook4 + " varchar(8000) NOT NULL DEFAULT '', "
+                            + ColumnNames.pa.PaTxt1 + " varchar(8000) NOT NULL DEFAULT '', "
+                            + ColumnNames.pa.PaTxt2 + " varchar(8000) NOT NULL DEFAULT '', "
+                            + ColumnNames.pa.PaCheckedCombo1 + " varchar(8000) NOT NULL DEFAULT '', "
+                            + ColumnNames.pa.PaCheckedCombo2 + " varchar(8000) NOT NULL DEFAULT '', "
 
-                            + t.pa.PaBool1 + " bit NOT NULL DEFAULT 0, "
-                            + t.pa.PaBool2 + " bit NOT NULL DEFAULT 0, "
+                            + ColumnNames.pa.PaBool1 + " bit NOT NULL DEFAULT 0, "
+                            + ColumnNames.pa.PaBool2 + " bit NOT NULL DEFAULT 0, "
 
-                            + t.pa.PaMoney1 + " money NOT NULL DEFAULT 0, "
-                            + t.pa.PaMoney2 + " money NOT NULL DEFAULT 0, "
+                            + ColumnNames.pa.PaMoney1 + " money NOT NULL DEFAULT 0, "
+                            + ColumnNames.pa.PaMoney2 + " money NOT NULL DEFAULT 0, "
 
-                            + t.pa.PaDate1 + " datetime NULL, "
-                            + t.pa.PaDate2 + " datetime NULL, "
-                            + t.pa.PaDate3 + " datetime NULL, "
-                            + t.pa.PaDate4 + " datetime NULL, "
+                            + ColumnNames.pa.PaDate1 + " datetime NULL, "
+                            + ColumnNames.pa.PaDate2 + " datetime NULL, "
+                            + ColumnNames.pa.PaDate3 + " datetime NULL, "
+                            + ColumnNames.pa.PaDate4 + " datetime NULL, "
 
-                            + t.pa.PaGrid1 + " text NOT NULL DEFAULT '', "
-                            + t.pa.PaGrid2 + " text NOT NULL DEFAULT '', CONSTRAINT pkImp" + t.pa.PaId + " PRIMARY KEY (" + t.pa.PaId + "))";
+                            + ColumnNames.pa.PaGrid1 + " text NOT NULL DEFAULT '', "
+                            + ColumnNames.pa.PaGrid2 + " text NOT NULL DEFAULT '', CONSTRAINT pkImp" + ColumnNames.pa.PaId + " PRIMARY KEY (" + ColumnNames.pa.PaId + "))";
 
                     MsSqlU.ExeCom(command);
 
@@ -169,13 +169,13 @@ namespace Pelmeto
                     // Template names are unique here. The template-item table below refers to this
                     // table by foreign key, so this table has to be created first.
                     command = "CREATE TABLE " + eTabl.Zzzqa_Imp_SzablImp + "("
-                            + t.si.SiId + " int IDENTITY NOT NULL, "
-                            + t.si.SiNazwa + " varchar(100) NOT NULL DEFAULT '', "
-                            + t.si.SiTypImp + " int NOT NULL DEFAULT 0, "
-                            + t.si.SiFirstRow + " int NOT NULL DEFAULT 1, "
-                            + t.si.SiSeparator + " varchar(10) NOT NULL DEFAULT ';', "
-                            + t.si.SiOgranicznik + " varchar(10) NOT NULL DEFAULT '', CONSTRAINT pkImp"
-                            + t.si.SiId + " PRIMARY KEY (" + t.si.SiId + "), CONSTRAINT unique" + eTabl.Zzzqa_Imp_SzablImp + " UNIQUE (" + t.si.SiNazwa + "))";
+                            + ColumnNames.si.SiId + " int IDENTITY NOT NULL, "
+                            + ColumnNames.si.SiNazwa + " varchar(100) NOT NULL DEFAULT '', "
+                            + ColumnNames.si.SiTypImp + " int NOT NULL DEFAULT 0, "
+                            + ColumnNames.si.SiFirstRow + " int NOT NULL DEFAULT 1, "
+                            + ColumnNames.si.SiSeparator + " varchar(10) NOT NULL DEFAULT ';', "
+                            + ColumnNames.si.SiOgranicznik + " varchar(10) NOT NULL DEFAULT '', CONSTRAINT pkImp"
+                            + ColumnNames.si.SiId + " PRIMARY KEY (" + ColumnNames.si.SiId + "), CONSTRAINT unique" + eTabl.Zzzqa_Imp_SzablImp + " UNIQUE (" + ColumnNames.si.SiNazwa + "))";
 
                     MsSqlU.ExeCom(command);
                     #endregion
@@ -185,19 +185,19 @@ namespace Pelmeto
                     // Each field may appear only once per template. Items cannot reference a
                     // template that does not exist.
                     command = "CREATE TABLE " + eTabl.Zzzqa_Imp_SzablImpItem + "("
-                            + t.sii.SiiId + " int IDENTITY NOT NULL, "
-                            + t.sii.SiiIdSzablonu + " int NOT NULL, "
-                            + t.sii.SiiIdPola + " int NOT NULL, "
-                            + t.sii.SiiCol1 + " int NOT NULL DEFAULT 0, "
-                            + t.sii.SiiCol2 + " int NOT NULL DEFAULT 0, "
-                            + t.sii.SiiCol3 + " int NOT NULL DEFAULT 0, "
-                            + t.sii.SiiRow1 + " int NOT NULL DEFAULT 0, "
-                            + t.sii.SiiRow2 + " int NOT NULL DEFAULT 0, "
-                            + t.sii.SiiText1 + " varchar(255) NOT NULL DEFAULT '', "
-                            + t.sii.SiiText2 + " varchar(255) NOT NULL DEFAULT '', "
-                            + t.sii.SiiText3 + " varchar(255) NOT NULL DEFAULT '', CONSTRAINT pkImp" + t.sii.SiiId + " PRIMARY KEY (" + t.sii.SiiId + "), "
-                            + "CONSTRAINT unique" + eTabl.Zzzqa_Imp_SzablImpItem + " UNIQUE (" + t.sii.SiiIdSzablonu + ", " + t.sii.SiiIdPola + "), "
-                            + "CONSTRAINT fk" + t.sii.SiiIdSzablonu + " FOREIGN KEY (" + t.sii.SiiIdSzablonu + ") REFERENCES " + eTabl.Zzzqa_Imp_SzablImp + " (" + t.si.SiId + "))";
+                            + ColumnNames.sii.SiiId + " int IDENTITY NOT NULL, "
+                            + ColumnNames.sii.SiiIdSzablonu + " int NOT NULL, "
+                            + ColumnNames.sii.SiiIdPola + " int NOT NULL, "
+                            + ColumnNames.sii.SiiCol1 + " int NOT NULL DEFAULT 0, "
+                            + ColumnNames.sii.SiiCol2 + " int NOT NULL DEFAULT 0, "
+                            + ColumnNames.sii.SiiCol3 + " int NOT NULL DEFAULT 0, "
+                            + ColumnNames.sii.SiiRow1 + " int NOT NULL DEFAULT 0, "
+                            + ColumnNames.sii.SiiRow2 + " int NOT NULL DEFAULT 0, "
+                            + ColumnNames.sii.SiiText1 + " varchar(255) NOT NULL DEFAULT '', "
+                            + ColumnNames.sii.SiiText2 + " varchar(255) NOT NULL DEFAULT '', "
+                            + ColumnNames.sii.SiiText3 + " varchar(255) NOT NULL DEFAULT '', CONSTRAINT pkImp" + ColumnNames.sii.SiiId + " PRIMARY KEY (" + ColumnNames.sii.SiiId + "), "
+                            + "CONSTRAINT unique" + eTabl.Zzzqa_Imp_SzablImpItem + " UNIQUE (" + ColumnNames.sii.SiiIdSzablonu + ", " + ColumnNames.sii.SiiIdPola + "), "
+                            + "CONSTRAINT fk" + ColumnNames.sii.SiiIdSzablonu + " FOREIGN KEY (" + ColumnNames.sii.SiiIdSzablonu + ") REFERENCES " + eTabl.Zzzqa_Imp_SzablImp + " (" + ColumnNames.si.SiId + "))";
 
                     MsSqlU.ExeCom(command);
                     #endregion
@@ -232,19 +232,19 @@ namespace Pelmeto
                 Version vProg = Assembly.GetExecutingAssembly().GetName().Version;
                 // When the version column does not exist yet, the database counts as 1.0.0.
                 int major = 1, minor = 0, build = 0;
-                string command = "SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = '" + eTabl.Zzzqa_Imp_Ustawienia + "' AND COLUMN_NAME = '" + t.us.UsWersja + "'";
+                string command = "SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = '" + eTabl.Zzzqa_Imp_Ustawienia + "' AND COLUMN_NAME = '" + ColumnNames.us.UsWersja + "'";
                 DataTable dt = MsSqlU.ExeComToDataTable(command);
 
                 if (dt.Rows.Count > 0)
                 {
                     // istnieje
-                    command = "SELECT " + t.us.UsWersja + " FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + t.us.UsId + " = 1";
+                    command = "SELECT " + ColumnNames.us.UsWersja + " FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
                     DataRow dr = MsSqlU.ExeComToDataRow(command);
 
                     // The dots in the pattern are unescaped, so any character separates the parts.
                     // Empty digit groups would make int.Parse throw, and that ends in the catch
                     // below.
-                    MatchCollection m = Regex.Matches(dr[t.us.UsWersja.ToString()].ToString(), @"(?<major>[0-9]*).(?<minor>[0-9]*).(?<build>[0-9]*)");
+                    MatchCollection m = Regex.Matches(dr[ColumnNames.us.UsWersja.ToString()].ToString(), @"(?<major>[0-9]*).(?<minor>[0-9]*).(?<build>[0-9]*)");
                     if (m.Count > 0)
                     {
                         major = int.Parse(m[0].Groups["major"].Value);
@@ -334,17 +334,17 @@ namespace Pelmeto
         {
             // Existing item rows get the KartKh field type through the column default. The next
             // UPDATE then moves items that belong to document templates to DokKh.
-            string command = "ALTER TABLE " + eTabl.Zzzqa_Imp_SzablImpItem + " ADD " + t.sii.SiiTypPola + " int NOT NULL DEFAULT " + (byte)eTypPola.KartKh;
+            string command = "ALTER TABLE " + eTabl.Zzzqa_Imp_SzablImpItem + " ADD " + ColumnNames.sii.SiiTypPola + " int NOT NULL DEFAULT " + (byte)eTypPola.KartKh;
             MsSqlU.ExeCom(command);
 
-            command = "UPDATE " + eTabl.Zzzqa_Imp_SzablImpItem + " SET  " + t.sii.SiiTypPola + " = " + (byte)eTypPola.DokKh + " WHERE "
-                + t.sii.SiiIdSzablonu + " IN (SELECT " + t.si.SiId + " FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + t.si.SiTypImp + " = " + (byte)eTypKartoteki.Dokumenty + " )";
+            command = "UPDATE " + eTabl.Zzzqa_Imp_SzablImpItem + " SET  " + ColumnNames.sii.SiiTypPola + " = " + (byte)eTypPola.DokKh + " WHERE "
+                + ColumnNames.sii.SiiIdSzablonu + " IN (SELECT " + ColumnNames.si.SiId + " FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiTypImp + " = " + (byte)eTypKartoteki.Dokumenty + " )";
             MsSqlU.ExeCom(command);
 
-            command = "ALTER TABLE " + eTabl.Zzzqa_Imp_SzablImp + " ADD " + t.si.SiTypSzabl + " int NOT NULL DEFAULT " + (byte)eTypSzabl.Kartoteki;
+            command = "ALTER TABLE " + eTabl.Zzzqa_Imp_SzablImp + " ADD " + ColumnNames.si.SiTypSzabl + " int NOT NULL DEFAULT " + (byte)eTypSzabl.Kartoteki;
             MsSqlU.ExeCom(command);
 
-            command = "ALTER TABLE " + eTabl.Zzzqa_Imp_SzablImp + " ADD " + t.si.SiTowarDodaj + " bit NOT NULL DEFAULT 0, " + t.si.SiTowarAktualizuj + " bit NOT NULL DEFAULT 0";
+            command = "ALTER TABLE " + eTabl.Zzzqa_Imp_SzablImp + " ADD " + ColumnNames.si.SiTowarDodaj + " bit NOT NULL DEFAULT 0, " + ColumnNames.si.SiTowarAktualizuj + " bit NOT NULL DEFAULT 0";
             MsSqlU.ExeCom(command);
 
             // The old unique constraints are dropped before being recreated with the added type
@@ -357,13 +357,13 @@ namespace Pelmeto
 
             // After this, a template name only has to be unique within its template type, so the
             // same name may exist once for Kartoteki and once for Dokumenty.
-            command = "ALTER TABLE " + eTabl.Zzzqa_Imp_SzablImp + " ADD CONSTRAINT unique" + eTabl.Zzzqa_Imp_SzablImp + " UNIQUE (" + t.si.SiNazwa + ", " + t.si.SiTypSzabl + ")";
+            command = "ALTER TABLE " + eTabl.Zzzqa_Imp_SzablImp + " ADD CONSTRAINT unique" + eTabl.Zzzqa_Imp_SzablImp + " UNIQUE (" + ColumnNames.si.SiNazwa + ", " + ColumnNames.si.SiTypSzabl + ")";
             MsSqlU.ExeCom(command);
 
-            command = "ALTER TABLE " + eTabl.Zzzqa_Imp_SzablImpItem + " ADD CONSTRAINT unique" + eTabl.Zzzqa_Imp_SzablImpItem + " UNIQUE (" + t.sii.SiiIdSzablonu + ", " + t.sii.SiiIdPola + ", " + t.sii.SiiTypPola + ")";
+            command = "ALTER TABLE " + eTabl.Zzzqa_Imp_SzablImpItem + " ADD CONSTRAINT unique" + eTabl.Zzzqa_Imp_SzablImpItem + " UNIQUE (" + ColumnNames.sii.SiiIdSzablonu + ", " + ColumnNames.sii.SiiIdPola + ", " + ColumnNames.sii.SiiTypPola + ")";
             MsSqlU.ExeCom(command);
 
-            command = "UPDATE " + eTabl.Zzzqa_Imp_Ustawienia + " SET " + t.us.UsWersja + " = '1.4.0' WHERE " + t.us.UsId + " = 1";
+            command = "UPDATE " + eTabl.Zzzqa_Imp_Ustawienia + " SET " + ColumnNames.us.UsWersja + " = '1.4.0' WHERE " + ColumnNames.us.UsId + " = 1";
             MsSqlU.ExeCom(command);
         }
 
@@ -372,10 +372,10 @@ namespace Pelmeto
             // Each step adds its columns with NOT NULL DEFAULT so existing rows stay valid. It
             // stores its own version number before handing on, so a database stopped midway shows
             // the last finished step.
-            string command = "ALTER TABLE " + eTabl.Zzzqa_Imp_Ustawienia + " ADD " + t.us.UsEcIdMagazyn + " int NOT NULL DEFAULT 0";
+            string command = "ALTER TABLE " + eTabl.Zzzqa_Imp_Ustawienia + " ADD " + ColumnNames.us.UsEcIdMagazyn + " int NOT NULL DEFAULT 0";
             MsSqlU.ExeCom(command);
 
-            command = "UPDATE " + eTabl.Zzzqa_Imp_Ustawienia + " SET " + t.us.UsWersja + " = '1.3.0' WHERE " + t.us.UsId + " = 1";
+            command = "UPDATE " + eTabl.Zzzqa_Imp_Ustawienia + " SET " + ColumnNames.us.UsWersja + " = '1.3.0' WHERE " + ColumnNames.us.UsId + " = 1";
             MsSqlU.ExeCom(command);
 
             Konwersja_1_03_do_1_04();
@@ -383,10 +383,10 @@ namespace Pelmeto
 
         private static void Konwersja_1_01_do_1_02()
         {
-            string command = "ALTER TABLE " + eTabl.Zzzqa_Imp_Ustawienia + " ADD " + t.us.UsCechyCzysc + " bit NOT NULL DEFAULT 0";
+            string command = "ALTER TABLE " + eTabl.Zzzqa_Imp_Ustawienia + " ADD " + ColumnNames.us.UsCechyCzysc + " bit NOT NULL DEFAULT 0";
             MsSqlU.ExeCom(command);
 
-            command = "UPDATE " + eTabl.Zzzqa_Imp_Ustawienia + " SET " + t.us.UsWersja + " = '1.2.0' WHERE " + t.us.UsId + " = 1";
+            command = "UPDATE " + eTabl.Zzzqa_Imp_Ustawienia + " SET " + ColumnNames.us.UsWersja + " = '1.2.0' WHERE " + ColumnNames.us.UsId + " = 1";
             MsSqlU.ExeCom(command);
 
             Konwersja_1_02_do_1_03();
@@ -395,12 +395,12 @@ namespace Pelmeto
         private static void Konwersja_1_00_do_1_01()
         {
             // Step 1.00→1.01 adds three int file settings in one ALTER, all defaulting to 0.
-            string command = "ALTER TABLE " + eTabl.Zzzqa_Imp_Ustawienia + " ADD " + t.us.UsPlikKodowanie + " int NOT NULL DEFAULT 0, "
-                + t.us.UsPlikOgranicznik + " int NOT NULL DEFAULT 0, "
-                + t.us.UsPlikSeparator + " int NOT NULL DEFAULT 0";
+            string command = "ALTER TABLE " + eTabl.Zzzqa_Imp_Ustawienia + " ADD " + ColumnNames.us.UsPlikKodowanie + " int NOT NULL DEFAULT 0, "
+                + ColumnNames.us.UsPlikOgranicznik + " int NOT NULL DEFAULT 0, "
+                + ColumnNames.us.UsPlikSeparator + " int NOT NULL DEFAULT 0";
             MsSqlU.ExeCom(command);
 
-            command = "UPDATE " + eTabl.Zzzqa_Imp_Ustawienia + " SET " + t.us.UsWersja + " = '1.1.0' WHERE " + t.us.UsId + " = 1";
+            command = "UPDATE " + eTabl.Zzzqa_Imp_Ustawienia + " SET " + ColumnNames.us.UsWersja + " = '1.1.0' WHERE " + ColumnNames.us.UsId + " = 1";
             MsSqlU.ExeCom(command);
 
             Konwersja_1_01_do_1_02();
@@ -514,7 +514,7 @@ namespace Pelmeto
         {
             try
             {
-                string command = "SELECT " + t.si.SiId + " AS 'Id', " + t.si.SiNazwa + " AS 'Nazwa', " + t.si.SiNazwa + ", " + t.si.SiTypImp + ", '' AS 'Typ', " + t.si.SiFirstRow + " FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + t.si.SiTypSzabl + " = " + (int)typSzabl + " ORDER BY " + t.si.SiNazwa;
+                string command = "SELECT " + ColumnNames.si.SiId + " AS 'Id', " + ColumnNames.si.SiNazwa + " AS 'Nazwa', " + ColumnNames.si.SiNazwa + ", " + ColumnNames.si.SiTypImp + ", '' AS 'Typ', " + ColumnNames.si.SiFirstRow + " FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiTypSzabl + " = " + (int)typSzabl + " ORDER BY " + ColumnNames.si.SiNazwa;
 
                 DataTable dt = MsSqlU.ExeComToDataTable(command);
 
@@ -525,16 +525,16 @@ namespace Pelmeto
                         // The type column is read as a boxed int and cast straight to the enum.
                         // This needs the column to come back as int, which matches its int
                         // definition in the schema.
-                        dr["Nazwa"] = "[" + Import.GetSkrot((eTypKartoteki)dr[t.si.SiTypImp.ToString()]) + "] " + dr["Nazwa"];
-                        dr["Typ"] = Import.Get((eTypKartoteki)dr[t.si.SiTypImp.ToString()]);
+                        dr["Nazwa"] = "[" + Import.GetSkrot((eTypKartoteki)dr[ColumnNames.si.SiTypImp.ToString()]) + "] " + dr["Nazwa"];
+                        dr["Typ"] = Import.Get((eTypKartoteki)dr[ColumnNames.si.SiTypImp.ToString()]);
                     }
                 }
                 else
                 {
                     foreach (DataRow dr in dt.Rows)
                     {
-                        dr["Nazwa"] = "[" + en.GetSkrot((en.TypDok)dr[t.si.SiTypImp.ToString()]) + "] " + dr["Nazwa"];
-                        dr["Typ"] = en.Get((en.TypDok)dr[t.si.SiTypImp.ToString()]);
+                        dr["Nazwa"] = "[" + ImportEnums.GetSkrot((ImportEnums.TypDok)dr[ColumnNames.si.SiTypImp.ToString()]) + "] " + dr["Nazwa"];
+                        dr["Typ"] = ImportEnums.Get((ImportEnums.TypDok)dr[ColumnNames.si.SiTypImp.ToString()]);
                     }
                 }
 
@@ -557,7 +557,7 @@ namespace Pelmeto
                 look.Properties.Columns.Add(new DevExpress.XtraEditors.Controls.LookUpColumnInfo("Typ", 50));
                 // The lookup column is bound to the raw name field, while its caption is "Nazwa",
                 // so searching (column index 1) matches the name without the type prefix.
-                look.Properties.Columns.Add(new DevExpress.XtraEditors.Controls.LookUpColumnInfo(t.si.SiNazwa.ToString(), 150, "Nazwa"));
+                look.Properties.Columns.Add(new DevExpress.XtraEditors.Controls.LookUpColumnInfo(ColumnNames.si.SiNazwa.ToString(), 150, "Nazwa"));
                 look.Properties.AutoSearchColumnIndex = 1;
                 look.EditValue = editValue;
 
@@ -584,8 +584,8 @@ namespace Pelmeto
             if (saveLayout)
                 SaveGridLayout(tabl, grid.MainView as GridView);
 
-            string command = "SELECT " + t.si.SiId + " AS '" + t.Get(t.si.SiId) + "', " + t.si.SiNazwa + " AS '" + t.Get(t.si.SiNazwa) + "', "
-                + t.si.SiTypImp + " AS '" + t.Get(t.si.SiTypImp) + "' FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + t.si.SiTypSzabl + " = " + (int)eTypSzabl.Dokumenty + (typDok == 0 ? "" : " AND " + t.si.SiTypImp + " = " + typDok) + " ORDER BY " + t.si.SiNazwa;
+            string command = "SELECT " + ColumnNames.si.SiId + " AS '" + ColumnNames.Get(ColumnNames.si.SiId) + "', " + ColumnNames.si.SiNazwa + " AS '" + ColumnNames.Get(ColumnNames.si.SiNazwa) + "', "
+                + ColumnNames.si.SiTypImp + " AS '" + ColumnNames.Get(ColumnNames.si.SiTypImp) + "' FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiTypSzabl + " = " + (int)eTypSzabl.Dokumenty + (typDok == 0 ? "" : " AND " + ColumnNames.si.SiTypImp + " = " + typDok) + " ORDER BY " + ColumnNames.si.SiNazwa;
 
             bool ret = MsSqlU.ExeComToGrid(command, grid, true);
 
@@ -599,10 +599,10 @@ namespace Pelmeto
                     DevExpress.XtraEditors.Repository.RepositoryItemImageComboBox ricombo = new DevExpress.XtraEditors.Repository.RepositoryItemImageComboBox();
                     // Maps stored document-type ints to their names in the grid. A value with no
                     // matching item shows no name.
-                    foreach (en.TypDok dt in Enum.GetValues(typeof(en.TypDok)))
-                        ricombo.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(en.Get(dt), (int)dt, -1));
+                    foreach (ImportEnums.TypDok dt in Enum.GetValues(typeof(ImportEnums.TypDok)))
+                        ricombo.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(ImportEnums.Get(dt), (int)dt, -1));
 
-                    gw.Columns[t.Get(t.si.SiTypImp)].ColumnEdit = ricombo;
+                    gw.Columns[ColumnNames.Get(ColumnNames.si.SiTypImp)].ColumnEdit = ricombo;
 
                     gw.BestFitColumns();
                     if (restoreLayout)
@@ -992,8 +992,8 @@ namespace Pelmeto
             if (saveLayout)
                 SaveGridLayout(tabl, grid.MainView as GridView);
 
-            string command = "SELECT " + t.si.SiId + " AS 'Id', " + t.si.SiNazwa + " AS '" + t.Get(t.si.SiNazwa) + "', "
-                + t.si.SiTypImp + " AS '" + t.Get(t.si.SiTypImp) + "' FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + t.si.SiTypSzabl + " = " + (int)eTypSzabl.Kartoteki + (typDok == 0 ? "" : " AND " + t.si.SiTypImp + " = " + typDok) + " ORDER BY " + t.si.SiNazwa;
+            string command = "SELECT " + ColumnNames.si.SiId + " AS 'Id', " + ColumnNames.si.SiNazwa + " AS '" + ColumnNames.Get(ColumnNames.si.SiNazwa) + "', "
+                + ColumnNames.si.SiTypImp + " AS '" + ColumnNames.Get(ColumnNames.si.SiTypImp) + "' FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiTypSzabl + " = " + (int)eTypSzabl.Kartoteki + (typDok == 0 ? "" : " AND " + ColumnNames.si.SiTypImp + " = " + typDok) + " ORDER BY " + ColumnNames.si.SiNazwa;
 
             bool ret = MsSqlU.ExeComToGrid(command, grid, true);
 
@@ -1008,7 +1008,7 @@ namespace Pelmeto
                     foreach (eTypKartoteki ev in Enum.GetValues(typeof(eTypKartoteki)))
                         ricombo.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(Import.Get(ev), (int)ev, -1));
 
-                    gw.Columns[t.Get(t.si.SiTypImp)].ColumnEdit = ricombo;
+                    gw.Columns[ColumnNames.Get(ColumnNames.si.SiTypImp)].ColumnEdit = ricombo;
 
                     gw.BestFitColumns();
                     if (restoreLayout)
@@ -1049,10 +1049,10 @@ namespace Pelmeto
             }
             // Closes the derived table that the outer FROM uses.
             sql += ") AS Pola";
-            return "SELECT " + t.sii.SiiId + " AS 'Id', [Nazwa pola], ISNULL(" + t.sii.SiiText1 + ", '') AS '" + t.Get(t.sii.SiiText1) + "', ISNULL(" + t.sii.SiiCol1 + ", 0) AS '" + t.Get(t.sii.SiiCol1) + "', ISNULL(" + t.sii.SiiText2 + ", '') AS '" + t.Get(t.sii.SiiText2)
-                                        + "', ISNULL(" + t.sii.SiiCol2 + ", 0) AS '" + t.Get(t.sii.SiiCol2) + "', ISNULL(" + t.sii.SiiText3 + ", '') AS '" + t.Get(t.sii.SiiText3)
-                                        + "', ISNULL(" + t.sii.SiiRow1 + ", 1) AS '" + t.Get(t.sii.SiiRow1) + "' FROM " + sql 
-                                        + " LEFT OUTER JOIN " + eTabl.Zzzqa_Imp_SzablImpItem + " ON " + t.sii.SiiIdPola + " = [Nazwa pola] AND " + t.sii.SiiIdSzablonu + " = " + idSzablonu + " AND " + t.sii.SiiTypPola + " = " + (int)typPola + " ORDER BY 'Nazwa pola'";
+            return "SELECT " + ColumnNames.sii.SiiId + " AS 'Id', [Nazwa pola], ISNULL(" + ColumnNames.sii.SiiText1 + ", '') AS '" + ColumnNames.Get(ColumnNames.sii.SiiText1) + "', ISNULL(" + ColumnNames.sii.SiiCol1 + ", 0) AS '" + ColumnNames.Get(ColumnNames.sii.SiiCol1) + "', ISNULL(" + ColumnNames.sii.SiiText2 + ", '') AS '" + ColumnNames.Get(ColumnNames.sii.SiiText2)
+                                        + "', ISNULL(" + ColumnNames.sii.SiiCol2 + ", 0) AS '" + ColumnNames.Get(ColumnNames.sii.SiiCol2) + "', ISNULL(" + ColumnNames.sii.SiiText3 + ", '') AS '" + ColumnNames.Get(ColumnNames.sii.SiiText3)
+                                        + "', ISNULL(" + ColumnNames.sii.SiiRow1 + ", 1) AS '" + ColumnNames.Get(ColumnNames.sii.SiiRow1) + "' FROM " + sql 
+                                        + " LEFT OUTER JOIN " + eTabl.Zzzqa_Imp_SzablImpItem + " ON " + ColumnNames.sii.SiiIdPola + " = [Nazwa pola] AND " + ColumnNames.sii.SiiIdSzablonu + " = " + idSzablonu + " AND " + ColumnNames.sii.SiiTypPola + " = " + (int)typPola + " ORDER BY 'Nazwa pola'";
         }
 
         /// <summary>
@@ -1081,8 +1081,8 @@ namespace Pelmeto
                             ricombo.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(ev.ToString(), (int)ev, -1));
 
                     ricombo.DropDownRows = 13;
-                    gw.Columns[t.Get(t.sii.SiiCol1)].ColumnEdit = ricombo;
-                    gw.Columns[t.Get(t.sii.SiiCol2)].ColumnEdit = ricombo;
+                    gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiCol1)].ColumnEdit = ricombo;
+                    gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiCol2)].ColumnEdit = ricombo;
 
                     DevExpress.XtraEditors.Repository.RepositoryItemImageComboBox ricombo2 = new DevExpress.XtraEditors.Repository.RepositoryItemImageComboBox();
 
@@ -1100,45 +1100,45 @@ namespace Pelmeto
                     // in the query.
                     riSpin.MinValue = 1;
                     riSpin.AllowNullInput = DevExpress.Utils.DefaultBoolean.False;
-                    gw.Columns[t.Get(t.sii.SiiRow1)].ColumnEdit = riSpin;
+                    gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiRow1)].ColumnEdit = riSpin;
 
-                    gw.Columns[t.Get(t.sii.SiiCol1)].OptionsColumn.AllowEdit = true;
-                    gw.Columns[t.Get(t.sii.SiiCol2)].OptionsColumn.AllowEdit = true;
-                    gw.Columns[t.Get(t.sii.SiiText1)].OptionsColumn.AllowEdit = true;
-                    gw.Columns[t.Get(t.sii.SiiText2)].OptionsColumn.AllowEdit = true;
-                    gw.Columns[t.Get(t.sii.SiiText3)].OptionsColumn.AllowEdit = true;
-                    gw.Columns[t.Get(t.sii.SiiRow1)].OptionsColumn.AllowEdit = true;
+                    gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiCol1)].OptionsColumn.AllowEdit = true;
+                    gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiCol2)].OptionsColumn.AllowEdit = true;
+                    gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText1)].OptionsColumn.AllowEdit = true;
+                    gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText2)].OptionsColumn.AllowEdit = true;
+                    gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText3)].OptionsColumn.AllowEdit = true;
+                    gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiRow1)].OptionsColumn.AllowEdit = true;
 
                     if (typPola == eTypPola.KartKh || typPola == eTypPola.KartTw)
                     {
-                        gw.Columns[t.Get(t.sii.SiiRow1)].Visible = false;
-                        gw.Columns[t.Get(t.sii.SiiRow1)].OptionsColumn.ShowInCustomizationForm = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiRow1)].Visible = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiRow1)].OptionsColumn.ShowInCustomizationForm = false;
                     }
 
                     if (typPola == eTypPola.DokKh || typPola == eTypPola.DokDok)
                     {
-                        gw.Columns[t.Get(t.sii.SiiText1)].Visible = false;
-                        gw.Columns[t.Get(t.sii.SiiText1)].OptionsColumn.ShowInCustomizationForm = false;
-                        gw.Columns[t.Get(t.sii.SiiText2)].Visible = false;
-                        gw.Columns[t.Get(t.sii.SiiText2)].OptionsColumn.ShowInCustomizationForm = false;
-                        gw.Columns[t.Get(t.sii.SiiCol2)].Visible = false;
-                        gw.Columns[t.Get(t.sii.SiiCol2)].OptionsColumn.ShowInCustomizationForm = false;
-                        gw.Columns[t.Get(t.sii.SiiText3)].Visible = false;
-                        gw.Columns[t.Get(t.sii.SiiText3)].OptionsColumn.ShowInCustomizationForm = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText1)].Visible = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText1)].OptionsColumn.ShowInCustomizationForm = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText2)].Visible = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText2)].OptionsColumn.ShowInCustomizationForm = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiCol2)].Visible = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiCol2)].OptionsColumn.ShowInCustomizationForm = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText3)].Visible = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText3)].OptionsColumn.ShowInCustomizationForm = false;
                     }
 
                     if (typPola == eTypPola.DokTw || typPola == eTypPola.DokPoz)
                     {
-                        gw.Columns[t.Get(t.sii.SiiText1)].Visible = false;
-                        gw.Columns[t.Get(t.sii.SiiText1)].OptionsColumn.ShowInCustomizationForm = false;
-                        gw.Columns[t.Get(t.sii.SiiText2)].Visible = false;
-                        gw.Columns[t.Get(t.sii.SiiText2)].OptionsColumn.ShowInCustomizationForm = false;
-                        gw.Columns[t.Get(t.sii.SiiCol2)].Visible = false;
-                        gw.Columns[t.Get(t.sii.SiiCol2)].OptionsColumn.ShowInCustomizationForm = false;
-                        gw.Columns[t.Get(t.sii.SiiText3)].Visible = false;
-                        gw.Columns[t.Get(t.sii.SiiText3)].OptionsColumn.ShowInCustomizationForm = false;
-                        gw.Columns[t.Get(t.sii.SiiRow1)].Visible = false;
-                        gw.Columns[t.Get(t.sii.SiiRow1)].OptionsColumn.ShowInCustomizationForm = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText1)].Visible = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText1)].OptionsColumn.ShowInCustomizationForm = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText2)].Visible = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText2)].OptionsColumn.ShowInCustomizationForm = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiCol2)].Visible = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiCol2)].OptionsColumn.ShowInCustomizationForm = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText3)].Visible = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiText3)].OptionsColumn.ShowInCustomizationForm = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiRow1)].Visible = false;
+                        gw.Columns[ColumnNames.Get(ColumnNames.sii.SiiRow1)].OptionsColumn.ShowInCustomizationForm = false;
                     }
 
                     if (typPola == eTypPola.KartTw || typPola == eTypPola.DokTw)

@@ -21,13 +21,13 @@ namespace Pelmeto
             {
                 if (SferaU.Subiekt != null)
                 {
-                    string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + t.us.UsId + " = 1";
+                    string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
                     DataRow dane = MsSqlU.ExeComToDataRow(sqa);
                     if (dane != null)
                     {
-                        if (dane[t.us.UsLicKlucz.ToString()].ToString().Length > 0)
+                        if (dane[ColumnNames.us.UsLicKlucz.ToString()].ToString().Length > 0)
                         {
-                            if (!SprawdzNipSubiekt(dane[t.us.UsLicNip.ToString()].ToString()))
+                            if (!SprawdzNipSubiekt(dane[ColumnNames.us.UsLicNip.ToString()].ToString()))
                             {
                                 MsgU.ErrorStandart("NIP licencji nie jest zgodny z NIP'em podmiotu w Subiekcie GT");
                                 return null;
@@ -53,7 +53,7 @@ namespace Pelmeto
             
             Subiekt gt = Subiekt;
 
-            string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + t.us.UsId + " = 1";
+            string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
             DataRow dane = MsSqlU.ExeComToDataRow(sqa);
 
             int iWierszeOk = 0, iWierszeErr = 0, iWszystkeWiersze = tb.Rows.Count, iKolumnyErr = 0, iKolumnyWsz = 0;
@@ -170,7 +170,7 @@ namespace Pelmeto
 
                     if (DodajPelna)
                     {
-                        if ((bool)dane[t.us.UsCechyCzysc.ToString()])
+                        if ((bool)dane[ColumnNames.us.UsCechyCzysc.ToString()])
                         {
                             try
                             {
@@ -350,7 +350,7 @@ namespace Pelmeto
             if (iWierszeErr > 0)
                 sb.AppendLine("Wystąpiły błędy podczas importu wierszy: " + iWierszeErr + " z " + iWszystkeWiersze + " (dla kolumn " + iKolumnyErr + " z " + iKolumnyWsz + ")");
 
-            LogiU.UtworzPlik("ImportDanych.txt", sb, (bool)dane[t.us.UsLogiNieOtwPliku.ToString()]);
+            LogiU.UtworzPlik("ImportDanych.txt", sb, (bool)dane[ColumnNames.us.UsLogiNieOtwPliku.ToString()]);
         }
 
         #endregion
@@ -365,14 +365,14 @@ namespace Pelmeto
             int idSzablonu = (int)((List<object>)Worker.ListaObiektow)[1];
             DateTime dataWyst = (DateTime)((List<object>)Worker.ListaObiektow)[2];
 
-            string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + t.si.SiId + " = " + idSzablonu;
+            string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiId + " = " + idSzablonu;
             DataRow daneSzablonu = MsSqlU.ExeComToDataRow(sqa);
 
-            en.TypDok typDok = (en.TypDok)daneSzablonu[t.si.SiTypImp.ToString()];
+            ImportEnums.TypDok typDok = (ImportEnums.TypDok)daneSzablonu[ColumnNames.si.SiTypImp.ToString()];
 
             StringBuilder sb = LogiU.Naglowek("Log eksportu danych z plików Excel do bazy Subiekta GT");
-            sb.AppendLine("Nazwa szablonu: " + daneSzablonu[t.si.SiNazwa.ToString()]);
-            sb.AppendLine("Typ dokumentu: " + en.Get(typDok));
+            sb.AppendLine("Nazwa szablonu: " + daneSzablonu[ColumnNames.si.SiNazwa.ToString()]);
+            sb.AppendLine("Typ dokumentu: " + ImportEnums.Get(typDok));
 
             int iOk = 0, iWierszInd = 0, iBladInd = 0, listaPlikowCount = listaPlikow.Count;
 
@@ -387,14 +387,14 @@ namespace Pelmeto
             List<SzablItem> listTw = new List<SzablItem>();
             Import.GetUstawineSzablItem(idSzablonu, listTw, null, eTypPola.DokTw);
 
-            sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImpItem + " WHERE " + t.sii.SiiIdSzablonu + " = " + idSzablonu + " AND " + t.sii.SiiTypPola + " = " + 5 + " ORDER BY " + t.sii.SiiIdPola;
+            sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImpItem + " WHERE " + ColumnNames.sii.SiiIdSzablonu + " = " + idSzablonu + " AND " + ColumnNames.sii.SiiTypPola + " = " + 5 + " ORDER BY " + ColumnNames.sii.SiiIdPola;
             DataTable tableWspolne = MsSqlU.ExeComToDataTable(sqa);
 
             SzablItem siKontrahent = listKh.Find(x => x.Id == 1);
             SzablItem siMagazyn = listPoz.Find(x => x.Id == 2);
             SzablItem siMagazyn2 = listTw.Find(x => x.Id == 1);
-            DataRow[] siUwagi = tableWspolne.Select(t.sii.SiiIdPola + " = " + 210 + " AND " + t.sii.SiiCol1 + " > 0");
-            DataRow[] siNrOrygin = tableWspolne.Select(t.sii.SiiIdPola + " = " + 40 + " AND " + t.sii.SiiCol1 + " > 0");
+            DataRow[] siUwagi = tableWspolne.Select(ColumnNames.sii.SiiIdPola + " = " + 210 + " AND " + ColumnNames.sii.SiiCol1 + " > 0");
+            DataRow[] siNrOrygin = tableWspolne.Select(ColumnNames.sii.SiiIdPola + " = " + 40 + " AND " + ColumnNames.sii.SiiCol1 + " > 0");
 
             #endregion
 
@@ -412,7 +412,7 @@ namespace Pelmeto
             }
             else
             {
-                int firstRow = (int)daneSzablonu[t.si.SiFirstRow.ToString()];
+                int firstRow = (int)daneSzablonu[ColumnNames.si.SiFirstRow.ToString()];
 
                 foreach (string sciezkaDoPliku in listaPlikow)
                 {
@@ -519,9 +519,9 @@ namespace Pelmeto
 
                         string uwagi = string.Empty, nrOrygin = string.Empty;
                         if (siUwagi.Length > 0)
-                            uwagi = rowsPlik[(int)siUwagi[0][t.sii.SiiRow1.ToString()] - 1][(int)siUwagi[0][t.sii.SiiCol1.ToString()] - 1].ToString().Trim();
+                            uwagi = rowsPlik[(int)siUwagi[0][ColumnNames.sii.SiiRow1.ToString()] - 1][(int)siUwagi[0][ColumnNames.sii.SiiCol1.ToString()] - 1].ToString().Trim();
                         if (siNrOrygin.Length > 0)
-                            nrOrygin = rowsPlik[(int)siNrOrygin[0][t.sii.SiiRow1.ToString()] - 1][(int)siNrOrygin[0][t.sii.SiiCol1.ToString()] - 1].ToString().Trim();
+                            nrOrygin = rowsPlik[(int)siNrOrygin[0][ColumnNames.sii.SiiRow1.ToString()] - 1][(int)siNrOrygin[0][ColumnNames.sii.SiiCol1.ToString()] - 1].ToString().Trim();
 
                         foreach (SzablItem item in listKh)
                         {
@@ -684,7 +684,7 @@ namespace Pelmeto
                                             {
                                                 #region dodanie towaru gdy on nie istnieje
 
-                                                if ((bool)daneSzablonu[t.si.SiTowarDodaj.ToString()])
+                                                if ((bool)daneSzablonu[ColumnNames.si.SiTowarDodaj.ToString()])
                                                 {
                                                     TowarRodzajEnum towarTyp = TowarRodzajEnum.gtaTowarRodzajTowar;
                                                     SzablItem szItem = listTw.Find(x => x.Id == 15);
@@ -714,7 +714,7 @@ namespace Pelmeto
 
                                             if (!dodano)
                                             {
-                                                if ((bool)daneSzablonu[t.si.SiTowarAktualizuj.ToString()])
+                                                if ((bool)daneSzablonu[ColumnNames.si.SiTowarAktualizuj.ToString()])
                                                 {
                                                     AktualizujTowar(symbolTowaru, listTw, iWiersz, tablePlik, sb);
                                                 }
@@ -956,7 +956,7 @@ namespace Pelmeto
             {
                 string sciezkaDoPliku = openFile.FileName;
 
-                string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + t.us.UsId + " = 1";
+                string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
                 DataRow dane = MsSqlU.ExeComToDataRow(sqa);
 
                 grid.DataSource = null;
@@ -971,18 +971,18 @@ namespace Pelmeto
                 Ecash.rowTwParametr = MsSqlU.ExeComToDataRow(sqa);
 
                 DataTable tableDane = new DataTable();
-                for (en.EcKolumny ec = en.EcKolumny.Nazwa; ec <= en.EcKolumny.KodKreskowy; ++ec)
+                for (ImportEnums.EcKolumny ec = ImportEnums.EcKolumny.Nazwa; ec <= ImportEnums.EcKolumny.KodKreskowy; ++ec)
                 {
-                    DataColumn dc = tableDane.Columns.Add(en.Get(ec), typeof(string));
+                    DataColumn dc = tableDane.Columns.Add(ImportEnums.Get(ec), typeof(string));
                     dc.DefaultValue = string.Empty;
                 }
-                for (en.EcKolumny ec = en.EcKolumny.JmDodPrzelicznik; ec <= en.EcKolumny.Wartosc; ++ec)
+                for (ImportEnums.EcKolumny ec = ImportEnums.EcKolumny.JmDodPrzelicznik; ec <= ImportEnums.EcKolumny.Wartosc; ++ec)
                 {
-                    DataColumn dc = tableDane.Columns.Add(en.Get(ec), typeof(decimal));
+                    DataColumn dc = tableDane.Columns.Add(ImportEnums.Get(ec), typeof(decimal));
                     dc.DefaultValue = 0;
                 }
-                tableDane.Columns[en.Get(en.EcKolumny.JmDodPrzelicznik)].DefaultValue = 1;
-                tableDane.Columns[en.Get(en.EcKolumny.Wartosc)].Expression = "[" + en.Get(en.EcKolumny.Ilosc) + "] * [" + en.Get(en.EcKolumny.CenaKartProp) + "]";
+                tableDane.Columns[ImportEnums.Get(ImportEnums.EcKolumny.JmDodPrzelicznik)].DefaultValue = 1;
+                tableDane.Columns[ImportEnums.Get(ImportEnums.EcKolumny.Wartosc)].Expression = "[" + ImportEnums.Get(ImportEnums.EcKolumny.Ilosc) + "] * [" + ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp) + "]";
                 for (gtU.twp tt = gtU.twp.twp_NazwaCeny1; tt <= gtU.twp.twp_NazwaCeny10; ++tt)
                 {
                     string cenaNazwa = Ecash.rowTwParametr[tt.ToString()].ToString().Trim().ToLower();
@@ -1023,19 +1023,19 @@ namespace Pelmeto
                                     if (stringList[0] == "FP")
                                     {
                                         DataRow row = tableDane.NewRow();
-                                        row[en.Get(en.EcKolumny.Symbol)] = stringList[Ecash.fpSymbol];
-                                        row[en.Get(en.EcKolumny.Nazwa)] = stringList[Ecash.fpNazwa];
-                                        row[en.Get(en.EcKolumny.Pkwiu)] = stringList[Ecash.fpPkwiu];
-                                        row[en.Get(en.EcKolumny.Jm)] = stringList[Ecash.fpJm];
-                                        row[en.Get(en.EcKolumny.KodKreskowy)] = stringList[Ecash.fpKodKreskowy].Trim();
-                                        row[en.Get(en.EcKolumny.CenaKartProp)] = kU.ObjectToDecimal(stringList[Ecash.fpCenaNetto]);
-                                        row[en.Get(en.EcKolumny.Ilosc)] = kU.ObjectToDecimal(stringList[Ecash.fpIlosc]);
-                                        row[en.Get(en.EcKolumny.SymbolVat)] = stringList[Ecash.fpSymbolVat];
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Symbol)] = stringList[Ecash.fpSymbol];
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Nazwa)] = stringList[Ecash.fpNazwa];
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Pkwiu)] = stringList[Ecash.fpPkwiu];
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Jm)] = stringList[Ecash.fpJm];
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.KodKreskowy)] = stringList[Ecash.fpKodKreskowy].Trim();
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)] = kU.ObjectToDecimal(stringList[Ecash.fpCenaNetto]);
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Ilosc)] = kU.ObjectToDecimal(stringList[Ecash.fpIlosc]);
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.SymbolVat)] = stringList[Ecash.fpSymbolVat];
 
                                         if (subiekt.Towary.Istnieje(stringList[Ecash.fpSymbol]))
                                         {
                                             Towar towar = subiekt.Towary.Wczytaj(row[1]) as Towar;
-                                            row[en.Get(en.EcKolumny.CenaKart)] = towar.CenaKartotekowa;
+                                            row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKart)] = towar.CenaKartotekowa;
 
                                             for (gtU.twp tt = gtU.twp.twp_NazwaCeny1; tt <= gtU.twp.twp_NazwaCeny10; ++tt)
                                             {
@@ -1068,14 +1068,14 @@ namespace Pelmeto
                                             string cenaNazwa = Ecash.rowTwParametr[tt.ToString()].ToString().Trim().ToLower();
                                             if (cenaNazwa.Length > 0)
                                             {
-                                                if ((decimal)row[en.Get(en.EcKolumny.CenaKart)] == (decimal)row[en.Get(en.EcKolumny.CenaKartProp)])
+                                                if ((decimal)row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKart)] == (decimal)row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)])
                                                 {
                                                     row["Cena " + cenaNazwa + " - propozycja"] = row["Cena " + cenaNazwa];
                                                 }
                                                 else
                                                 {
                                                     int idCeny = (int)tt - (int)gtU.twp.twp_NazwaCeny1;
-                                                    row["Cena " + cenaNazwa + " - propozycja"] = (decimal)row[en.Get(en.EcKolumny.CenaKartProp)] + ((decimal)row[en.Get(en.EcKolumny.CenaKartProp)] * (decimal)Ecash.rowTwParametr[((gtU.twp)(((int)gtU.twp.TwpNarzut1) + idCeny)).ToString()] / 100);
+                                                    row["Cena " + cenaNazwa + " - propozycja"] = (decimal)row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)] + ((decimal)row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)] * (decimal)Ecash.rowTwParametr[((gtU.twp)(((int)gtU.twp.TwpNarzut1) + idCeny)).ToString()] / 100);
                                                     row["Cena " + cenaNazwa + " - propozycja"] = (decimal)row["Cena " + cenaNazwa + " - propozycja"] + ((decimal)row["Cena " + cenaNazwa + " - propozycja"] * (decimal)vatWartosc / 100);
                                                 }
                                             }
@@ -1122,14 +1122,14 @@ namespace Pelmeto
                                 gridView.Columns["Cena " + cenaNazwa + " - propozycja"].ColumnEdit = repositorySpin;
                             }
                         }
-                        gridView.Columns[en.Get(en.EcKolumny.CenaKart)].ColumnEdit = repositorySpin;
-                        gridView.Columns[en.Get(en.EcKolumny.CenaKart)].OptionsColumn.AllowEdit = false;
+                        gridView.Columns[ImportEnums.Get(ImportEnums.EcKolumny.CenaKart)].ColumnEdit = repositorySpin;
+                        gridView.Columns[ImportEnums.Get(ImportEnums.EcKolumny.CenaKart)].OptionsColumn.AllowEdit = false;
 
-                        gridView.Columns[en.Get(en.EcKolumny.CenaKartProp)].ColumnEdit = repositorySpin;
-                        gridView.Columns[en.Get(en.EcKolumny.Ilosc)].ColumnEdit = repositorySpin;
-                        gridView.Columns[en.Get(en.EcKolumny.Wartosc)].ColumnEdit = repositorySpin;
-                        gridView.Columns[en.Get(en.EcKolumny.JmDodPrzelicznik)].ColumnEdit = repositorySpin;
-                        gridView.Columns[en.Get(en.EcKolumny.Wartosc)].OptionsColumn.AllowEdit = false;
+                        gridView.Columns[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)].ColumnEdit = repositorySpin;
+                        gridView.Columns[ImportEnums.Get(ImportEnums.EcKolumny.Ilosc)].ColumnEdit = repositorySpin;
+                        gridView.Columns[ImportEnums.Get(ImportEnums.EcKolumny.Wartosc)].ColumnEdit = repositorySpin;
+                        gridView.Columns[ImportEnums.Get(ImportEnums.EcKolumny.JmDodPrzelicznik)].ColumnEdit = repositorySpin;
+                        gridView.Columns[ImportEnums.Get(ImportEnums.EcKolumny.Wartosc)].OptionsColumn.AllowEdit = false;
                     }
                 }
             }
@@ -1141,7 +1141,7 @@ namespace Pelmeto
             
             Subiekt.MagazynId = idMagazynu;
 
-            string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + t.us.UsId + " = 1";
+            string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
             DataRow dane = MsSqlU.ExeComToDataRow(sqa);
 
             SuDokument dokument = null;
@@ -1187,9 +1187,9 @@ namespace Pelmeto
                     rowIndex++;
                     try
                     {
-                        string symbolVat = ((string)row[en.Get(en.EcKolumny.SymbolVat)]).Trim().ToLower();
-                        string kodKreskowy = ((string)row[en.Get(en.EcKolumny.KodKreskowy)]).Trim();
-                        string jmDod = ((string)row[en.Get(en.EcKolumny.JmDod)]).Trim();
+                        string symbolVat = ((string)row[ImportEnums.Get(ImportEnums.EcKolumny.SymbolVat)]).Trim().ToLower();
+                        string kodKreskowy = ((string)row[ImportEnums.Get(ImportEnums.EcKolumny.KodKreskowy)]).Trim();
+                        string jmDod = ((string)row[ImportEnums.Get(ImportEnums.EcKolumny.JmDod)]).Trim();
 
                         sqa = "SELECT " + gtU.tw.TwId + " FROM " + gtU.na.Towar + " WHERE " + gtU.tw.TwEAN + " = " + kU.s(kodKreskowy) + " ORDER BY " + gtU.tw.TwId; 
                         object idTowaru = MsSqlU.ExeComToInt(sqa);
@@ -1202,22 +1202,22 @@ namespace Pelmeto
 
                         if ((int)idTowaru == 0)
                         {
-                            idTowaru = row[en.Get(en.EcKolumny.Symbol)];
+                            idTowaru = row[ImportEnums.Get(ImportEnums.EcKolumny.Symbol)];
                         }
 
                         if (!Subiekt.Towary.Istnieje(idTowaru))
                         {
-                            if (((string)row[en.Get(en.EcKolumny.Nazwa)]).StartsWith("_") && symbolVat.Equals("zw") && ((string)row[en.Get(en.EcKolumny.Pkwiu)]).Trim().Equals("-"))
+                            if (((string)row[ImportEnums.Get(ImportEnums.EcKolumny.Nazwa)]).StartsWith("_") && symbolVat.Equals("zw") && ((string)row[ImportEnums.Get(ImportEnums.EcKolumny.Pkwiu)]).Trim().Equals("-"))
                                 towar = Subiekt.TowaryManager.DodajOpakowanie();
                             else
                                 towar = Subiekt.TowaryManager.DodajTowar();
 
-                            towar.Symbol = row[en.Get(en.EcKolumny.Symbol)];
-                            towar.Nazwa = row[en.Get(en.EcKolumny.Nazwa)];
-                            towar.PKWiU = row[en.Get(en.EcKolumny.Pkwiu)];
-                            towar.Miary.Podstawowa = row[en.Get(en.EcKolumny.Jm)];
+                            towar.Symbol = row[ImportEnums.Get(ImportEnums.EcKolumny.Symbol)];
+                            towar.Nazwa = row[ImportEnums.Get(ImportEnums.EcKolumny.Nazwa)];
+                            towar.PKWiU = row[ImportEnums.Get(ImportEnums.EcKolumny.Pkwiu)];
+                            towar.Miary.Podstawowa = row[ImportEnums.Get(ImportEnums.EcKolumny.Jm)];
 
-                            SetDaneTowar(ref towar, eImpTowary.JednMiaryDodatkNazwa, jmDod, row[en.Get(en.EcKolumny.JmDodPrzelicznik)]);
+                            SetDaneTowar(ref towar, eImpTowary.JednMiaryDodatkNazwa, jmDod, row[ImportEnums.Get(ImportEnums.EcKolumny.JmDodPrzelicznik)]);
 
                             towar.Zapisz();
                             towar.Zamknij();
@@ -1225,10 +1225,10 @@ namespace Pelmeto
                         }
 
                         towar = Subiekt.Towary.Wczytaj(idTowaru) as Towar;
-                        towar.Symbol = row[en.Get(en.EcKolumny.Symbol)].ToString().Trim();
+                        towar.Symbol = row[ImportEnums.Get(ImportEnums.EcKolumny.Symbol)].ToString().Trim();
                         towar.DostawcaId = dokument.KontrahentId;
                         towar.ProducentId = dokument.KontrahentId;
-                        SetDaneTowar(ref towar, eImpTowary.JednMiaryDodatkNazwa, row[en.Get(en.EcKolumny.JmDod)], row[en.Get(en.EcKolumny.JmDodPrzelicznik)]);
+                        SetDaneTowar(ref towar, eImpTowary.JednMiaryDodatkNazwa, row[ImportEnums.Get(ImportEnums.EcKolumny.JmDod)], row[ImportEnums.Get(ImportEnums.EcKolumny.JmDodPrzelicznik)]);
 
                         if (((object)towar.KodyKreskowe.Podstawowy).ToString().Length == 0)
                             towar.KodyKreskowe.Podstawowy = kodKreskowy;
@@ -1248,14 +1248,14 @@ namespace Pelmeto
                             }
                         }
 
-                        towar.CenaKartotekowa = row[en.Get(en.EcKolumny.CenaKartProp)];
+                        towar.CenaKartotekowa = row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)];
 
                         towar.Zapisz();
 
                         SuPozycja pozycja = dokument.Pozycje.Dodaj(towar.Identyfikator) as SuPozycja;
-                        pozycja.Jm = (jmDod.Length > 0) ? row[en.Get(en.EcKolumny.JmDod)] : row[en.Get(en.EcKolumny.Jm)];
-                        pozycja.IloscJm = row[en.Get(en.EcKolumny.Ilosc)];
-                        pozycja.CenaNettoPrzedRabatem = row[en.Get(en.EcKolumny.CenaKartProp)];
+                        pozycja.Jm = (jmDod.Length > 0) ? row[ImportEnums.Get(ImportEnums.EcKolumny.JmDod)] : row[ImportEnums.Get(ImportEnums.EcKolumny.Jm)];
+                        pozycja.IloscJm = row[ImportEnums.Get(ImportEnums.EcKolumny.Ilosc)];
+                        pozycja.CenaNettoPrzedRabatem = row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)];
 
                         int id_stawki_vat = gtU.tab.GetIdStawkaVatByNazwaOrSymbol(symbolVat);
                         if (id_stawki_vat > 0)
@@ -1365,7 +1365,7 @@ namespace Pelmeto
             object idTmpMagazynu = Sfera.Subiekt.MagazynId;
             Subiekt.MagazynId = idMagazynu;
 
-            string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + t.us.UsId + " = 1";
+            string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
             DataRow dane = MsSqlU.ExeComToDataRow(sqa);
 
             StringBuilder sb = LogiU.Naglowek("Log importu faktur z Eurocash");
@@ -1620,7 +1620,7 @@ namespace Pelmeto
             if (indErrorPlik > 0)
                 sb.AppendLine("Wystąpiły błędy podczas wczytywania plików: " + indErrorPlik + " z " + listaPlikowCount);
 
-            LogiU.UtworzPlik("ImportFakturEurocash.txt", sb, (bool)dane[t.us.UsLogiNieOtwPliku.ToString()]);
+            LogiU.UtworzPlik("ImportFakturEurocash.txt", sb, (bool)dane[ColumnNames.us.UsLogiNieOtwPliku.ToString()]);
         }
 
         #endregion

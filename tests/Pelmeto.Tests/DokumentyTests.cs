@@ -31,7 +31,7 @@ namespace Pelmeto.Tests
             GdyOkno<FrmAddSzablonImportuDok>(o =>
             {
                 Pole<TextEdit>(o, "txtNazwa").Text = nazwa;
-                Pole<ImageComboBoxEdit>(o, "comboTyp").EditValue = (int)en.TypDok.WZ;
+                Pole<ImageComboBoxEdit>(o, "comboTyp").EditValue = (int)ImportEnums.TypDok.WZ;
                 Pole<SpinEdit>(o, "spinPierwszyWiersz").EditValue = 5m;
                 Pole<CheckEdit>(o, "checkTowarDodaj").Checked = true;
                 Ustaw(o, eTypPola.DokKh, eImpKontrahent.Symbol, 2, 1);
@@ -56,7 +56,7 @@ namespace Pelmeto.Tests
             okno.EdytujSzablonDok(eAction.Dodaj);
             DataTable szablony = Pole<GridPodstawowy>(okno, "gridSzablonyDok").DataSource as DataTable;
             DataRow szablon = szablony.Rows.Cast<DataRow>().Single(w => (string)w["Nazwa"] == nazwa);
-            Assert.Equal((int)en.TypDok.WZ, szablon["Typ"]);
+            Assert.Equal((int)ImportEnums.TypDok.WZ, szablon["Typ"]);
             (Pole<GridPodstawowy>(okno, "gridSzablonyDok").MainView as DevExpress.XtraGrid.Views.Grid.GridView).FocusedRowHandle = szablony.Rows.IndexOf(szablon);
             return okno;
         }

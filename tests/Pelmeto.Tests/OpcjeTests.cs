@@ -13,9 +13,9 @@ namespace Pelmeto.Tests
             Pole<CheckEdit>(okno, "checkLogiTylkoBledy").Checked = true;
             Pole<CheckEdit>(okno, "checkLogiNieOtwierajPliku").Checked = false;
             Pole<CheckEdit>(okno, "checkCechyCzysc").Checked = true;
-            Pole<ImageComboBoxEdit>(okno, "comboKodowanie").EditValue = (int)en.ePlikKodowanie.Utf8;
-            Pole<ImageComboBoxEdit>(okno, "comboSeparator").EditValue = (int)en.ePlikSeparator.Tabulator;
-            Pole<ImageComboBoxEdit>(okno, "comboOgranicznik").EditValue = (int)en.ePlikOgranicznik.Cudzyslow;
+            Pole<ImageComboBoxEdit>(okno, "comboKodowanie").EditValue = (int)ImportEnums.ePlikKodowanie.Utf8;
+            Pole<ImageComboBoxEdit>(okno, "comboSeparator").EditValue = (int)ImportEnums.ePlikSeparator.Tabulator;
+            Pole<ImageComboBoxEdit>(okno, "comboOgranicznik").EditValue = (int)ImportEnums.ePlikOgranicznik.Cudzyslow;
             Pole<LookUpEdit>(okno, "lookMagGlowny").EditValue = 2;
         }
 
@@ -32,9 +32,9 @@ namespace Pelmeto.Tests
             Assert.True((bool)ustawienia["UsLogiTylkoBledy"]);
             Assert.False((bool)ustawienia["UsLogiNieOtwPliku"]);
             Assert.True((bool)ustawienia["UsCechyCzysc"]);
-            Assert.Equal((int)en.ePlikKodowanie.Utf8, ustawienia["UsPlikKodowanie"]);
-            Assert.Equal((int)en.ePlikSeparator.Tabulator, ustawienia["UsPlikSeparator"]);
-            Assert.Equal((int)en.ePlikOgranicznik.Cudzyslow, ustawienia["UsPlikOgranicznik"]);
+            Assert.Equal((int)ImportEnums.ePlikKodowanie.Utf8, ustawienia["UsPlikKodowanie"]);
+            Assert.Equal((int)ImportEnums.ePlikSeparator.Tabulator, ustawienia["UsPlikSeparator"]);
+            Assert.Equal((int)ImportEnums.ePlikOgranicznik.Cudzyslow, ustawienia["UsPlikOgranicznik"]);
             Assert.Equal(2, ustawienia["UsEcIdMagazyn"]);
 
             using (FrmOpcje okno = new FrmOpcje())

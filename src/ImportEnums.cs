@@ -3,7 +3,7 @@ namespace Pelmeto
     /// <summary>
     /// Wartości ustawień plików, typy dokumentów i kolumny faktury Eurocash z ich nazwami.
     /// </summary>
-    public class en
+    public class ImportEnums
     {
         /// <summary>
         /// Kodowanie plików tekstowych; Get daje nazwę kodowania
@@ -127,9 +127,5 @@ namespace Pelmeto
                 default: return item.ToString();
             }
         }
-    }
-
-    public class ImportEnums : en
-    {
     }
 }

@@ -3,7 +3,7 @@ namespace Pelmeto
     /// <summary>
     /// Kolumny tabel programu; nazwa elementu jest nazwą kolumny w SQL i w wierszach danych.
     /// </summary>
-    public class t
+    public class ColumnNames
     {
         /// <summary>
         /// Ustawienia (Zzzqa_Imp_Ustawienia)
@@ -69,9 +69,5 @@ namespace Pelmeto
                 default: return item.ToString();
             }
         }
-    }
-
-    public class ColumnNames : t
-    {
     }
 }
