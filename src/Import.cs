@@ -419,7 +419,7 @@ namespace Pelmeto
             // Rows are created from this table but added to the grid's DataSource, so both must be
             // the same DataTable, holding the columns built by GetUstawineSzablItem. Adding a row
             // created by a different table throws.
-            DataTable table = (w.ListaObiektow[0] as DataTable);
+            DataTable table = w.ListaObiektow[0] as DataTable;
             List<SzablItem> listaSzablItem = (List<SzablItem>)w.ListaObiektow[1];
             DataRow rowSzabl = (DataRow)w.ListaObiektow[2];
 
@@ -523,7 +523,7 @@ namespace Pelmeto
                                 }
                         };
 
-                        ((Control)grid).Invoke((Delegate)action);
+                        grid.Invoke(action);
                     }
 
                     if (dalej)

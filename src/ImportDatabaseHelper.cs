@@ -35,7 +35,7 @@ namespace Pelmeto
             byte[] bytes = new byte[msWyglad.Length];
             int ile = msWyglad.Read(bytes, 0, Convert.ToInt32(msWyglad.Length));
             string wyglad = Convert.ToBase64String(bytes);
-            string command = "UPDATE " + eTabl.Zzzqa_Imp_Pamietanie + " SET " + ColumnNames.pa.PaGrid1 + " = '" + wyglad + "' WHERE " + ColumnNames.pa.PaIdView + " = " + ((byte)tabl);
+            string command = "UPDATE " + eTabl.Zzzqa_Imp_Pamietanie + " SET " + ColumnNames.pa.PaGrid1 + " = '" + wyglad + "' WHERE " + ColumnNames.pa.PaIdView + " = " + (byte)tabl;
             MsSqlU.ExeCom(command);
         }
 
@@ -47,7 +47,7 @@ namespace Pelmeto
         {
             try
             {
-                string command = "SELECT " + ColumnNames.pa.PaGrid1 + " FROM " + eTabl.Zzzqa_Imp_Pamietanie + " WHERE " + ColumnNames.pa.PaIdView + " = " + ((byte)tabl);
+                string command = "SELECT " + ColumnNames.pa.PaGrid1 + " FROM " + eTabl.Zzzqa_Imp_Pamietanie + " WHERE " + ColumnNames.pa.PaIdView + " = " + (byte)tabl;
                 string wyglad = MsSqlU.ExeComToString(command);
                 byte[] bytesWyglad = Convert.FromBase64String(wyglad);
                 MemoryStream msWyglad = new MemoryStream();

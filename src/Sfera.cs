@@ -47,9 +47,9 @@ namespace Pelmeto
         {
             WorkerPasek Worker = sender as WorkerPasek;
 
-            DataTable tb = ((List<object>)Worker.ListaObiektow)[0] as DataTable;
-            eTypKartoteki typImp = (eTypKartoteki)((List<object>)Worker.ListaObiektow)[1];
-            eOpcjeImp opImp = (eOpcjeImp)((List<object>)Worker.ListaObiektow)[2];
+            DataTable tb = Worker.ListaObiektow[0] as DataTable;
+            eTypKartoteki typImp = (eTypKartoteki)Worker.ListaObiektow[1];
+            eOpcjeImp opImp = (eOpcjeImp)Worker.ListaObiektow[2];
             
             Subiekt gt = Subiekt;
 
@@ -285,7 +285,7 @@ namespace Pelmeto
                                                 else
                                                     value2 = 1.00M;
                                             }
-                                            if ((int)importT >= 701 && ((int)importT) % 2 == 1)
+                                            if ((int)importT >= 701 && (int)importT % 2 == 1)
                                             {
                                                 value2 = row[tb.Columns[Import.Get((eImpTowary)((int)importT + 1))]];
                                             }
@@ -361,9 +361,9 @@ namespace Pelmeto
         {
             WorkerPasek Worker = sender as WorkerPasek;
 
-            List<string> listaPlikow = (List<string>)((List<object>)Worker.ListaObiektow)[0];
-            int idSzablonu = (int)((List<object>)Worker.ListaObiektow)[1];
-            DateTime dataWyst = (DateTime)((List<object>)Worker.ListaObiektow)[2];
+            List<string> listaPlikow = (List<string>)Worker.ListaObiektow[0];
+            int idSzablonu = (int)Worker.ListaObiektow[1];
+            DateTime dataWyst = (DateTime)Worker.ListaObiektow[2];
 
             string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiId + " = " + idSzablonu;
             DataRow daneSzablonu = MsSqlU.ExeComToDataRow(sqa);
@@ -563,7 +563,7 @@ namespace Pelmeto
                                     value2 = rowsPlik[siTelefon.Row1 - 1][siTelefon.Col1 - 1].ToString().Trim();
                             }
 
-                            string valueSubiekt = GetDaneKontrahent(dokKontrahent, (eImpKontrahent)pole, valueExcel, value2).ToString().Trim();
+                            string valueSubiekt = GetDaneKontrahent(dokKontrahent, pole, valueExcel, value2).ToString().Trim();
 
                             if (!valueExcel.ToLower().Equals(valueSubiekt.ToLower()))
                             {
@@ -858,7 +858,7 @@ namespace Pelmeto
                         throw new Exception(message);
 
                     object value2 = new object();
-                    if ((int)pole >= 701 && ((int)pole) % 2 == 1 || pole == eImpTowary.JednMiaryDodatkNazwa)
+                    if ((int)pole >= 701 && (int)pole % 2 == 1 || pole == eImpTowary.JednMiaryDodatkNazwa)
                     {
                         SzablItem item2 = listSzablItem.Find(x => x.Id == (int)pole + 1);
                         if (item2 != null)
@@ -960,14 +960,14 @@ namespace Pelmeto
                 DataRow dane = MsSqlU.ExeComToDataRow(sqa);
 
                 grid.DataSource = null;
-                ((grid.MainView as GridView).Columns).Clear();
+                (grid.MainView as GridView).Columns.Clear();
 
                 Ecash.listFH = null;
                 Ecash.listFS = null;
 
                 int indexWiersz = 0, indexBlad = 0;
 
-                sqa = "SELECT * FROM " + (gtU.na.tw_Parametr) + " WHERE " + (gtU.twp.twp_Id) + " = 1";
+                sqa = "SELECT * FROM " + gtU.na.tw_Parametr + " WHERE " + gtU.twp.twp_Id + " = 1";
                 Ecash.rowTwParametr = MsSqlU.ExeComToDataRow(sqa);
 
                 DataTable tableDane = new DataTable();
@@ -1060,7 +1060,7 @@ namespace Pelmeto
                                         if (idSymbolu == 0)
                                             throw new Exception("Nie rozpoznano stawki VAT '" + stringList[Ecash.fpSymbolVat] + "'");
 
-                                        sqa = "SELECT " + (gtU.vat.VatStawka) + " FROM " + (gtU.na.StawkaVat) + " WHERE " + (gtU.vat.VatIdStawki) + " = " + idSymbolu;
+                                        sqa = "SELECT " + gtU.vat.VatStawka + " FROM " + gtU.na.StawkaVat + " WHERE " + gtU.vat.VatIdStawki + " = " + idSymbolu;
                                         decimal vatWartosc = MsSqlU.ExeComToDecimal(sqa);
 
                                         for (gtU.twp tt = gtU.twp.twp_NazwaCeny1; tt <= gtU.twp.twp_NazwaCeny10; ++tt)
@@ -1075,8 +1075,8 @@ namespace Pelmeto
                                                 else
                                                 {
                                                     int idCeny = (int)tt - (int)gtU.twp.twp_NazwaCeny1;
-                                                    row["Cena " + cenaNazwa + " - propozycja"] = (decimal)row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)] + ((decimal)row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)] * (decimal)Ecash.rowTwParametr[((gtU.twp)(((int)gtU.twp.TwpNarzut1) + idCeny)).ToString()] / 100);
-                                                    row["Cena " + cenaNazwa + " - propozycja"] = (decimal)row["Cena " + cenaNazwa + " - propozycja"] + ((decimal)row["Cena " + cenaNazwa + " - propozycja"] * (decimal)vatWartosc / 100);
+                                                    row["Cena " + cenaNazwa + " - propozycja"] = (decimal)row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)] + ((decimal)row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)] * (decimal)Ecash.rowTwParametr[((gtU.twp)((int)gtU.twp.TwpNarzut1 + idCeny)).ToString()] / 100);
+                                                    row["Cena " + cenaNazwa + " - propozycja"] = (decimal)row["Cena " + cenaNazwa + " - propozycja"] + ((decimal)row["Cena " + cenaNazwa + " - propozycja"] * vatWartosc / 100);
                                                 }
                                             }
                                         }
@@ -1230,11 +1230,11 @@ namespace Pelmeto
                         towar.ProducentId = dokument.KontrahentId;
                         SetDaneTowar(ref towar, eImpTowary.JednMiaryDodatkNazwa, row[ImportEnums.Get(ImportEnums.EcKolumny.JmDod)], row[ImportEnums.Get(ImportEnums.EcKolumny.JmDodPrzelicznik)]);
 
-                        if (((object)towar.KodyKreskowe.Podstawowy).ToString().Length == 0)
+                        if (towar.KodyKreskowe.Podstawowy.ToString().Length == 0)
                             towar.KodyKreskowe.Podstawowy = kodKreskowy;
                         else
                         {
-                            if (kodKreskowy != (string)(towar.KodyKreskowe.Podstawowy))
+                            if (kodKreskowy != (string)towar.KodyKreskowe.Podstawowy)
                             {
                                 bool dodaj = true;
                                 foreach (TwKodKreskowy kk in towar.KodyKreskowe)
@@ -1358,8 +1358,8 @@ namespace Pelmeto
         {
             WorkerPasek Worker = sender as WorkerPasek;
 
-            List<string> listaPlikow = (List<string>)((List<object>)Worker.ListaObiektow)[0];
-            int idMagazynu = (int)((List<object>)Worker.ListaObiektow)[1];
+            List<string> listaPlikow = (List<string>)Worker.ListaObiektow[0];
+            int idMagazynu = (int)Worker.ListaObiektow[1];
 
             Subiekt Subiekt = Sfera.Subiekt;
             object idTmpMagazynu = Sfera.Subiekt.MagazynId;
@@ -1490,11 +1490,11 @@ namespace Pelmeto
 
                                             string kodKreskowy = stringList[fpKodKreskowy].Trim();
 
-                                            if (((object)towar.KodyKreskowe.Podstawowy).ToString().Length == 0)
+                                            if (towar.KodyKreskowe.Podstawowy.ToString().Length == 0)
                                                 towar.KodyKreskowe.Podstawowy = kodKreskowy;
                                             else
                                             {
-                                                if (kodKreskowy != (string)(towar.KodyKreskowe.Podstawowy))
+                                                if (kodKreskowy != (string)towar.KodyKreskowe.Podstawowy)
                                                 {
                                                     bool dodaj = true;
                                                     foreach (TwKodKreskowy kk in towar.KodyKreskowe)
@@ -1753,7 +1753,7 @@ namespace Pelmeto
                     dodano = true;
                     foreach (KhTelefon t in kontrahent.Telefony)
                     {
-                        if (((object)t.Numer).Equals(val))
+                        if (t.Numer.Equals(val))
                         {
                             if (((string)dod_value).Trim().Length > 0)
                                 t.Nazwa = dod_value;
@@ -1776,7 +1776,7 @@ namespace Pelmeto
                     foreach (KhTelefon t in kontrahent.Telefony)
                     {
                         if ((bool)t.Rodzaj)
-                            if (((object)t.Numer).Equals(val))
+                            if (t.Numer.Equals(val))
                                 dodano = false;
                     }
                     if (dodano)
@@ -1793,7 +1793,7 @@ namespace Pelmeto
                         dodano = true;
                         foreach (KhRachunek r in kontrahent.Rachunki)
                         {
-                            if (((object)r.Numer).Equals(val))
+                            if (r.Numer.Equals(val))
                             {
                                 if (((string)dod_value).Trim().Length > 0)
                                     r.Bank = dod_value;
@@ -2086,7 +2086,7 @@ namespace Pelmeto
                 case eImpKontrahent.Email:
                     foreach (KhEmail em in kontrahent.Emaile)
                     {
-                        if (((object)em.Email).ToString().Trim().Equals(value))
+                        if (em.Email.ToString().Trim().Equals(value))
                             return value;
                     }
                     return "(brak)";
@@ -2094,14 +2094,14 @@ namespace Pelmeto
                     foreach (KhTelefon tel in kontrahent.Telefony)
                     {
                         if (!(bool)tel.Rodzaj)
-                            if (((object)tel.Numer).ToString().Trim().Equals(value))
+                            if (tel.Numer.ToString().Trim().Equals(value))
                                 return value;
                     }
                     return "(brak)";
                 case eImpKontrahent.NazwaTelefonu:
                     foreach (KhTelefon tel in kontrahent.Telefony)
                     {
-                        if (((object)tel.Numer).ToString().Trim().Equals(dod_value))
+                        if (tel.Numer.ToString().Trim().Equals(dod_value))
                             return tel.Nazwa;
                     }
                     return "(brak)";
@@ -2109,21 +2109,21 @@ namespace Pelmeto
                     foreach (KhTelefon tel in kontrahent.Telefony)
                     {
                         if ((bool)tel.Rodzaj)
-                            if (((object)tel.Numer).ToString().Trim().Equals(value))
+                            if (tel.Numer.ToString().Trim().Equals(value))
                                 return value;
                     }
                     return "(brak)";
                 case eImpKontrahent.BankNumer:
                     foreach (KhRachunek rac in kontrahent.Rachunki)
                     {
-                        if (((object)rac.Numer).ToString().Trim().Equals(value))
+                        if (rac.Numer.ToString().Trim().Equals(value))
                             return value;
                     }
                     return "(brak)";
                 case eImpKontrahent.BankNazwa:
                     foreach (KhRachunek rac in kontrahent.Rachunki)
                     {
-                        if (((object)rac.Numer).ToString().Trim().Equals(dod_value))
+                        if (rac.Numer.ToString().Trim().Equals(dod_value))
                             return rac.Bank;
                     }
                     return "(brak)";
@@ -2198,28 +2198,28 @@ namespace Pelmeto
                 case eImpKontrahent.NazwiskoPracownika:
                     foreach (KhPracownik p in kontrahent.Pracownicy)
                     {
-                        if (((object)p.Imie).ToString().Trim().Equals(dod_value))
+                        if (p.Imie.ToString().Trim().Equals(dod_value))
                             return p.Nazwisko;
                     }
                     return "(brak)";
                 case eImpKontrahent.TelefonPracownika:
                     foreach (KhPracownik p in kontrahent.Pracownicy)
                     {
-                        if (((object)p.Imie).ToString().Trim().Equals(dod_value))
+                        if (p.Imie.ToString().Trim().Equals(dod_value))
                             return p.Telefon;
                     }
                     return "(brak)";
                 case eImpKontrahent.StanowiskoPracownika:
                     foreach (KhPracownik p in kontrahent.Pracownicy)
                     {
-                        if (((object)p.Imie).ToString().Trim().Equals(dod_value))
+                        if (p.Imie.ToString().Trim().Equals(dod_value))
                             return p.Stanowisko;
                     }
                     return "(brak)";
                 case eImpKontrahent.EmailPracownika:
                     foreach (KhPracownik p in kontrahent.Pracownicy)
                     {
-                        if (((object)p.Imie).ToString().Trim().Equals(dod_value))
+                        if (p.Imie.ToString().Trim().Equals(dod_value))
                             return p.Email;
                     }
                     return "(brak)";
@@ -2293,13 +2293,13 @@ namespace Pelmeto
                     decimalDodValue = (decimal)dod_value;
                     if (val.Length > 0 && decimalDodValue > 0)
                     {
-                        if (((object)towar.Miary.Podstawowa).Equals(val))
+                        if (towar.Miary.Podstawowa.Equals(val))
                             throw new Exception("Dodatkowa jednostka miary nie może być taką jak podstawowa");
 
                         dodano = true;
                         foreach (TwJm miar in towar.Miary)
                         {
-                            if (((object)miar.Kod).Equals(val))
+                            if (miar.Kod.Equals(val))
                             {
                                 miar.Przelicznik = decimalDodValue;
                                 dodano = false;
@@ -2356,8 +2356,8 @@ namespace Pelmeto
                 case eImpTowary.Cena10Brutto:
                 case eImpTowary.Cena10Narzut:
                 case eImpTowary.Cena10Marza:
-                    idc = (((int)pole) % 200) / 10;
-                    part = ((int)pole) % 10;
+                    idc = ((int)pole % 200) / 10;
+                    part = (int)pole % 10;
                     
                     foreach (TwCena c in towar.Ceny)
                     {
@@ -2432,13 +2432,13 @@ namespace Pelmeto
                 case eImpTowary.JednMiarySprzed:
                     if (val.Length > 0)
                     {
-                        if (((object)towar.Miary.Podstawowa).Equals(val))
+                        if (towar.Miary.Podstawowa.Equals(val))
                             throw new Exception("J.m sprzedaży inna niż podstawowa nie może być taką jak podstawowa");
 
                         dodano = true;
                         foreach (TwJm miar in towar.Miary)
                         {
-                            if (((object)miar.Kod).Equals(val))
+                            if (miar.Kod.Equals(val))
                             {
                                 dodano = false;
                             }
@@ -2462,13 +2462,13 @@ namespace Pelmeto
                 case eImpTowary.JednMiaryZakup:
                     if (val.Length > 0)
                     {
-                        if (((object)towar.Miary.Podstawowa).Equals(val))
+                        if (towar.Miary.Podstawowa.Equals(val))
                             throw new Exception("J.m zakupu inna niż podstawowa nie może być taką jak podstawowa");
 
                         dodano = true;
                         foreach (TwJm miar in towar.Miary)
                         {
-                            if (((object)miar.Kod).Equals(val))
+                            if (miar.Kod.Equals(val))
                             {
                                 dodano = false;
                             }
