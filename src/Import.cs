@@ -345,7 +345,7 @@ namespace Pelmeto
                     // Component symbols sit at odd ids from 701, and each quantity sits at the
                     // next even id. Example: 703 gives (703 - 701) / 2 + 1 = 2, and its quantity
                     // 704 gives (704 - 702) / 2 + 1 = 2.
-                    return "Symbol składnika " + (((int)item - 701) / 2 + 1);
+                    return "Symbol składnika " + (((int)item - (int)eImpTowary.Skladnik1) / 2 + 1);
                 case eImpTowary.IloscSkladnika1:
                 case eImpTowary.IloscSkladnika2:
                 case eImpTowary.IloscSkladnika3:
@@ -386,7 +386,7 @@ namespace Pelmeto
                 case eImpTowary.IloscSkladnika38:
                 case eImpTowary.IloscSkladnika39:
                 case eImpTowary.IloscSkladnika40:
-                    return "Ilość składnika " + (((int)item - 702) / 2 + 1);
+                    return "Ilość składnika " + (((int)item - (int)eImpTowary.IloscSkladnika1) / 2 + 1);
             }
             return "";
         }
@@ -1400,7 +1400,7 @@ namespace Pelmeto
                 {
                     // Covers the price ids 211 to 304. Example: 243 gives nazwaPolaMod 240 and
                     // selects 241 to 244, the four ways of setting that price level.
-                    if (nazwaPola >= 211 && nazwaPola <= 304) 
+                    if (nazwaPola >= (int)eImpTowary.Cena1Netto && nazwaPola <= (int)eImpTowary.Cena10Marza) 
                     {
                         int nazwaPolaMod = ((nazwaPola / 10) * 10);
                         DataRow[] rows = row.Table.Select("[Nazwa pola] = " + (nazwaPolaMod + 1) + " OR [Nazwa pola] = " + (nazwaPolaMod + 2) + " OR [Nazwa pola] = " + (nazwaPolaMod + 3) + " OR [Nazwa pola] = " + (nazwaPolaMod + 4));
@@ -1442,7 +1442,7 @@ namespace Pelmeto
                             }
                         }
                     }
-                    else if (nazwaPola >= 701 && (nazwaPola % 2 == 1))
+                    else if (nazwaPola >= (int)eImpTowary.Skladnik1 && (nazwaPola % 2 == 1))
                     {
                         // An odd id from 701 up is a component symbol; its quantity is the row
                         // with the next id, so 703 pairs with 704.
@@ -1459,7 +1459,7 @@ namespace Pelmeto
                             }
                         }
                     }
-                    else if (nazwaPola >= 701 && (nazwaPola % 2 == 0))
+                    else if (nazwaPola >= (int)eImpTowary.Skladnik1 && (nazwaPola % 2 == 0))
                     {
                         DataRow[] rows = row.Table.Select("[Nazwa pola] = " + (nazwaPola - 1));
                         if (rows.Length > 0)
@@ -1581,14 +1581,14 @@ namespace Pelmeto
 
                 if (typPola == eTypPola.DokTw || typPola == eTypPola.KartTw)
                 {
-                    if (item.Id >= 211 && item.Id <= 304) 
+                    if (item.Id >= (int)eImpTowary.Cena1Netto && item.Id <= (int)eImpTowary.Cena10Marza) 
                     {
                         // Price fields use ids 211 to 304, ten per price level, with the last
                         // digit 1 to 4 meaning net, gross, markup and margin. Example: 243 gives
                         // nrCeny (243 - 211) / 10 = 3 and last digit 3, so the fourth price's
                         // markup. The lookup assumes the twp price-name members follow one another
                         // from twp_NazwaCeny1.
-                        int nrCeny = (item.Id - 211) / 10;
+                        int nrCeny = (item.Id - (int)eImpTowary.Cena1Netto) / 10;
                         // A price level with a blank name in tw_Parametr is dropped even if the
                         // template maps it, so it gets neither an item nor a grid column.
                         if (rowUstawienia[((gtU.twp)((int)gtU.twp.twp_NazwaCeny1 + nrCeny)).ToString()].ToString().Trim().Length == 0)
@@ -1616,9 +1616,9 @@ namespace Pelmeto
                     {
                         if (typPola == eTypPola.DokTw || typPola == eTypPola.KartTw)
                         {
-                            if (item.Id >= 211 && item.Id <= 304)
+                            if (item.Id >= (int)eImpTowary.Cena1Netto && item.Id <= (int)eImpTowary.Cena10Marza)
                             {
-                                int nrCeny = (item.Id - 211) / 10;
+                                int nrCeny = (item.Id - (int)eImpTowary.Cena1Netto) / 10;
                                 // The caption uses the configured price name. Example: last digit
                                 // 2 gives "Cena " plus that name plus " brutto".
                                 item.DataCol.Caption = "Cena " + rowUstawienia[((gtU.twp)((int)gtU.twp.twp_NazwaCeny1 + nrCeny)).ToString()].ToString();

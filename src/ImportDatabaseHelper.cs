@@ -934,7 +934,7 @@ namespace Pelmeto
             string command = "SELECT " + gtU.dok.Id + " AS 'Id', " + gtU.dok.DataWyst + " AS '" + gtU.Get(gtU.dok.DataWyst) + "', " + gtU.dok.Numer + " AS '" + gtU.Get(gtU.dok.Numer) + "', "
                 + gtU.dok.Kontrahent + " AS '" + gtU.Get(gtU.dok.Kontrahent) + "', " + gtU.dok.Platnosc + " AS '" + gtU.Get(gtU.dok.Platnosc) + "', "
                 + "(SELECT " + gtU.flw.IdOpisu + " FROM " + gtU.na.FlagiWystapienia + " WHERE " + gtU.flw.GrupaId + " = 8 AND " + gtU.flw.IdObiektu + " = " + gtU.dok.Id + ") AS 'Flaga' FROM "
-                + gtU.na.DokTNag + " WHERE (" + gtU.dok.TypDok + " = " + 16 + ") AND (" + gtU.dok.DataWyst + " >= " + kU.d(okresOd) + ") AND (" + gtU.dok.DataWyst + " < " + kU.d(okresDo.AddDays(1)) + ")"
+                + gtU.na.DokTNag + " WHERE (" + gtU.dok.TypDok + " = " + (int)ImportEnums.TypDok.ZK + ") AND (" + gtU.dok.DataWyst + " >= " + kU.d(okresOd) + ") AND (" + gtU.dok.DataWyst + " < " + kU.d(okresDo.AddDays(1)) + ")"
                 + (status == 0 ? "" : " AND (" + gtU.dok.Platnosc + " = " + status + ")")
                 + (idFlagi == 0 ? "" : " AND ((SELECT " + gtU.flw.IdOpisu + " FROM " + gtU.na.FlagiWystapienia + " WHERE " + gtU.flw.GrupaId + " = 8 AND " + gtU.flw.IdObiektu + " = " + gtU.dok.Id + ") = " + idFlagi + ")")                
                 + " ORDER BY " + gtU.dok.DataWyst;
@@ -1161,10 +1161,10 @@ namespace Pelmeto
                             {
                                 // GetItem looks items up by value. These ids have to exist in the
                                 // field enum for the price levels.
-                                ricombo2.Items.GetItem(211 + nr * 10).Description = "Cena " + nazwa + " netto";
-                                ricombo2.Items.GetItem(212 + nr * 10).Description = "Cena " + nazwa + " brutto";
-                                ricombo2.Items.GetItem(213 + nr * 10).Description = "Cena " + nazwa + " narzut";
-                                ricombo2.Items.GetItem(214 + nr * 10).Description = "Cena " + nazwa + " marża";
+                                ricombo2.Items.GetItem((int)eImpTowary.Cena1Netto + nr * 10).Description = "Cena " + nazwa + " netto";
+                                ricombo2.Items.GetItem((int)eImpTowary.Cena1Brutto + nr * 10).Description = "Cena " + nazwa + " brutto";
+                                ricombo2.Items.GetItem((int)eImpTowary.Cena1Narzut + nr * 10).Description = "Cena " + nazwa + " narzut";
+                                ricombo2.Items.GetItem((int)eImpTowary.Cena1Marza + nr * 10).Description = "Cena " + nazwa + " marża";
                             }
                             else
                             {
@@ -1172,16 +1172,16 @@ namespace Pelmeto
                                 // AcceptChanges then drops them for good, so they are not treated
                                 // as pending deletions.
                                 DataTable dt = grid.DataSource as DataTable;
-                                DataRow[] drs = dt.Select("[Nazwa pola] = " + (211 + nr * 10));
+                                DataRow[] drs = dt.Select("[Nazwa pola] = " + ((int)eImpTowary.Cena1Netto + nr * 10));
                                 foreach (DataRow drr in drs)
                                     drr.Delete();
-                                drs = dt.Select("[Nazwa pola] = " + (212 + nr * 10));
+                                drs = dt.Select("[Nazwa pola] = " + ((int)eImpTowary.Cena1Brutto + nr * 10));
                                 foreach (DataRow drr in drs)
                                     drr.Delete();
-                                drs = dt.Select("[Nazwa pola] = " + (214 + nr * 10));
+                                drs = dt.Select("[Nazwa pola] = " + ((int)eImpTowary.Cena1Marza + nr * 10));
                                 foreach (DataRow drr in drs)
                                     drr.Delete();
-                                drs = dt.Select("[Nazwa pola] = " + (213 + nr * 10));
+                                drs = dt.Select("[Nazwa pola] = " + ((int)eImpTowary.Cena1Narzut + nr * 10));
                                 foreach (DataRow drr in drs)
                                     drr.Delete();
                                 dt.AcceptChanges();

@@ -285,7 +285,7 @@ namespace Pelmeto
                                                 else
                                                     value2 = 1.00M;
                                             }
-                                            if ((int)importT >= 701 && (int)importT % 2 == 1)
+                                            if ((int)importT >= (int)eImpTowary.Skladnik1 && (int)importT % 2 == 1)
                                             {
                                                 value2 = row[tb.Columns[Import.Get((eImpTowary)((int)importT + 1))]];
                                             }
@@ -387,14 +387,14 @@ namespace Pelmeto
             List<SzablItem> listTw = new List<SzablItem>();
             Import.GetUstawineSzablItem(idSzablonu, listTw, null, eTypPola.DokTw);
 
-            sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImpItem + " WHERE " + ColumnNames.sii.SiiIdSzablonu + " = " + idSzablonu + " AND " + ColumnNames.sii.SiiTypPola + " = " + 5 + " ORDER BY " + ColumnNames.sii.SiiIdPola;
+            sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImpItem + " WHERE " + ColumnNames.sii.SiiIdSzablonu + " = " + idSzablonu + " AND " + ColumnNames.sii.SiiTypPola + " = " + (int)eTypPola.DokDok + " ORDER BY " + ColumnNames.sii.SiiIdPola;
             DataTable tableWspolne = MsSqlU.ExeComToDataTable(sqa);
 
-            SzablItem siKontrahent = listKh.Find(x => x.Id == 1);
-            SzablItem siMagazyn = listPoz.Find(x => x.Id == 2);
-            SzablItem siMagazyn2 = listTw.Find(x => x.Id == 1);
-            DataRow[] siUwagi = tableWspolne.Select(ColumnNames.sii.SiiIdPola + " = " + 210 + " AND " + ColumnNames.sii.SiiCol1 + " > 0");
-            DataRow[] siNrOrygin = tableWspolne.Select(ColumnNames.sii.SiiIdPola + " = " + 40 + " AND " + ColumnNames.sii.SiiCol1 + " > 0");
+            SzablItem siKontrahent = listKh.Find(x => x.Id == (int)eImpKontrahent.Symbol);
+            SzablItem siMagazyn = listPoz.Find(x => x.Id == (int)eImpPozycja.SymbolMagazyn);
+            SzablItem siMagazyn2 = listTw.Find(x => x.Id == (int)eImpTowary.Symbol);
+            DataRow[] siUwagi = tableWspolne.Select(ColumnNames.sii.SiiIdPola + " = " + (int)eImpDokument.Uwagi + " AND " + ColumnNames.sii.SiiCol1 + " > 0");
+            DataRow[] siNrOrygin = tableWspolne.Select(ColumnNames.sii.SiiIdPola + " = " + (int)eImpDokument.NumerOryginalu + " AND " + ColumnNames.sii.SiiCol1 + " > 0");
 
             #endregion
 
@@ -687,7 +687,7 @@ namespace Pelmeto
                                                 if ((bool)daneSzablonu[ColumnNames.si.SiTowarDodaj.ToString()])
                                                 {
                                                     TowarRodzajEnum towarTyp = TowarRodzajEnum.gtaTowarRodzajTowar;
-                                                    SzablItem szItem = listTw.Find(x => x.Id == 15);
+                                                    SzablItem szItem = listTw.Find(x => x.Id == (int)eImpTowary.Rodzaj);
                                                     if (szItem != null)
                                                     {
                                                         object objectTyp = SferaU.GetEnum(typeof(TowarRodzajEnum), (string)Import.ValueFromTablePlik(szItem, tablePlik, eTypPola.DokTw, iWiersz));
@@ -858,7 +858,7 @@ namespace Pelmeto
                         throw new Exception(message);
 
                     object value2 = new object();
-                    if ((int)pole >= 701 && (int)pole % 2 == 1 || pole == eImpTowary.JednMiaryDodatkNazwa)
+                    if ((int)pole >= (int)eImpTowary.Skladnik1 && (int)pole % 2 == 1 || pole == eImpTowary.JednMiaryDodatkNazwa)
                     {
                         SzablItem item2 = listSzablItem.Find(x => x.Id == (int)pole + 1);
                         if (item2 != null)
@@ -1034,7 +1034,7 @@ namespace Pelmeto
 
                                         if (subiekt.Towary.Istnieje(stringList[Ecash.fpSymbol]))
                                         {
-                                            Towar towar = subiekt.Towary.Wczytaj(row[1]) as Towar;
+                                            Towar towar = subiekt.Towary.Wczytaj(row[ImportEnums.Get(ImportEnums.EcKolumny.Symbol)]) as Towar;
                                             row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKart)] = towar.CenaKartotekowa;
 
                                             for (gtU.twp tt = gtU.twp.twp_NazwaCeny1; tt <= gtU.twp.twp_NazwaCeny10; ++tt)
@@ -2670,7 +2670,7 @@ namespace Pelmeto
                 case eImpTowary.Skladnik38:
                 case eImpTowary.Skladnik39:
                 case eImpTowary.Skladnik40:
-                    if ((int)towar.Rodzaj == 8)
+                    if ((int)towar.Rodzaj == (int)TowarRodzajEnum.gtaTowarRodzajKomplet)
                     {
                         if (Subiekt.Towary.Istnieje(val))
                         {
