@@ -275,14 +275,13 @@ namespace Pelmeto
 
                 for (int i = 0; i < zaznZakresy.Length; i++)
                 {
-                    int tmp = zaznZakresy[i];
-                    DataRow tmp2 = (viewPozycje.GetRow(tmp) as DataRowView).Row;
+                    DataRow wiersz = (viewPozycje.GetRow(zaznZakresy[i]) as DataRowView).Row;
 
-                    tmp2[ColumnNames.Get(ColumnNames.sii.SiiCol1)] = 0;
-                    tmp2[ColumnNames.Get(ColumnNames.sii.SiiCol2)] = 0;
-                    tmp2[ColumnNames.Get(ColumnNames.sii.SiiText1)] = string.Empty;
-                    tmp2[ColumnNames.Get(ColumnNames.sii.SiiText2)] = string.Empty;
-                    tmp2[ColumnNames.Get(ColumnNames.sii.SiiText3)] = string.Empty;                   
+                    wiersz[ColumnNames.Get(ColumnNames.sii.SiiCol1)] = 0;
+                    wiersz[ColumnNames.Get(ColumnNames.sii.SiiCol2)] = 0;
+                    wiersz[ColumnNames.Get(ColumnNames.sii.SiiText1)] = string.Empty;
+                    wiersz[ColumnNames.Get(ColumnNames.sii.SiiText2)] = string.Empty;
+                    wiersz[ColumnNames.Get(ColumnNames.sii.SiiText3)] = string.Empty;                   
                 }
             }
             catch (Exception ex)

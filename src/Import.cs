@@ -712,16 +712,16 @@ namespace Pelmeto
         public static bool SprawdzGrid(DevExpress.XtraGrid.GridControl grid, eTypKartoteki typImp)
         {
             DataTable tableGrid = grid.DataSource as DataTable;
-            bool blad = true;
+            bool poprawne = true;
 
             // Every row is checked without stopping at the first failure, so all bad cells get
-            // marked. blad stays true only if every row passes.
+            // marked. poprawne stays true only if every row passes.
             foreach (DataRow dr in tableGrid.Rows)
             {
-                if (!SprawdzWiersz(dr, typImp)) blad = false;
+                if (!SprawdzWiersz(dr, typImp)) poprawne = false;
             }
 
-            return blad;
+            return poprawne;
         }
 
         public static bool SprawdzWiersz(DataRow row, eTypKartoteki typImp)
@@ -744,7 +744,7 @@ namespace Pelmeto
         private static string TestWartosci(object objValue, List<string> wartosci)
         {
             string value = (string)objValue;
-            bool czyNieBlad = true;
+            bool czyBlad = true;
             string wartStr = string.Empty;
             foreach (string wart in wartosci)
             {
@@ -752,9 +752,9 @@ namespace Pelmeto
                     wartStr += ", ";
                 wartStr += wart;
                 if (value.Trim().ToLower().Equals(wart.ToLower()))
-                    czyNieBlad = false;
+                    czyBlad = false;
             }
-            if (czyNieBlad)
+            if (czyBlad)
             {
                 return "Dopuszczalne wartości: " + wartStr;
             }
@@ -938,7 +938,7 @@ namespace Pelmeto
         /// <returns>Jeżeli false to kartoteka nie przejdzie testu edycji</returns>
         public static bool SprawdzWierszKontrahenta(DataRow row)
         {
-            bool blad = true;
+            bool poprawne = true;
             string msgErr = string.Empty;
             // Errors from an earlier check are cleared first, so only the current ones remain on
             // the row.
@@ -950,10 +950,10 @@ namespace Pelmeto
                 if (msgErr.Length > 0)
                 {
                     row.SetColumnError(dc, msgErr);
-                    blad = false;
+                    poprawne = false;
                 }
             }
-            return blad;
+            return poprawne;
         }
         /// <summary>
         /// Sprawdza wartość kolumny
@@ -1101,7 +1101,7 @@ namespace Pelmeto
         /// <returns>Jeżeli false to kartoteka nie przejdzie testu edycji</returns>
         public static bool SprawdzWierszTowaru(DataRow row)
         {
-            bool blad = true;
+            bool poprawne = true;
             string msgErr = string.Empty;
             row.ClearErrors();
             foreach (DataColumn dc in row.Table.Columns)
@@ -1110,10 +1110,10 @@ namespace Pelmeto
                 if (msgErr.Length > 0)
                 {
                     row.SetColumnError(dc, msgErr);
-                    blad = false;
+                    poprawne = false;
                 }
             }
-            return blad;
+            return poprawne;
         }
         #endregion
 
@@ -1317,13 +1317,13 @@ namespace Pelmeto
             {
                 row.ClearErrors();
             }
-            bool blad = true;
+            bool poprawne = true;
             foreach (DataRow dr in tableGrid.Rows)
             {
-                if (!SprawdzWierszDane(dr, typPola)) blad = false;
+                if (!SprawdzWierszDane(dr, typPola)) poprawne = false;
             }
 
-            return blad;
+            return poprawne;
         }
 
         /// <summary>
@@ -1333,7 +1333,7 @@ namespace Pelmeto
         /// </summary>
         private static bool SprawdzWierszDane(DataRow row, eTypPola typPola)
         {
-            bool blad = true;
+            bool poprawne = true;
             int nazwaPola = (int)row["Nazwa pola"];
 
             if (typPola == eTypPola.KartTw || typPola == eTypPola.DokTw ||
@@ -1346,7 +1346,7 @@ namespace Pelmeto
                     if ((int)row[ColumnNames.Get(ColumnNames.sii.SiiCol1)] + (int)row[ColumnNames.Get(ColumnNames.sii.SiiCol2)] == 0)
                     {
                         row.SetColumnError("Nazwa pola", "Nie ustawiono symbolu");
-                        blad = false;
+                        poprawne = false;
                     }
                 }
             }
@@ -1358,7 +1358,7 @@ namespace Pelmeto
                     if ((int)row[ColumnNames.Get(ColumnNames.sii.SiiCol1)] + (int)row[ColumnNames.Get(ColumnNames.sii.SiiCol2)] == 0)
                     {
                         row.SetColumnError("Nazwa pola", "Nie ustawiono symbolu");
-                        blad = false;
+                        poprawne = false;
                     }
                 }
                 else if (nazwaPola == (int)eImpPozycja.Ilosc)
@@ -1366,7 +1366,7 @@ namespace Pelmeto
                     if ((int)row[ColumnNames.Get(ColumnNames.sii.SiiCol1)] + (int)row[ColumnNames.Get(ColumnNames.sii.SiiCol2)] == 0)
                     {
                         row.SetColumnError("Nazwa pola", "Nie ustawiono ilości");
-                        blad = false;
+                        poprawne = false;
                     }
                 }
             }
@@ -1390,7 +1390,7 @@ namespace Pelmeto
                                 {
                                     dr.SetColumnError("Nazwa pola", "Nie można jednocześnie ustawić ceny netto i brutto");
                                     row.SetColumnError("Nazwa pola", "Nie można jednocześnie ustawić ceny netto i brutto");
-                                    blad = false;
+                                    poprawne = false;
                                 }
                             }
                         }
@@ -1420,7 +1420,7 @@ namespace Pelmeto
                             foreach (DataRow dr in ustawioneRows)
                             {
                                 dr.SetColumnError("Nazwa pola", "Można ustawić tylko jedną z cen: netto, brutto, narzut lub marża");
-                                blad = false;
+                                poprawne = false;
                             }
                         }
                     }
@@ -1437,7 +1437,7 @@ namespace Pelmeto
                                 if (!SprawdzUstawienieWiersza(dr))
                                 {
                                     row.SetColumnError("Nazwa pola", "Nie jest ustawiona dodatkowa jednostka miary");
-                                    blad = false;
+                                    poprawne = false;
                                 }
                             }
                         }
@@ -1454,7 +1454,7 @@ namespace Pelmeto
                                 if (!SprawdzUstawienieWiersza(dr))
                                 {
                                     dr.SetColumnError("Nazwa pola", "Nie jest ustawiona ilość składnika");
-                                    blad = false;
+                                    poprawne = false;
                                 }
                             }
                         }
@@ -1469,7 +1469,7 @@ namespace Pelmeto
                                 if (!SprawdzUstawienieWiersza(dr))
                                 {
                                     dr.SetColumnError("Nazwa pola", "Nie jest ustawiony symbol składnika");
-                                    blad = false;
+                                    poprawne = false;
                                 }
                             }
                         }
@@ -1487,7 +1487,7 @@ namespace Pelmeto
                                 if (!SprawdzUstawienieWiersza(dr))
                                 {
                                     row.SetColumnError("Nazwa pola", "Nie jest ustawiony numer rachunku bankowego");
-                                    blad = false;
+                                    poprawne = false;
                                 }
                             }
                         }
@@ -1502,7 +1502,7 @@ namespace Pelmeto
                                 if (!SprawdzUstawienieWiersza(dr))
                                 {
                                     row.SetColumnError("Nazwa pola", "Nie jest ustawiona nazwa banku");
-                                    blad = false;
+                                    poprawne = false;
                                 }
                             }
                         }
@@ -1510,7 +1510,7 @@ namespace Pelmeto
                 }
             }
 
-            return blad;
+            return poprawne;
         }
         /// <summary>
         /// An item counts as set when any fixed text is non-empty or a column number is above 0.
@@ -1518,9 +1518,9 @@ namespace Pelmeto
         /// </summary>
         private static bool SprawdzUstawienieWiersza(DataRow row)
         {
-            string sekwencja = (string)row[ColumnNames.Get(ColumnNames.sii.SiiText1)] + row[ColumnNames.Get(ColumnNames.sii.SiiText2)] + row[ColumnNames.Get(ColumnNames.sii.SiiText3)];
-            int liczbyInt = (int)row[ColumnNames.Get(ColumnNames.sii.SiiCol1)] + (int)row[ColumnNames.Get(ColumnNames.sii.SiiCol2)];
-            return sekwencja.Length > 0 || liczbyInt > 0;
+            string tekst = (string)row[ColumnNames.Get(ColumnNames.sii.SiiText1)] + row[ColumnNames.Get(ColumnNames.sii.SiiText2)] + row[ColumnNames.Get(ColumnNames.sii.SiiText3)];
+            int sumaKolumn = (int)row[ColumnNames.Get(ColumnNames.sii.SiiCol1)] + (int)row[ColumnNames.Get(ColumnNames.sii.SiiCol2)];
+            return tekst.Length > 0 || sumaKolumn > 0;
         }
 
         /// <summary>
@@ -1536,43 +1536,42 @@ namespace Pelmeto
 
             sql = "SELECT * FROM " + gtU.na.tw_Parametr + " WHERE " + gtU.twp.twp_Id + " = 1";
             DataRow rowUstawienia = MsSqlU.ExeComToDataRow(sql);
-            #region Lets do it
             foreach (DataRow row in tableConfig.Rows)
             {
                 bool dodano = false;
                 SzablItem item = new SzablItem();
                 item.Id = (int)row["Nazwa pola"];
-                int liczbaInt = (row[ColumnNames.Get(ColumnNames.sii.SiiCol1)] as int?).GetValueOrDefault();
-                if (liczbaInt > 0)
+                int kolumna = (row[ColumnNames.Get(ColumnNames.sii.SiiCol1)] as int?).GetValueOrDefault();
+                if (kolumna > 0)
                 {
-                    item.Col1 = liczbaInt;
+                    item.Col1 = kolumna;
                     dodano = true;
                 }
-                liczbaInt = (row[ColumnNames.Get(ColumnNames.sii.SiiCol2)] as int?).GetValueOrDefault();
-                if (liczbaInt > 0)
+                kolumna = (row[ColumnNames.Get(ColumnNames.sii.SiiCol2)] as int?).GetValueOrDefault();
+                if (kolumna > 0)
                 {
-                    item.Col2 = liczbaInt;
+                    item.Col2 = kolumna;
                     dodano = true;
                 }
-                string sekwencja = row[ColumnNames.Get(ColumnNames.sii.SiiText1)].ToString().Trim();
-                if (sekwencja.Length > 0)
+                string tekst = row[ColumnNames.Get(ColumnNames.sii.SiiText1)].ToString().Trim();
+                if (tekst.Length > 0)
                 {
                     // Trim runs before Replace, so a template keeps a leading or trailing space
                     // only by storing the placeholder, which turns into a real space after
                     // trimming.
-                    item.Text1 = sekwencja.Replace("<spacja>", " ");
+                    item.Text1 = tekst.Replace("<spacja>", " ");
                     dodano = true;
                 }
-                sekwencja = row[ColumnNames.Get(ColumnNames.sii.SiiText2)].ToString().Trim();
-                if (sekwencja.Length > 0)
+                tekst = row[ColumnNames.Get(ColumnNames.sii.SiiText2)].ToString().Trim();
+                if (tekst.Length > 0)
                 {
-                    item.Text2 = sekwencja.Replace("<spacja>", " ");
+                    item.Text2 = tekst.Replace("<spacja>", " ");
                     dodano = true;
                 }
-                sekwencja = row[ColumnNames.Get(ColumnNames.sii.SiiText3)].ToString().Trim();
-                if (sekwencja.Length > 0)
+                tekst = row[ColumnNames.Get(ColumnNames.sii.SiiText3)].ToString().Trim();
+                if (tekst.Length > 0)
                 {
-                    item.Text3 = sekwencja.Replace("<spacja>", " ");
+                    item.Text3 = tekst.Replace("<spacja>", " ");
                     dodano = true;
                 }
                 // Row1 is cast directly, so a NULL there throws, while Col1 and Col2 above fall
@@ -1638,7 +1637,6 @@ namespace Pelmeto
                     }
                 }
             }
-            #endregion
         }
 
     }

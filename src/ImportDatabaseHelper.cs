@@ -33,7 +33,7 @@ namespace Pelmeto
             // it is read back into the byte array.
             msWyglad.Seek(0, SeekOrigin.Begin);
             byte[] bytes = new byte[msWyglad.Length];
-            int ile = msWyglad.Read(bytes, 0, Convert.ToInt32(msWyglad.Length));
+            msWyglad.Read(bytes, 0, Convert.ToInt32(msWyglad.Length));
             string wyglad = Convert.ToBase64String(bytes);
             string command = "UPDATE " + eTabl.Zzzqa_Imp_Pamietanie + " SET " + ColumnNames.pa.PaGrid1 + " = '" + wyglad + "' WHERE " + ColumnNames.pa.PaIdView + " = " + (byte)tabl;
             MsSqlU.ExeCom(command);
@@ -599,8 +599,8 @@ namespace Pelmeto
                     DevExpress.XtraEditors.Repository.RepositoryItemImageComboBox ricombo = new DevExpress.XtraEditors.Repository.RepositoryItemImageComboBox();
                     // Maps stored document-type ints to their names in the grid. A value with no
                     // matching item shows no name.
-                    foreach (ImportEnums.TypDok dt in Enum.GetValues(typeof(ImportEnums.TypDok)))
-                        ricombo.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(ImportEnums.Get(dt), (int)dt, -1));
+                    foreach (ImportEnums.TypDok typ in Enum.GetValues(typeof(ImportEnums.TypDok)))
+                        ricombo.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(ImportEnums.Get(typ), (int)typ, -1));
 
                     gw.Columns[ColumnNames.Get(ColumnNames.si.SiTypImp)].ColumnEdit = ricombo;
 
@@ -794,7 +794,7 @@ namespace Pelmeto
             }
         }
 
-        public static bool FlagiToLookUp(LookUpEdit checkCombo, string zerowyWiersz, Object editValue, int idGrupy)
+        public static bool FlagiToLookUp(LookUpEdit look, string zerowyWiersz, Object editValue, int idGrupy)
         {
             try
             {
@@ -814,18 +814,18 @@ namespace Pelmeto
                 // A null editValue throws on ToString and ends in the catch, which returns false.
                 int.TryParse(editValue.ToString(), out wartosc);
 
-                checkCombo.Properties.DataSource = null;
-                checkCombo.Properties.Columns.Clear();
-                checkCombo.Properties.DataSource = dt;
-                checkCombo.Properties.DisplayMember = "Nazwa";
-                checkCombo.Properties.ValueMember = "Id";
-                checkCombo.Properties.Columns.Add(new DevExpress.XtraEditors.Controls.LookUpColumnInfo("Nazwa", 0));
+                look.Properties.DataSource = null;
+                look.Properties.Columns.Clear();
+                look.Properties.DataSource = dt;
+                look.Properties.DisplayMember = "Nazwa";
+                look.Properties.ValueMember = "Id";
+                look.Properties.Columns.Add(new DevExpress.XtraEditors.Controls.LookUpColumnInfo("Nazwa", 0));
                 // zaznaczamy na podstawie wartosci z bazy
-                checkCombo.EditValue = wartosc;
-                if (checkCombo.ItemIndex < 0)
-                    checkCombo.ItemIndex = 0;
+                look.EditValue = wartosc;
+                if (look.ItemIndex < 0)
+                    look.ItemIndex = 0;
 
-                checkCombo.Visible = true;
+                look.Visible = true;
 
                 return true;
             }
@@ -836,7 +836,7 @@ namespace Pelmeto
             }
         }
 
-        public static bool CechyKhToLookUp(LookUpEdit checkCombo, Object editValue)
+        public static bool CechyKhToLookUp(LookUpEdit look, Object editValue)
         {
             try
             {
@@ -852,18 +852,18 @@ namespace Pelmeto
                 int wartosc = 0;
                 int.TryParse(editValue.ToString(), out wartosc);
 
-                checkCombo.Properties.DataSource = null;
-                checkCombo.Properties.Columns.Clear();
-                checkCombo.Properties.DataSource = dt;
-                checkCombo.Properties.DisplayMember = "Nazwa";
-                checkCombo.Properties.ValueMember = "Id";
-                checkCombo.Properties.Columns.Add(new DevExpress.XtraEditors.Controls.LookUpColumnInfo("Nazwa", 0));
+                look.Properties.DataSource = null;
+                look.Properties.Columns.Clear();
+                look.Properties.DataSource = dt;
+                look.Properties.DisplayMember = "Nazwa";
+                look.Properties.ValueMember = "Id";
+                look.Properties.Columns.Add(new DevExpress.XtraEditors.Controls.LookUpColumnInfo("Nazwa", 0));
                 // zaznaczamy na podstawie wartosci z bazy
-                checkCombo.EditValue = wartosc;
-                if (checkCombo.ItemIndex < 0)
-                    checkCombo.ItemIndex = 0;
+                look.EditValue = wartosc;
+                if (look.ItemIndex < 0)
+                    look.ItemIndex = 0;
 
-                checkCombo.Visible = true;
+                look.Visible = true;
 
                 return true;
             }
@@ -987,13 +987,13 @@ namespace Pelmeto
         /// <summary>
         /// Same as SzabImpDokToGrid, but for Kartoteki templates and their import-type names.
         /// </summary>
-        public static bool SzabImpToGrid(GridPodstawowy grid, eTabl tabl, bool saveLayout, bool restoreLayout, int typDok)
+        public static bool SzabImpToGrid(GridPodstawowy grid, eTabl tabl, bool saveLayout, bool restoreLayout, int typImp)
         {
             if (saveLayout)
                 SaveGridLayout(tabl, grid.MainView as GridView);
 
             string command = "SELECT " + ColumnNames.si.SiId + " AS 'Id', " + ColumnNames.si.SiNazwa + " AS '" + ColumnNames.Get(ColumnNames.si.SiNazwa) + "', "
-                + ColumnNames.si.SiTypImp + " AS '" + ColumnNames.Get(ColumnNames.si.SiTypImp) + "' FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiTypSzabl + " = " + (int)eTypSzabl.Kartoteki + (typDok == 0 ? "" : " AND " + ColumnNames.si.SiTypImp + " = " + typDok) + " ORDER BY " + ColumnNames.si.SiNazwa;
+                + ColumnNames.si.SiTypImp + " AS '" + ColumnNames.Get(ColumnNames.si.SiTypImp) + "' FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiTypSzabl + " = " + (int)eTypSzabl.Kartoteki + (typImp == 0 ? "" : " AND " + ColumnNames.si.SiTypImp + " = " + typImp) + " ORDER BY " + ColumnNames.si.SiNazwa;
 
             bool ret = MsSqlU.ExeComToGrid(command, grid, true);
 

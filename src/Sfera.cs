@@ -21,8 +21,8 @@ namespace Pelmeto
             {
                 if (SferaU.Subiekt != null)
                 {
-                    string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
-                    DataRow dane = MsSqlU.ExeComToDataRow(sqa);
+                    string sql = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
+                    DataRow dane = MsSqlU.ExeComToDataRow(sql);
                     if (dane != null)
                     {
                         if (dane[ColumnNames.us.UsLicKlucz.ToString()].ToString().Length > 0)
@@ -53,8 +53,8 @@ namespace Pelmeto
             
             Subiekt gt = Subiekt;
 
-            string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
-            DataRow dane = MsSqlU.ExeComToDataRow(sqa);
+            string sql = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
+            DataRow dane = MsSqlU.ExeComToDataRow(sql);
 
             int iWierszeOk = 0, iWierszeErr = 0, iWszystkeWiersze = tb.Rows.Count, iKolumnyErr = 0, iKolumnyWsz = 0;
 
@@ -246,7 +246,7 @@ namespace Pelmeto
                                         eImpKontrahent importKh = (eImpKontrahent)po.AutoIncrementSeed;
                                         if (importKh != eImpKontrahent.Symbol && importKh != eImpKontrahent.BankNazwa && importKh != eImpKontrahent.NazwaTelefonu && importKh != eImpKontrahent.ImiePracownika)
                                         {
-                                            object value2 = string.Empty, value3 = new object();
+                                            object value2 = string.Empty;
                                             if (importKh == eImpKontrahent.BankNumer)
                                             {
                                                 if (tb.Columns.Contains(Import.Get(eImpKontrahent.BankNazwa)))
@@ -365,8 +365,8 @@ namespace Pelmeto
             int idSzablonu = (int)Worker.ListaObiektow[1];
             DateTime dataWyst = (DateTime)Worker.ListaObiektow[2];
 
-            string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiId + " = " + idSzablonu;
-            DataRow daneSzablonu = MsSqlU.ExeComToDataRow(sqa);
+            string sql = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiId + " = " + idSzablonu;
+            DataRow daneSzablonu = MsSqlU.ExeComToDataRow(sql);
 
             ImportEnums.TypDok typDok = (ImportEnums.TypDok)daneSzablonu[ColumnNames.si.SiTypImp.ToString()];
 
@@ -387,12 +387,12 @@ namespace Pelmeto
             List<SzablItem> listTw = new List<SzablItem>();
             Import.GetUstawineSzablItem(idSzablonu, listTw, null, eTypPola.DokTw);
 
-            sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImpItem + " WHERE " + ColumnNames.sii.SiiIdSzablonu + " = " + idSzablonu + " AND " + ColumnNames.sii.SiiTypPola + " = " + (int)eTypPola.DokDok + " ORDER BY " + ColumnNames.sii.SiiIdPola;
-            DataTable tableWspolne = MsSqlU.ExeComToDataTable(sqa);
+            sql = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImpItem + " WHERE " + ColumnNames.sii.SiiIdSzablonu + " = " + idSzablonu + " AND " + ColumnNames.sii.SiiTypPola + " = " + (int)eTypPola.DokDok + " ORDER BY " + ColumnNames.sii.SiiIdPola;
+            DataTable tableWspolne = MsSqlU.ExeComToDataTable(sql);
 
             SzablItem siKontrahent = listKh.Find(x => x.Id == (int)eImpKontrahent.Symbol);
             SzablItem siMagazyn = listPoz.Find(x => x.Id == (int)eImpPozycja.SymbolMagazyn);
-            SzablItem siMagazyn2 = listTw.Find(x => x.Id == (int)eImpTowary.Symbol);
+            SzablItem siTowar = listTw.Find(x => x.Id == (int)eImpTowary.Symbol);
             DataRow[] siUwagi = tableWspolne.Select(ColumnNames.sii.SiiIdPola + " = " + (int)eImpDokument.Uwagi + " AND " + ColumnNames.sii.SiiCol1 + " > 0");
             DataRow[] siNrOrygin = tableWspolne.Select(ColumnNames.sii.SiiIdPola + " = " + (int)eImpDokument.NumerOryginalu + " AND " + ColumnNames.sii.SiiCol1 + " > 0");
 
@@ -402,7 +402,7 @@ namespace Pelmeto
             {
                 MsgU.UwagaStandart("W szablonie nie zdefiniowano symbolu Kontrahenta");
             }
-            else if (siMagazyn2 == null)
+            else if (siTowar == null)
             {
                 MsgU.UwagaStandart("W szablonie nie zdefiniowano symbolu towaru");
             }
@@ -670,7 +670,7 @@ namespace Pelmeto
                                         {
                                             #region dodanie/edytowanie towaru
 
-                                            string symbolTowaru = rowsPlik[iWiersz - 1][siMagazyn2.Col1 - 1].ToString().Trim();
+                                            string symbolTowaru = rowsPlik[iWiersz - 1][siTowar.Col1 - 1].ToString().Trim();
 
                                             Worker.ReportProgress((++indTowar) * 100 / iloscTowarow, new Wus(3, "Towar " + indTowar + " z " + iloscTowarow + ": " + symbolTowaru));
 
@@ -707,7 +707,7 @@ namespace Pelmeto
                                                     AktualizujTowar(symbolTowaru, listTw, iWiersz, tablePlik, sb);
                                                 }
                                                 else
-                                                    throw new Exception("Nie istnieje towar o symbolu '" + symbolTowaru + "' " + KomorkaExcel(iWiersz, siMagazyn2.Col1));
+                                                    throw new Exception("Nie istnieje towar o symbolu '" + symbolTowaru + "' " + KomorkaExcel(iWiersz, siTowar.Col1));
 
                                                 #endregion
                                             }
@@ -956,8 +956,8 @@ namespace Pelmeto
             {
                 string sciezkaDoPliku = openFile.FileName;
 
-                string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
-                DataRow dane = MsSqlU.ExeComToDataRow(sqa);
+                string sql = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
+                DataRow dane = MsSqlU.ExeComToDataRow(sql);
 
                 grid.DataSource = null;
                 (grid.MainView as GridView).Columns.Clear();
@@ -967,8 +967,8 @@ namespace Pelmeto
 
                 int indexWiersz = 0, indexBlad = 0;
 
-                sqa = "SELECT * FROM " + gtU.na.tw_Parametr + " WHERE " + gtU.twp.twp_Id + " = 1";
-                Ecash.rowTwParametr = MsSqlU.ExeComToDataRow(sqa);
+                sql = "SELECT * FROM " + gtU.na.tw_Parametr + " WHERE " + gtU.twp.twp_Id + " = 1";
+                Ecash.rowTwParametr = MsSqlU.ExeComToDataRow(sql);
 
                 DataTable tableDane = new DataTable();
                 for (ImportEnums.EcKolumny ec = ImportEnums.EcKolumny.Nazwa; ec <= ImportEnums.EcKolumny.KodKreskowy; ++ec)
@@ -1005,34 +1005,34 @@ namespace Pelmeto
 
                         try
                         {
-                            List<string> stringList = FileHelperU.ParseLine(line, Ecash.ogranicznik, Ecash.separator, false);
-                            if (stringList.Count > 0)
+                            List<string> polaWiersza = FileHelperU.ParseLine(line, Ecash.ogranicznik, Ecash.separator, false);
+                            if (polaWiersza.Count > 0)
                             {
                                 if (Ecash.listFH == null)
                                 {
-                                    if (stringList[0] == "FH")
-                                        Ecash.listFH = stringList;
+                                    if (polaWiersza[0] == "FH")
+                                        Ecash.listFH = polaWiersza;
                                 }
                                 else if (Ecash.listFS == null)
                                 {
-                                    if (stringList[0] == "FS")
-                                        Ecash.listFS = stringList;
+                                    if (polaWiersza[0] == "FS")
+                                        Ecash.listFS = polaWiersza;
                                 }
                                 else
                                 {
-                                    if (stringList[0] == "FP")
+                                    if (polaWiersza[0] == "FP")
                                     {
                                         DataRow row = tableDane.NewRow();
-                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Symbol)] = stringList[Ecash.fpSymbol];
-                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Nazwa)] = stringList[Ecash.fpNazwa];
-                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Pkwiu)] = stringList[Ecash.fpPkwiu];
-                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Jm)] = stringList[Ecash.fpJm];
-                                        row[ImportEnums.Get(ImportEnums.EcKolumny.KodKreskowy)] = stringList[Ecash.fpKodKreskowy].Trim();
-                                        row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)] = kU.ObjectToDecimal(stringList[Ecash.fpCenaNetto]);
-                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Ilosc)] = kU.ObjectToDecimal(stringList[Ecash.fpIlosc]);
-                                        row[ImportEnums.Get(ImportEnums.EcKolumny.SymbolVat)] = stringList[Ecash.fpSymbolVat];
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Symbol)] = polaWiersza[Ecash.fpSymbol];
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Nazwa)] = polaWiersza[Ecash.fpNazwa];
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Pkwiu)] = polaWiersza[Ecash.fpPkwiu];
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Jm)] = polaWiersza[Ecash.fpJm];
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.KodKreskowy)] = polaWiersza[Ecash.fpKodKreskowy].Trim();
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKartProp)] = kU.ObjectToDecimal(polaWiersza[Ecash.fpCenaNetto]);
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.Ilosc)] = kU.ObjectToDecimal(polaWiersza[Ecash.fpIlosc]);
+                                        row[ImportEnums.Get(ImportEnums.EcKolumny.SymbolVat)] = polaWiersza[Ecash.fpSymbolVat];
 
-                                        if (subiekt.Towary.Istnieje(stringList[Ecash.fpSymbol]))
+                                        if (subiekt.Towary.Istnieje(polaWiersza[Ecash.fpSymbol]))
                                         {
                                             Towar towar = subiekt.Towary.Wczytaj(row[ImportEnums.Get(ImportEnums.EcKolumny.Symbol)]) as Towar;
                                             row[ImportEnums.Get(ImportEnums.EcKolumny.CenaKart)] = towar.CenaKartotekowa;
@@ -1056,12 +1056,12 @@ namespace Pelmeto
                                             towar.Zamknij();
                                         }
 
-                                        int idSymbolu = gtU.tab.GetIdStawkaVatByNazwaOrSymbol(stringList[Ecash.fpSymbolVat].Trim().ToLower());
+                                        int idSymbolu = gtU.tab.GetIdStawkaVatByNazwaOrSymbol(polaWiersza[Ecash.fpSymbolVat].Trim().ToLower());
                                         if (idSymbolu == 0)
-                                            throw new Exception("Nie rozpoznano stawki VAT '" + stringList[Ecash.fpSymbolVat] + "'");
+                                            throw new Exception("Nie rozpoznano stawki VAT '" + polaWiersza[Ecash.fpSymbolVat] + "'");
 
-                                        sqa = "SELECT " + gtU.vat.VatStawka + " FROM " + gtU.na.StawkaVat + " WHERE " + gtU.vat.VatIdStawki + " = " + idSymbolu;
-                                        decimal vatWartosc = MsSqlU.ExeComToDecimal(sqa);
+                                        sql = "SELECT " + gtU.vat.VatStawka + " FROM " + gtU.na.StawkaVat + " WHERE " + gtU.vat.VatIdStawki + " = " + idSymbolu;
+                                        decimal vatWartosc = MsSqlU.ExeComToDecimal(sql);
 
                                         for (gtU.twp tt = gtU.twp.twp_NazwaCeny1; tt <= gtU.twp.twp_NazwaCeny10; ++tt)
                                         {
@@ -1141,8 +1141,8 @@ namespace Pelmeto
             
             Subiekt.MagazynId = idMagazynu;
 
-            string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
-            DataRow dane = MsSqlU.ExeComToDataRow(sqa);
+            string sql = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
+            DataRow dane = MsSqlU.ExeComToDataRow(sql);
 
             SuDokument dokument = null;
 
@@ -1191,13 +1191,13 @@ namespace Pelmeto
                         string kodKreskowy = ((string)row[ImportEnums.Get(ImportEnums.EcKolumny.KodKreskowy)]).Trim();
                         string jmDod = ((string)row[ImportEnums.Get(ImportEnums.EcKolumny.JmDod)]).Trim();
 
-                        sqa = "SELECT " + gtU.tw.TwId + " FROM " + gtU.na.Towar + " WHERE " + gtU.tw.TwEAN + " = " + kU.s(kodKreskowy) + " ORDER BY " + gtU.tw.TwId; 
-                        object idTowaru = MsSqlU.ExeComToInt(sqa);
+                        sql = "SELECT " + gtU.tw.TwId + " FROM " + gtU.na.Towar + " WHERE " + gtU.tw.TwEAN + " = " + kU.s(kodKreskowy) + " ORDER BY " + gtU.tw.TwId; 
+                        object idTowaru = MsSqlU.ExeComToInt(sql);
 
                         if ((int)idTowaru == 0)
                         {
-                            sqa = "SELECT " + gtU.kk.Kk_IdTwrKod + " FROM " + gtU.na.TowarKod + " WHERE " + gtU.kk.Kk_Kod + " = " + kU.s(kodKreskowy) + " ORDER BY " + gtU.kk.Kk_IdTwrKod;
-                            idTowaru = MsSqlU.ExeComToInt(sqa);
+                            sql = "SELECT " + gtU.kk.Kk_IdTwrKod + " FROM " + gtU.na.TowarKod + " WHERE " + gtU.kk.Kk_Kod + " = " + kU.s(kodKreskowy) + " ORDER BY " + gtU.kk.Kk_IdTwrKod;
+                            idTowaru = MsSqlU.ExeComToInt(sql);
                         }
 
                         if ((int)idTowaru == 0)
@@ -1365,8 +1365,8 @@ namespace Pelmeto
             object idTmpMagazynu = Sfera.Subiekt.MagazynId;
             Subiekt.MagazynId = idMagazynu;
 
-            string sqa = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
-            DataRow dane = MsSqlU.ExeComToDataRow(sqa);
+            string sql = "SELECT * FROM " + eTabl.Zzzqa_Imp_Ustawienia + " WHERE " + ColumnNames.us.UsId + " = 1";
+            DataRow dane = MsSqlU.ExeComToDataRow(sql);
 
             StringBuilder sb = LogiU.Naglowek("Log importu faktur z Eurocash");
 
@@ -1409,19 +1409,19 @@ namespace Pelmeto
                             Towar towar = null;
                             try
                             {
-                                List<string> stringList = FileHelperU.ParseLine(line, ogranicznik, separator, false);
-                                if (stringList.Count > 0)
+                                List<string> polaWiersza = FileHelperU.ParseLine(line, ogranicznik, separator, false);
+                                if (polaWiersza.Count > 0)
                                 {
                                     if (listFH == null)
                                     {
-                                        if (stringList[0] == "FH")
-                                            listFH = stringList;
+                                        if (polaWiersza[0] == "FH")
+                                            listFH = polaWiersza;
                                     }
                                     else if (listFS == null)
                                     {
-                                        if (stringList[0] == "FS")
+                                        if (polaWiersza[0] == "FS")
                                         {
-                                            listFS = stringList;
+                                            listFS = polaWiersza;
 
                                             dokument = Subiekt.SuDokumentyManager.DodajFZ();
 
@@ -1456,19 +1456,19 @@ namespace Pelmeto
                                     }
                                     else if (dokument != null)
                                     {
-                                        if (stringList[0] == "FP")
+                                        if (polaWiersza[0] == "FP")
                                         {
-                                            if (!Subiekt.Towary.Istnieje(stringList[fpSymbol]))
+                                            if (!Subiekt.Towary.Istnieje(polaWiersza[fpSymbol]))
                                             {
-                                                if (stringList[fpNazwa].StartsWith("_") && stringList[fpSymbolVat].Trim().ToLower().Equals("zw") && stringList[fpPkwiu].Trim().Equals("-"))
+                                                if (polaWiersza[fpNazwa].StartsWith("_") && polaWiersza[fpSymbolVat].Trim().ToLower().Equals("zw") && polaWiersza[fpPkwiu].Trim().Equals("-"))
                                                     towar = Subiekt.TowaryManager.DodajOpakowanie();
                                                 else
                                                     towar = Subiekt.TowaryManager.DodajTowar();
 
-                                                towar.Symbol = stringList[fpSymbol];
-                                                towar.Nazwa = stringList[fpNazwa];
-                                                towar.PKWiU = stringList[fpPkwiu];
-                                                towar.Miary.Podstawowa = stringList[fpJm];
+                                                towar.Symbol = polaWiersza[fpSymbol];
+                                                towar.Nazwa = polaWiersza[fpNazwa];
+                                                towar.PKWiU = polaWiersza[fpPkwiu];
+                                                towar.Miary.Podstawowa = polaWiersza[fpJm];
                                                 towar.Zapisz();
 
                                                 if (towar.Identyfikator is int && (int)towar.Identyfikator > 0)
@@ -1478,17 +1478,17 @@ namespace Pelmeto
                                                         sb.AppendLine(LogiU.cPocz + "Wiersz " + indexWiersz + ": " + line);
                                                         isLog = true;
                                                     }
-                                                    sb.AppendLine(LogiU.cLista + "Dodano towar '" + stringList[fpNazwa] + "' o symbolu '" + stringList[fpSymbol] + "'");
+                                                    sb.AppendLine(LogiU.cLista + "Dodano towar '" + polaWiersza[fpNazwa] + "' o symbolu '" + polaWiersza[fpSymbol] + "'");
                                                 }
                                                 towar.Zamknij();
                                                 towar = null;
                                             }
 
-                                            towar = Subiekt.Towary.Wczytaj(stringList[fpSymbol]) as Towar;
+                                            towar = Subiekt.Towary.Wczytaj(polaWiersza[fpSymbol]) as Towar;
                                             towar.DostawcaId = dokument.KontrahentId;
                                             towar.ProducentId = dokument.KontrahentId;
 
-                                            string kodKreskowy = stringList[fpKodKreskowy].Trim();
+                                            string kodKreskowy = polaWiersza[fpKodKreskowy].Trim();
 
                                             if (towar.KodyKreskowe.Podstawowy.ToString().Length == 0)
                                                 towar.KodyKreskowe.Podstawowy = kodKreskowy;
@@ -1508,15 +1508,15 @@ namespace Pelmeto
                                                 }
                                             }
 
-                                            towar.CenaKartotekowa = kU.ObjectToDecimal(stringList[fpCenaNetto]);
+                                            towar.CenaKartotekowa = kU.ObjectToDecimal(polaWiersza[fpCenaNetto]);
                                             towar.Zapisz();
 
                                             SuPozycja pozycja = dokument.Pozycje.Dodaj(towar.Identyfikator) as SuPozycja;
-                                            pozycja.Jm = stringList[fpJm];
-                                            pozycja.IloscJm = kU.ObjectToDecimal(stringList[fpIlosc]);
-                                            pozycja.CenaNettoPrzedRabatem = kU.ObjectToDecimal(stringList[fpCenaNetto]);
+                                            pozycja.Jm = polaWiersza[fpJm];
+                                            pozycja.IloscJm = kU.ObjectToDecimal(polaWiersza[fpIlosc]);
+                                            pozycja.CenaNettoPrzedRabatem = kU.ObjectToDecimal(polaWiersza[fpCenaNetto]);
 
-                                            int id_stawki_vat = gtU.tab.GetIdStawkaVatByNazwaOrSymbol(stringList[fpSymbolVat].Trim().ToLower());
+                                            int id_stawki_vat = gtU.tab.GetIdStawkaVatByNazwaOrSymbol(polaWiersza[fpSymbolVat].Trim().ToLower());
                                             if (id_stawki_vat > 0)
                                             {
                                                 towar.SprzedazVatId = id_stawki_vat;
@@ -1528,7 +1528,7 @@ namespace Pelmeto
                                                 }
                                             }
                                             else
-                                                throw new Exception("Nie rozpoznano stawki VAT '" + stringList[fpSymbolVat] + "'");
+                                                throw new Exception("Nie rozpoznano stawki VAT '" + polaWiersza[fpSymbolVat] + "'");
 
                                             towar.Zamknij();
                                             towar = null;
