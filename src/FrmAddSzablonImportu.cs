@@ -138,7 +138,7 @@ namespace Pelmeto
                     // loaded for that type.
                     comboTyp.Properties.ReadOnly = true; // nie mozna edytować podstawowego rodzaju zbioru
 
-                    string kwerenda = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiId + " = " + idRekordu; ;
+                    string kwerenda = "SELECT * FROM " + eTabl.Zzzqa_Imp_SzablImp + " WHERE " + ColumnNames.si.SiId + " = " + idRekordu;
                     DataRow daneWiersza = MsSqlU.ExeComToDataRow(kwerenda);
                     //umieszczenie danych z wiersza
                     txtNazwa.Text = (string)daneWiersza[ColumnNames.si.SiNazwa.ToString()];

@@ -328,7 +328,7 @@ namespace Pelmeto
         /// <summary>
         /// Last step of the chain. Its ALTERs run in sequence, so the new field-type and
         /// template-type columns exist before the unique constraints that include them are
-        /// recreated. On success it stamps the version as 1.4.0.
+        /// recreated. At the end it stamps the version as 1.4.0, whatever the ALTERs gave.
         /// </summary>
         private static void Konwersja_1_03_do_1_04()
         {
@@ -484,7 +484,7 @@ namespace Pelmeto
                 look.Properties.Columns.Clear();
                 look.Properties.DataSource = dt;
                 look.Properties.DisplayMember = gtU.Get(gtU.adr.Nazwa1);
-                look.Properties.ValueMember = "Id"; ;
+                look.Properties.ValueMember = "Id";
                 // dodajemy
                 look.Properties.Columns.Add(new DevExpress.XtraEditors.Controls.LookUpColumnInfo(gtU.Get(gtU.adr.Symbol), 70));
                 look.Properties.Columns.Add(new DevExpress.XtraEditors.Controls.LookUpColumnInfo(gtU.Get(gtU.adr.Nazwa1), 130));

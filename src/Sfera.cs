@@ -637,7 +637,7 @@ namespace Pelmeto
 
                         SuDokument dokHan = null;
 
-                        #region zapisanie/aktualizacja pliku xls
+                        #region dokumenty dla magazynów
                         foreach (KeyValuePair<string, List<int>> keyPair in listMagDoPoz)
                         {
                             string nazwaMag = keyPair.Key;
@@ -1952,7 +1952,7 @@ namespace Pelmeto
                     break;
 
                 #endregion
-                #region Zmienna 1
+                #region Pozostałe dane
 
                 case eImpKontrahent.RabatPrzySrzed:
                     if (val.Length == 0 || val.ToLower().Equals("(brak)"))
