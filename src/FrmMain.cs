@@ -39,7 +39,7 @@ namespace Pelmeto
         private void OdswiezSzablony()
         {
             ImportDatabaseHelper.SzablonyToLookUp(lookSzablon, eTypSzabl.Kartoteki, ConstU.NieWybrCombo, lookSzablon.EditValue ?? 0);
-            ImportDatabaseHelper.SzabImpToGrid(gridSzablony, eTabl.Zzzqa_Imp_SzablImp, false, false, 0);
+            ImportDatabaseHelper.SzabImpToGrid(gridSzablony, eTabl.Zzzqa_Imp_SzablImp, false, false, (int)eTypKartoteki.Wszystkie);
         }
 
         /// <summary>
